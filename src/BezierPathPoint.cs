@@ -1,0 +1,119 @@
+using UnityEngine;
+
+[System.Serializable]
+[AddComponentMenu("Elsatia/RailShooter/Bezier/BezierPathPoint")]
+public class BezierPathPoint : MonoBehaviour {
+	public Vector3 point { get { return transform.position; } set { transform.position = value; } }
+	public Vector3 control = Vector3.right;
+	public BezierPathPoint[] connections = new BezierPathPoint[0];
+	
+	/// <summary>
+	/// Indexed parallel to connections and filled outside this class; out-of-range reads give 0.
+	/// </summary>
+	public float[] _distanceToNext = new float[0];
+	/// <summary>
+	/// Kept the same length as connections by Add and RemoveConnection; an out-of-range index
+	/// counts as locked.
+	/// </summary>
+	public bool[] _pathLocked = new bool[0];
+	
+	public int defaultDirection = 0;
+	
+	public float GetDistanceToNext(int index) {
+		if (index < 0 || index >= _distanceToNext.Length) return 0f;
+		
+		return _distanceToNext[index];
+	}
+	
+	public bool CheckIfLocked(int index) {
+		if (index < 0 || index >= _pathLocked.Length) return true;
+		
+		return _pathLocked[index];
+	}
+	
+	public Vector3 GetSegmentPosition(int path, float progress) {
+		if (path < 0 || path >= connections.Length || connections[path] == null) return Vector3.zero;
+		return MathBits.BezierPoint(point, connections[path].point, control, connections[path].control, progress);
+	}
+	
+	/// <summary>
+	/// Turns a distance along a segment into 0..1 progress; a zero stored length makes this divide
+	/// by zero.
+	/// </summary>
+	public Vector3 GetPosition(int path, float distance) {
+		float p = distance/GetDistanceToNext(path);
+		return GetSegmentPosition(path, p);
+	}
+	
+	public int ConnectsTo(BezierPathPoint check) {
+		for (int i = 0; i < connections.Length; i++) {
+			if (connections[i] == check) return i;
+		}
+		return -1;
+	}
+	
+	public void RemoveConnection(BezierPathPoint remove) {
+		RemoveConnection(ConnectsTo(remove));
+	}
+	
+	/// <summary>
+	/// Removes the matching lock entry as well so both arrays keep the same indices.
+	/// </summary>
+	public void RemoveConnection(int index) {
+		if (index < 0 || index >= connections.Length) return;
+		
+		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>(connections);
+		l.RemoveAt(index);
+		connections = l.ToArray();
+		
+		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>(_pathLocked);
+		k.RemoveAt(index);
+		_pathLocked = k.ToArray();
+	}
+	
+	public void AddConnection(BezierPathPoint connect) {
+		// Ignores self-links and duplicates; new paths start unlocked.
+		if (connect == this) return;
+		if (ConnectsTo(connect) >= 0) return;
+		
+		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>(connections);
+		l.Add(connect);
+		connections = l.ToArray();
+		
+		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>(_pathLocked);
+		k.Add(false);
+		_pathLocked = k.ToArray();
+	}
+	
+	public void CleanConnections() {
+		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>();
+		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>();
+		
+		for (int i = 0; i < connections.Length; i++) {
+			if (connections[i] != null) {
+				l.Add(connections[i]);
+			}
+			if (i < _pathLocked.Length) {
+				k.Add(_pathLocked[i]);
+			}
+			else {
+				k.Add(false);
+			}
+		}
+		
+		connections = l.ToArray();
+		_pathLocked = k.ToArray();
+	}
+	
+	public void LockPath(int index) {
+		if (index < 0 || index >= connections.Length) return;
+		
+		_pathLocked[index] = true;
+	}
+	
+	public void UnlockPath(int index) {
+		if (index < 0 || index >= connections.Length) return;
+		
+		_pathLocked[index] = false;
+	}
+}

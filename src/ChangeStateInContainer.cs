@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Targets come from the base class. Entries that are null or have no BehaviourControl are skipped.
+/// </summary>
+public class ChangeStateInContainer : InContainer {
+	public CharacterState state = CharacterState.Normal;
+	public bool shouldOverride = true;
+	
+	public override void DoThings() {
+		foreach(GameObject t in targets) {
+			ChangeState(t);
+		}
+	}
+	
+	private void ChangeState(GameObject t) {
+		if(t == null)
+			return;
+	
+		BehaviourControl run = t.GetComponent<BehaviourControl>();
+		if(run == null)
+			return;
+		
+		run.ChangeState(state, shouldOverride);
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Passes itemType to the player's GotTheThing with false. ItemType.None does nothing.
+/// </summary>
+public class DoYouGotTheThing : Response {
+	public ItemType itemType;
+	
+	public override void DoThings() {
+		if(itemType == ItemType.None)
+			return;
+		
+		if(PlayerMarker.player == null)
+			return;
+		
+		GotTheThing go = PlayerMarker.player.GetComponentInChildren<GotTheThing>();
+		if(go == null)
+			return;
+		
+		go.DoThing(itemType, false);
+	}
+}

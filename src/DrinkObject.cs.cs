@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DrinkObject
+{
+	public ItemType type;
+	public GameObject drink;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Input/InputArrows")]
+public class InputArrows : Action
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Input/InputStick")]
+public class InputStick : Action
+{
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Responses/LoadLevel")]
+public class LoadLevel : Response
+{
+	public LoadType loadType;
+	public string levelName = string.Empty;
+	
+	public bool dontReload = true;
+	
+	public override void DoThings()
+	{
+		if (levelName.Length > 0)
+		{
+			// With dontReload set, triggering from inside the named level does nothing.
+			if (!dontReload || Application.loadedLevelName != levelName)
+			{
+				LoadMyLevel();
+			}
+		}
+	}
+	
+	private void LoadMyLevel()
+	{
+		switch (loadType)
+		{
+		case LoadType.Normal:
+			// Normal loads go through the loading screen; additive loads bypass it.
+			LoadingScreen.LoadLevel(levelName);
+			break;
+			case LoadType.Additive:
+			Application.LoadLevelAdditive(levelName);
+			break;
+		}
+	}
+}

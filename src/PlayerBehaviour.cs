@@ -1,0 +1,6 @@
+using UnityEngine;
+	
+[AddComponentMenu("Banonkey/Behaviour/PlayerBehaviour")]
+public class PlayerBehaviour : BehaviourControl {
+	public WhiteOut whiteOut;
+}

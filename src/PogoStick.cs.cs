@@ -1,0 +1,45 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Equipment/PogoStick")]
+public class PogoStick : MonoBehaviour
+{
+	public PlayerBehaviour playerBehaviour;
+	public MoveController moveController;
+
+	public int maxBounces = 5;
+	public float initialBounce = 5.0f;
+	
+	private bool _isPogo = false;
+	
+	public bool isPogo
+	{
+		get{return _isPogo;}
+	}
+	
+	public void LateUpdate()
+	{
+		if (!GamePauser.isPlaying) {return;}
+		
+		if (isPogo)
+		{
+			DoPogo();
+		}
+	}
+	
+	public void StartPogo()
+	{
+		if (!isPogo)
+		{
+			_isPogo = true;
+		}
+	}
+	
+	public void StopPogo()
+	{
+		_isPogo = false;
+	}
+	
+	public void DoPogo()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Input/RecordMovingPlatform")]
+public class RecordMovingPlatform : MonoBehaviour
+{
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+[AddComponentMenu("Elsatia/Interaction/Sticky")]
+public class Sticky : MonoBehaviour 
+{
+	private Vector3 moveDelta = Vector3.zero;
+	private Vector3 lastPosition = Vector3.zero;
+	
+	public void Awake()
+	{
+		lastPosition = transform.position;
+	}
+	
+	public void OnTriggerStay(Collider other)
+	{
+		// Only non-kinematic bodies are carried by the platform's last movement.
+		if ((other.attachedRigidbody!=null) && (!other.attachedRigidbody.isKinematic))
+		{
+			other.transform.position += moveDelta;
+		}
+		else
+		{
+			PlatformSticky ohter = other.gameObject.GetComponent<PlatformSticky>();
+			if (ohter == null) return;
+		}
+	}
+	
+	public void LateUpdate()
+	{
+		if (!GamePauser.isPlaying) return;
+		
+		// The delta is measured after everything else has moved this frame and applied on the next
+		// physics step.
+		moveDelta = transform.position-lastPosition;
+		lastPosition = transform.position;
+	}
+}

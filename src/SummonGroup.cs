@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SummonGroup {
+	public GameObject summon;
+	public Vector3 offset;
+}
