@@ -4,7 +4,7 @@ using UnityEngine;
 /// Targets come from the base class. Entries that are null or have no BehaviourControl are skipped.
 /// </summary>
 public class ChangeStateInContainer : InContainer {
-	public CharacterState state = CharacterState.Normal;
+	public CharacterState state = CharacterState.Idle;
 	public bool shouldOverride = true;
 	
 	public override void DoThings() {

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Passes itemType to the player's GotTheThing with false. ItemType.None does nothing.
+/// Passes itemType to the player's GotTheThing with false. ItemType.Unknown does nothing.
 /// </summary>
 public class DoYouGotTheThing : Response {
 	public ItemType itemType;
 	
 	public override void DoThings() {
-		if(itemType == ItemType.None)
+		if(itemType == ItemType.Unknown)
 			return;
 		
 		if(PlayerMarker.player == null)

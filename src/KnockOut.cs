@@ -253,7 +253,7 @@ public class KnockOut : Action
 	/// </summary>
 	public int ItHurtsMe(CharacterType character)
 	{
-		if (character == CharacterType.None)
+		if (character == CharacterType.Unknown)
 			return -1;
 		
 		for (int i=0; i<knockOutItems.Length; i++) 
@@ -264,7 +264,7 @@ public class KnockOut : Action
 	}
 	public int ItHurtsMe(AmmoType ammo)
 	{
-		if (ammo == AmmoType.None)
+		if (ammo == AmmoType.Unknown)
 			return -1;
 		
 		for (int i=0; i<knockOutItems.Length; i++) 

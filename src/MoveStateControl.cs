@@ -84,7 +84,7 @@ public class MoveStateControl : Action
 				}
 				else
 				{
-					this.behaviourControl.ChangeState((localInput.z > 0) ? CharacterState.StrafeForward : CharacterState.StrafeBackward);
+					this.behaviourControl.ChangeState((localInput.z > 0) ? CharacterState.StrafeFront : CharacterState.StrafeBack);
 				}
 			}
 		}
