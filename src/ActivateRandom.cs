@@ -8,6 +8,7 @@ using UnityEngine;
 public class ActivateRandom : Response {
 	///responses the/a random response of this array will be activated.
 	public Response[] responses = new Response[0];
+	private int picked;
 		
 	/// <summary>
 	/// A null slot chosen at random means nothing is activated this time.
@@ -16,7 +17,7 @@ public class ActivateRandom : Response {
 		if(responses.Length <= 0)
 			return;
 		
-		int random = GetRandom();
+		int random = picked = GetRandom();
 		
 		if(responses[random] == null)
 			return;
@@ -25,13 +26,13 @@ public class ActivateRandom : Response {
 	}
 	
 	/// <summary>
-	/// Picks its own random index, independent of the one DoThings used.
+	/// Stops the response DoThings picked.
 	/// </summary>
 	public override void StopThings() {
 		if(responses.Length <= 0)
 			return;
 		
-		int random = GetRandom();
+		int random = picked;
 		
 		if(responses[random] == null)
 			return;

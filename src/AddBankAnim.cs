@@ -10,13 +10,18 @@ public class AddBankAnim : Action {
 	
 	public float bankMultiple = 1f;
 	public void Start() {
-	
+		// The bank clips play on a layer above idle, weighted by the car's bank.
+		animation[left].layer = animation[right].layer = 1;
+		animation.Play(idle);
 	}
 	
 	// Update is called once per frame
 	public void Update () {
-		// The bank fields are not applied anywhere yet; this only checks whether the action may
-		// run.
 		if (!CanDoAction()) return;
+		float bank = pathCar.normalizedBank*bankMultiple;
+		AnimationState l = animation[left], r = animation[right];
+		l.enabled = r.enabled = true;
+		l.weight = Mathf.Clamp01(bank);
+		r.weight = Mathf.Clamp01(-bank);
 	}
 }

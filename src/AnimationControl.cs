@@ -100,9 +100,9 @@ public class AnimationControl : Action
 		ladderClimb.enabled = true;
 		ladderClimb.weight = 1;
 		ladderClimb.speed = 0;
-		// Speed 0 lets only height move the clip, e.g. 2 units above the ladder base with
-		// ladderDistToLoop 1 and length 1 gives time 2.
-		ladderClimb.time = ((behaviourControl.position.y - ladderHeightOffset) - (ladderClimbControl != null && ladderClimbControl.curLadder != null ? ladderClimbControl.curLadder.position.y : 0)) / ladderDistToLoop / ladderClimb.length;
+		// Speed 0 lets only height move the clip: one loop per ladderDistToLoop climbed, e.g. 2 units
+		// above the ladder base with ladderDistToLoop 1 and length 0.5 gives time 1.
+		ladderClimb.time = ((behaviourControl.position.y - ladderHeightOffset) - (ladderClimbControl != null && ladderClimbControl.curLadder != null ? ladderClimbControl.curLadder.position.y : 0)) / ladderDistToLoop * ladderClimb.length;
 	}
 
 	public void ClearLadderAnim ()

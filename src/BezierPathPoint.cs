@@ -8,7 +8,7 @@ public class BezierPathPoint : MonoBehaviour {
 	public BezierPathPoint[] connections = new BezierPathPoint[0];
 	
 	/// <summary>
-	/// Indexed parallel to connections and filled outside this class; out-of-range reads give 0.
+	/// Indexed parallel to connections and filled by Awake; out-of-range reads give 0.
 	/// </summary>
 	public float[] _distanceToNext = new float[0];
 	/// <summary>
@@ -18,6 +18,16 @@ public class BezierPathPoint : MonoBehaviour {
 	public bool[] _pathLocked = new bool[0];
 	
 	public int defaultDirection = 0;
+	
+	public void Awake() {
+		_distanceToNext = new float[connections.Length];
+		for (int i = 0; i < connections.Length; i++) {
+			if (connections[i] == null) continue;
+			BezierPoint b = new BezierPoint { point = point, control = control };
+			b.CalculateDistance(new BezierPoint { point = connections[i].point, control = connections[i].control }, 10);
+			_distanceToNext[i] = b.distanceToNext;
+		}
+	}
 	
 	public float GetDistanceToNext(int index) {
 		if (index < 0 || index >= _distanceToNext.Length) return 0f;
@@ -37,8 +47,7 @@ public class BezierPathPoint : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Turns a distance along a segment into 0..1 progress; a zero stored length makes this divide
-	/// by zero.
+	/// Turns a distance along a segment into 0..1 progress.
 	/// </summary>
 	public Vector3 GetPosition(int path, float distance) {
 		float p = distance/GetDistanceToNext(path);
@@ -90,9 +99,8 @@ public class BezierPathPoint : MonoBehaviour {
 		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>();
 		
 		for (int i = 0; i < connections.Length; i++) {
-			if (connections[i] != null) {
-				l.Add(connections[i]);
-			}
+			if (connections[i] == null) continue;
+			l.Add(connections[i]);
 			if (i < _pathLocked.Length) {
 				k.Add(_pathLocked[i]);
 			}

@@ -424,9 +424,8 @@ public class CameraAgent : MonoBehaviour
 	
 	float GetHeight(Vector3 pos, float dist)
 	{
-		// The lerp factor is (dist - nearRange) / farRange, not normalised by the span; e.g. near
-		// 2, far 6, dist 5 gives 0.5. Mathf.Lerp clamps it to 0..1.
-		float height = Mathf.Lerp(nearHeight, farHeight, (dist - nearRange) / farRange);
+		// The lerp factor runs 0..1 across the nearRange..farRange band; Mathf.Lerp clamps it.
+		float height = Mathf.Lerp(nearHeight, farHeight, (dist - nearRange) / (farRange - nearRange));
 		
 		//check range
 		RaycastHit hit;

@@ -44,8 +44,8 @@ public class CameraReset : Action
 	
 	public void CheckDistance()
 	{
-		// Distance is fixed at 6, so after the first frame this check never pauses the reset.
-		float currentDistance = 6f;
+		// A change in distance to the target (it moved) pauses the reset.
+		float currentDistance = Vector3.Distance(transform.position, GetTargetPos());
 		
 		if(Mathf.Abs(lastDistance - currentDistance) > minMove) {
 			PauseReset();

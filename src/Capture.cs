@@ -85,7 +85,6 @@ public class Capture : Action
                 return;
             }    
             
-            _captureList.TrackCapture(myTarget.characterType);
             CaptureTarget();
             ClearTarget();
         }
@@ -112,6 +111,7 @@ public class Capture : Action
         CaptureCage cap = obj.GetComponent<CaptureCage>();
         cap.CaptureIt(myTarget);
         Inventory.AddItem(ItemType.Monkey);
+        _captureList.TrackCapture(myTarget.characterType);
         
         // Stops targeting a character that is now caged.
         if (ZTargeting.CheckTarget(myTarget.transform))

@@ -24,7 +24,8 @@ public class ChangeContextButton : Response {
 	}
 	
 	public virtual void ChangeContextOption() {
-		InputContext.ChangeContextOption(changeTo, id);
+		// Targets itself, so the press reaches a ContextActivate on this object.
+		InputContext.ChangeContextOption(changeTo, this, id);
 	}
 	
 	public virtual void RemoveContextOption() {

@@ -15,9 +15,6 @@ public class ChangeLightmaps : Response {
 	private LightmapData[] lmData = new LightmapData[0];
 	
 	public override void DoThings() {
-		//destroy the old lightmap textures to undo any memory leaks
-		DestroyLightmaps(LightmapSettings.lightmaps);
-		
 		LightmapSettings.lightmaps = GenerateLightmapData(lightmaps);
 	}
 	

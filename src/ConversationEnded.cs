@@ -17,12 +17,12 @@ public class ConversationEnded : Trigger
 		if (treeClean && myClean)
 		{
 			ActivateResponses();
-			isActive = true;
+			isActive = didFire = true;
 		}
 		else if (waitingForCode == tree.lastExitCode)
 		{
 			ActivateResponses();
-			isActive = true;
+			isActive = didFire = true;
 		}
 	}
 }

@@ -30,9 +30,9 @@ public class DelayActivate : ActivateResponses {
 	}
 	
 	public override void StopThings() {
-		// Cancels a pending wait. If the wait has already fired, the child responses are
-		// deactivated.
-		if(isActive && !delaying) {
+		// Cancels a pending wait. If the wait has already fired and this stayed active, the child
+		// responses are deactivated.
+		if(!deactivateSelf && !delaying) {
 			DeactivateOthers();
 		}
 		delaying = false;

@@ -10,9 +10,9 @@ public class DodgeCamera : Action
 	
 	
 	/// <summary>
-	/// Cast reach is fixed at 6, separate from FollowCamera.distance.
+	/// Cast reach is the follow camera's distance.
 	/// </summary>
-	public float castDistance { get { return 6f; } }
+	public float castDistance { get { return followCamera.distance; } }
 	
 	public void Update()
 	{

@@ -282,9 +282,15 @@ public class DragCamera : MonoBehaviour
 		return true;
 	}
 	
+	// A held left button outside the dead zones (those not ignored on PC) drags.
 	public bool MouseIsDragging()
 	{
-		return false;
+		if(!Input.GetMouseButton(0)) return false;
+		Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+		for(int n = 0; n < deadZones.Length; n++) {
+			if((n >= ignorePCZones.Length || !ignorePCZones[n]) && deadZones[n].GetRect().Contains(mousePos)) return false;
+		}
+		return true;
 	}
 	
 	/// <summary>

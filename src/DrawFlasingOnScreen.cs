@@ -18,10 +18,9 @@ public class DrawFlasingOnScreen : DrawOnScreen
 	protected override void Draw()
 	{
 		Color ourColor = GUI.color;
-		// Alpha rises from 0 to rate and back, so a rate above 1 stays clamped at full opacity for
-		// part of each cycle.
+		// Alpha rises from 0 to 1 and back over twice the rate.
 		GUI.color = new Color(ourColor.r, ourColor.g, ourColor.b, 
-			Mathf.PingPong(GamePauser.time - startTime, rate));
+			Mathf.PingPong(GamePauser.time - startTime, rate) / rate);
 		
 		base.Draw();
 		

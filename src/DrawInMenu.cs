@@ -4,7 +4,7 @@ public class DrawInMenu : DrawOnScreen
 {
 	/// <summary>
 	/// Pivot uses the same small-screen rect as Draw so the image spins about its own centre;
-	/// flipIt does not negate the angle here.
+	/// a flipped box turns the other way, as in DrawOnScreen.
 	/// </summary>
 	protected override void Rotate()
 	{
@@ -12,7 +12,7 @@ public class DrawInMenu : DrawOnScreen
 		Vector2 ourCenter = new Vector2(imageRect.x + imageRect.width/2f,
 									imageRect.y + imageRect.height/2f);
 									
-		GUIUtility.RotateAroundPivot(rotation, ourCenter);
+		GUIUtility.RotateAroundPivot(box.flipIt ? -rotation : rotation, ourCenter);
 	}
 	
 	protected override void Draw()

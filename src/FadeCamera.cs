@@ -9,9 +9,6 @@ public class FadeCamera : Response
 	public bool displayWhenNotActive = true;
 	public ScaleMode scaleMode;
 	
-	/// <summary>
-	/// fadeAmt is never clamped, so after a fade-out it keeps growing while doFade stays set.
-	/// </summary>
 	private bool doFade;
 	private float fadeAmt;
 	
@@ -41,7 +38,7 @@ public class FadeCamera : Response
 		{
 			// Increments per GUI event, and OnGUI can run several times a frame, so the fade can
 			// run faster than fadeTime.
-			fadeAmt += Time.deltaTime/fadeTime;
+			fadeAmt = Mathf.Clamp01(fadeAmt + Time.deltaTime/fadeTime);
 		}
 		
 		float fadeLevel = fadeOut ? fadeAmt : 1f - fadeAmt;

@@ -51,18 +51,22 @@ public class FadeOverTime : Response
 	
 	public void FadeOut()
 	{
-		Activate();
+		Deactivate();
 	}
 	
 	public void FadeIn()
 	{
-		Deactivate();
+		Activate();
 	}
 	
 	private void FadeRends(float fade)
 	{
 		for (int i = 0; i < rends.Length; i++)
 		{
+			if (rends[i] == null || rends[i].sharedMaterial == null) continue;
+			Color c = rends[i].sharedMaterial.color;
+			c.a = fade;
+			rends[i].sharedMaterial.color = c;
 		}
 	}
 }

@@ -74,7 +74,7 @@ public class FloatingRect
 		float scale = GUIBits.smallScreenScale;
 		ret.width = (fillWidth) ? Screen.width : rect.width * scale;
 		ret.height = (fillHeight) ? Screen.height : rect.height * scale;
-		ret.x = !centerHorizontal ? (!flipIt ? rect.x : Screen.width - ret.width - ret.x) : Screen.width / 2f - ret.width / 2f;
+		ret.x = !centerHorizontal ? (!flipIt ? rect.x : Screen.width - ret.width - rect.x) : Screen.width / 2f - ret.width / 2f;
 		ret.y = centerVertical ? Screen.height / 2f - ret.height / 2f : rect.y;
 
 		return ret;
@@ -121,7 +121,7 @@ public class FloatingRect
 		// mirroring swaps which edge x is measured from.
 		if (centerHorizontal)
 			ret.x = Screen.width / 2 - ret.width / 2 + ((flipIt) ? -x : x);
-		else ret.x = (left && !flipIt || !left && flipIt ) ? x : Screen.width - x - width;
+		else ret.x = (left && !flipIt || !left && flipIt ) ? x : Screen.width - x - ret.width;
 
 
 		ret.height = (fillHeight) ? Screen.height - y - height : height;
@@ -129,7 +129,7 @@ public class FloatingRect
 		// edge.
 		if (centerVertical)
 			ret.y = Screen.height / 2 - ret.height / 2 + y;
-		else ret.y = (top) ? y :  Screen.height - y - height;
+		else ret.y = (top) ? y :  Screen.height - y - ret.height;
 
 		return ret;
 	}

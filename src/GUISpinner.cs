@@ -33,7 +33,9 @@ public class GUISpinner
 	{
 		if (Input.touches.Length > 0 || Input.GetMouseButton(0))
 		{
-			return lastAngle;
+			Vector2 p = Input.touches.Length > 0 ? Input.touches[0].position : (Vector2)Input.mousePosition;
+			p.y = Screen.height - p.y;
+			return interact.Contains(p) ? Mathf.Atan2(p.y - pivot.y, p.x - pivot.x) * Mathf.Rad2Deg : lastAngle;
 		}
 
 		return lastAngle;

@@ -133,9 +133,7 @@ public class GotTheThing:Action
 			return;
 		}
 		
-		// Starts the fade-out turn back to rotOrig; Update keeps running it only while
-		// isDoingThing is true.
-		_isDoingThing = false;
+		// Starts the fade-out turn back to rotOrig; Update clears isDoingThing when the turn ends.
 		fadeIn = false;
 		settingPosition = true;
 		isDisplay = false;
@@ -243,6 +241,7 @@ public class GotTheThing:Action
 			if(progress >= 1)
 			{
 				settingPosition = false;
+				if(!fadeIn) _isDoingThing = false;
 				// Text shows only after the fade-in; the timer also restarts the typing effect.
 				isDisplay = fadeIn;
 				startTime = GamePauser.time;

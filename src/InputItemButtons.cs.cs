@@ -250,8 +250,8 @@ public class InputItemButtons : InputControl
 	public void Update()
 	{
 		// Controller buttons map to the first two slots, so at least two item buttons must exist.
-		if (Input.GetButtonDown("Item Button 1")) {UseItem(items[0]);}
-		if (Input.GetButtonDown("Item Button 2")) {UseItem(items[1]);}
+		if (CanDoAction() && Input.GetButtonDown("Item Button 1")) {UseItem(items[0]);}
+		if (CanDoAction() && Input.GetButtonDown("Item Button 2")) {UseItem(items[1]);}
 		
 		// Drinking ends drinkLength seconds (1.75) of game time after it started.
 		if (behaviourControl.state == CharacterState.Drink &&

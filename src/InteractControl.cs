@@ -147,6 +147,9 @@ public class InteractControl : MonoBehaviour {
     }
     
     private void ChuckIt(Ray ray, SpriteType item) {
+        SpriteObject so = SpriteManager.CreateSprite(item);
+        so.transform.position = ray.origin;
+        ((ThrownItem)so.GetAction(typeof(ThrownItem))).Throw(ray, avatarStrength, avatar.GetComponent<BehaviourControl>());
     }
     
     public void ReleaseTheMonkeys() {

@@ -54,7 +54,7 @@ public class Inventory : MonoBehaviour {
 
 	public void AddStoreItem(StoreObject item, bool doGotThing = true, bool forceThing = false) {
 		if (gotTheThing != null && doGotThing) {
-			gotTheThing.DoThing(item.itemType, false);
+			gotTheThing.DoThing(item.itemType, forceThing);
 		}
 
 		int dex = FindItem(item.itemType);
@@ -71,6 +71,7 @@ public class Inventory : MonoBehaviour {
 			}
 		} else {
 			List<StoreObject> list = new List<StoreObject>(_items);
+			item = new StoreObject(item.itemType, item.quantity);
 			if (itemDex >= 0 && itemDex < itemMaxes.Length && itemMaxes[itemDex] >= 0) {
 				item.quantity = item.quantity > itemMaxes[itemDex] ? itemMaxes[itemDex] : item.quantity;
 			}

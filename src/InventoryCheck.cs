@@ -15,6 +15,7 @@ public class InventoryCheck : Trigger {
     public void CheckForItems() {
         for (int xx = 0; xx < items.Length; xx++) {
             int amount = Inventory.GetAmount(items[xx]);
+            if (amount < 0) amount = int.MaxValue;
             // A positive quantity means "at least this many", a negative one means "fewer than its
             // absolute value"; zero or a missing entry means "at least one". Example: -3 passes
             // with 0, 1 or 2 held.

@@ -102,6 +102,19 @@ public class ItemInteract : Action
 		{
 			return;
 		}
+		
+		SpriteObject so = other.GetComponent<SpriteObject>();
+		int index = so == null ? -1 : SearchItems(so.spriteType, other.useRequired != null);
+		if(index < 0)
+		{
+			return;
+		}
+		
+		Interact(other, index);
+		if(curItem == other)
+		{
+			curIsClothing = CheckWearable(so.spriteType);
+		}
 	}
 	
 	public int SearchItems(SpriteType check, bool secondary = false)

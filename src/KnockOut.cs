@@ -76,10 +76,11 @@ public class KnockOut : Action
 		if (curToggleItem != null && GamePauser.time > toggleStartTime + curToggleLength)
 			StopToggleItem();
 		
-		// Poison drains per second, so amt 10 over a 3 second length removes about 30 health; the
-		// drain alone never calls DownForTheCount.
+		// Poison drains per second, so amt 10 over a 3 second length removes about 30 health.
 		if (poisonTime > GamePauser.time) {
 			_health -= poison * Time.deltaTime;
+			if (health <= 0 && !isDown)
+				DownForTheCount(2);
 			FlashPoison();
 		} else if (didFlashPoison)
 			ClearFlashPoison();
@@ -201,7 +202,7 @@ public class KnockOut : Action
 		if (away.sqrMagnitude > 0.1f) {
 			behaviourControl.moveController.Throw(away);
 			if (health <= 0)
-				behaviourControl.ChangeState(CharacterState.KnockOutFall);
+				behaviourControl.ChangeState(CharacterState.KnockOutFall, true);
 		}
 		
 		if (charge != null && knockOutItems[dex].stopsCharge)

@@ -41,7 +41,8 @@ public class Ladder : ChangeContextButton
 	/// </summary>
 	public void ContextButtonMessage(ContextButtonType contextType)
 	{
-		if (contextType == ContextButtonType.Climb)
+		// A press during a climb is ignored, so the hook is never taken for the player's own parent.
+		if (contextType == ContextButtonType.Climb && !doClimb)
 		{
 			StartClimb();
 		}

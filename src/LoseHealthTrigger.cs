@@ -27,8 +27,8 @@ public class LoseHealthTrigger : Trigger {
         // Clamping first keeps the subtraction from leaving damage above health. Example: damage
         // 130, health 100, heal 30 leaves 70.
         if (damage > health) damage = health;
-        // A negative heal or one larger than health resets all damage.
-        if (amount < 0 || amount > health)
+        // A negative heal or one larger than the damage taken resets all damage.
+        if (amount < 0 || amount > damage)
             damage = 0;
         else
             damage -= amount;

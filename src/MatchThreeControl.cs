@@ -300,8 +300,8 @@ public class MatchThreeControl : MonoBehaviour {
 				if (gameBoard[i] != null && !gameBoard[i].isDead)
 					continue;
 				
-				// The k-th new jewel in a column starts k rows above its slot.
-				Vector3 goalPos = BoardToWorldPos(x,y+jewelAddHeights[x]);
+				// The k-th new jewel in a column starts k rows above the top of the board.
+				Vector3 goalPos = BoardToWorldPos(x,boardHeight+jewelAddHeights[x]);
 
 				jewelAddHeights[x]++;
 

@@ -40,6 +40,10 @@ public class MoveCharacterToPoint : MoveObjectToPoint {
 		if (behaviourControl == null) {
 			return;
 		}
+		if (timeout > 0.0f && GamePauser.time - startTime > timeout) {
+			ReachedPoint();
+			return;
+		}
 		
 		// Height is ignored and the distance is measured on the ground plane only.
 		Vector3 diff = point.position - behaviourControl.position;
@@ -60,7 +64,7 @@ public class MoveCharacterToPoint : MoveObjectToPoint {
 
 			didReach = true;
 			// After arriving, the character keeps turning each frame until it faces within 0.01
-			// degrees of the point's forward direction, unless rotation is off.
+			// degrees of the point's flattened forward direction, unless rotation is off.
 			if (CheckFacing() || !applyRotation) {
 				ReachedPoint();
 			} 
@@ -73,16 +77,10 @@ public class MoveCharacterToPoint : MoveObjectToPoint {
 		diff.Normalize();
 		
 		behaviourControl.moveController.MoveCharacter(diff, run, false, false);
-
-		// The timeout only counts while still walking. Once the character has arrived and is only
-		// turning, this check is not reached.
-		if (timeout > 0.0f && GamePauser.time - startTime > timeout) {
-			ReachedPoint();
-		}
 	}
 
 	private bool CheckFacing() {
-		float angle = Vector3.Angle(behaviourControl.forward, point.forward);
+		float angle = Vector3.Angle(behaviourControl.forward, new Vector3(point.forward.x, 0, point.forward.z));
 		return angle < 0.01f;
 	}
 }

@@ -26,6 +26,7 @@ public class PathCar : Action {
 	public void Start() {
 		pathPoint = bezierPath.startingPoint;
 		nextPathPoint = pathPoint;
+		nextPathIndex = pathIndex;
 		// The starting segment is given by the inspector pathIndex.
 		distanceToNext = pathPoint.GetDistanceToNext(pathIndex);
 		

@@ -39,7 +39,21 @@ public class PogoStick : MonoBehaviour
 		_isPogo = false;
 	}
 	
+	private int bounces = 0;
+	
+	// Each landing bounces again, lower each time, until maxBounces are spent.
 	public void DoPogo()
 	{
+		if (!moveController.behaviourControl.controller.isGrounded) return;
+		if (bounces >= maxBounces)
+		{
+			bounces = 0;
+			StopPogo();
+			return;
+		}
+		Vector3 bounce = moveController.moveDirection;
+		bounce.y = initialBounce * (maxBounces - bounces) / maxBounces;
+		moveController.Throw(bounce);
+		bounces++;
 	}
 }

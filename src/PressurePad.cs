@@ -38,9 +38,8 @@ public class PressurePad : Trigger {
     }
 
     public void SendActivate() {
-        // Example: minMass 1, maxMass 4, currentMass 3 gives 0.5. maxMass is a divisor, so zero
-        // gives infinity or NaN.
-        float pressure = (currentMass - minMass) / maxMass;
+        // Example: minMass 1, maxMass 4, currentMass 3 gives 2/3; maxMass gives full pressure.
+        float pressure = (currentMass - minMass) / (maxMass - minMass);
         pressure = Mathf.Clamp01(pressure);
         AdjustPad(pressure);
         ActivateResponses(pressure);

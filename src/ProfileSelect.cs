@@ -163,9 +163,7 @@ public class ProfileSelect : MonoBehaviour {
 			
 			GUIStyle percentStyle = profileStyles[i];
 			int bufferSize2 = percentStyle.fontSize;
-			// This size is worked out from bufferSize, the title style's saved size, not from
-			// bufferSize2; only bufferSize2 is put back afterwards.
-			percentStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+			percentStyle.fontSize = (int)(bufferSize2 != 0 ? (float)bufferSize2 * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 			string percentText = hasSaveGame ? GetPercent(profileName) : string.Empty;
 			
 			Rect scaledRect = GUIBits.ScaleToFit(profileRects[i], GUIBits.smallScreen, conRect);

@@ -114,6 +114,7 @@ public class Quest {
     }
 
     public void CheckComplete() {
+        if (isComplete) return;
         // A quest completes only while the global quest points are inside its window.
         if (QuestLog.questPoints < minQuestPoints) return;
         // A negative maximum means no upper limit here.
@@ -122,8 +123,6 @@ public class Quest {
                 return;
         if (curObjectivePoints >= objectivePointsToComplete) {
             _isComplete = true;
-            // A repeated call adds the quest's points again, since nothing here checks _isComplete
-            // first.
             QuestLog.QuestCompleted(questPointValue);
         }
     }

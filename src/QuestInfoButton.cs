@@ -31,5 +31,7 @@ public class QuestInfoButton : MonoBehaviour {
     }
 
     public void GetMessage() {
+        Quest[] actives = QuestLog.GetActiveQuests();
+        message = QuestLog.GetQuestInfo(actives.Length > 0 ? actives[0].questCode : string.Empty);
     }
 }

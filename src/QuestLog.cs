@@ -52,11 +52,13 @@ public class QuestLog : MonoBehaviour {
 		use.quests[f].QuestMarkerActivate(mark);
 	}
 	
-	/// <summary>
-	/// Only guards against a missing log; the marker is not routed to any quest.
-	/// </summary>
 	public static void QuestMarkerDeactivate(QuestMarker mark) {
 		if (use == null) return;
+		
+		int f = FindQuest(mark.questCode);
+		if (f < 0) return;
+		
+		use.quests[f].QuestMarkerDeactivate(mark);
 	}
 	
 	/// <summary>

@@ -37,7 +37,7 @@ public class QuestTracker : MonoBehaviour {
 	}
 	
 	public void CheckNextTarget() {
-		if (questTargets[curTarget].isComplete) {
+		if (curTarget < questTargets.Length && questTargets[curTarget].isComplete) {
 			curTarget++;
 		}
 	}

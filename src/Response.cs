@@ -42,9 +42,7 @@ public class Response : MonoBehaviour {
 				// Activates only on the rising edge, so DoThings runs once per trigger transition.
 				Activate();
 			}
-			else if(!CheckTriggers()) {
-				// Runs whenever the triggers fail, even if already inactive, so StopThings can
-				// repeat every physics tick.
+			else if(isActive && !CheckTriggers()) {
 				Deactivate();
 			}
 		}

@@ -38,6 +38,7 @@ public class RotateBetweenOverTime : Response {
 		// before deactivating.
 		if (!pingPong && prog > 1) {
 			target.rotation = secondAngle.rotation;
+			prog = 0;
 			ActivateOthers();
 			Deactivate();
 			return;

@@ -54,12 +54,19 @@ public class SendMetrics : MonoBehaviour {
                 PlayerPrefs.SetString(GENUDIDTITLE, _genUdid);
                 PlayerPrefs.Save();
                 pendingGenUdid = null;
+                if (_genUdid != GENUDIDERROR)
+                    foreach (string metric in pendingMetrics) Send(metric);
+                pendingMetrics.Clear();
             }
     }
 
     void GetGenUdid() {
         // An empty stored string counts as no id and starts a request.
         string checkldGenUdid = PlayerPrefs.GetString(GENUDIDTITLE);
+        // A stored 0 turns off mobile-data sending; -1 means not yet chosen and keeps the default.
+        int checkForCarrierNetwork = PlayerPrefs.GetInt(SENDCARRIERTITLE, -1);
+        if (checkForCarrierNetwork == 0)
+            canSendOverCarrierNetwork = false;
         if (checkldGenUdid.Length > 0) {
             _genUdid = checkldGenUdid;
             return;
@@ -67,11 +74,6 @@ public class SendMetrics : MonoBehaviour {
         WWWForm form = CreateForm();
         form.AddField(METRICTITLE, GetGenUdidMess());
         pendingGenUdid = SendForm(form);
-        // A stored 0 turns off mobile-data sending; -1 means not yet chosen and keeps the default.
-        int checkForCarrierNetwork = PlayerPrefs.GetInt(SENDCARRIERTITLE, -1);
-        // This preference is read only when no id is stored.
-        if (checkForCarrierNetwork == 0)
-            canSendOverCarrierNetwork = false;
     }
 
     private string GetGenUdidMess() {
@@ -100,7 +102,7 @@ public class SendMetrics : MonoBehaviour {
         // Returns false when offline, on disallowed mobile data, or after the id request failed.
         if (CheckInternet() == false || use.genUdid == GENUDIDERROR) return false;
 
-        // With no id yet, metrics are only queued and the call still reports success.
+        // With no id yet, metrics are queued until the id arrives and the call still reports success.
         if (use.genUdid.Length <= 0) {
             use.AddPendingMetric(metric);
             return true;

@@ -157,10 +157,11 @@ public class ShootingGalleryControl : MonoBehaviour {
 		
 		// It was a duck, hurt it, see if it dies
 		d.Hit();
-		if(d.isDead)
+		if(!d.isDead)
 		{
-			d.KnockOut();
+			return;
 		}
+		d.KnockOut();
 		
 		// If it has a basket, add a basket
 		if(d.hasBasket)
@@ -170,7 +171,7 @@ public class ShootingGalleryControl : MonoBehaviour {
 			AddBasket();
 		}
 
-		// The duck's value is added on every hit, not only when it is knocked out.
+		// The duck's value is added when it is knocked out.
 		knockOutScore += d.value;
 	}
 	public void MoveDucks()

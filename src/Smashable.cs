@@ -12,6 +12,10 @@ public class Smashable : ChangeContextButton {
 		InputContext.ChangeContextOption(ContextButtonType.Smash, this, id);
 	}
 	
+	public void ContextButtonMessage(ContextButtonType contextType) {
+		if (contextType == ContextButtonType.Smash) Smash();
+	}
+	
 	public void Smash() {
 		// smashedVersion must be assigned. The copy takes this object's position and rotation.
 		GameObject smashedInstance = (GameObject)Instantiate(smashedVersion);

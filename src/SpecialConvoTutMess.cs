@@ -45,7 +45,7 @@ public class SpecialConvoTutMess : SpecialDraw
 			
 			Color originalColor = GUI.color;
 			if (doFlash)
-				GUI.color = new Color(1,1,1,Mathf.PingPong(GamePauser.time, flashRate));
+				GUI.color = new Color(1,1,1,Mathf.PingPong(GamePauser.time, flashRate) / flashRate);
 			
 			GUI.DrawTexture(aRect, arrow);
 			

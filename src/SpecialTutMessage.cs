@@ -50,7 +50,7 @@ public class SpecialTutMessage : SpecialDraw
 			
 			Color originalColor = GUI.color;
 			if (doFlash)
-				GUI.color = new Color(1,1,1,Mathf.PingPong(GamePauser.time, flashRate));
+				GUI.color = new Color(1,1,1,Mathf.PingPong(GamePauser.time, flashRate) / flashRate);
 			
 			GUI.DrawTexture(aRect, arrow);
 			

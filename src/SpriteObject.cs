@@ -121,8 +121,10 @@ public class SpriteObject : MonoBehaviour
                 }
 
                 _currentFrame += changed;
-                // At the last frame the counter resets; a non-looping animation then stops.
-                if (SetSpriteSheetPosition(animations[_currentAnimation], _currentFrame))
+                // Past the last frame a looping animation wraps to frame 0; a non-looping one stops
+                // at its last frame.
+                if (_loopCurrent) _currentFrame %= animations[_currentAnimation].frameLength;
+                if (SetSpriteSheetPosition(animations[_currentAnimation], _currentFrame) && !_loopCurrent)
                 {
                     _currentFrame = 0;
                     if (!_loopCurrent)
@@ -194,11 +196,12 @@ public class SpriteObject : MonoBehaviour
     {
         Vector3 zeroCamPos = Camera.main.transform.position;
         zeroCamPos.y = facingTransform.position.y;
+        zeroCamPos = (zeroCamPos - facingTransform.position).normalized;
 
         DirectionType check = _conDirecType;
 
-        // Compares each facing direction with the camera position flattened to the sprite's
-        // height; the smallest distance picks the facing.
+        // Compares each facing direction with the direction to the camera flattened to the
+        // sprite's height; the smallest distance picks the facing.
         float dFront = Vector3.Distance(facingTransform.forward, zeroCamPos);
         float dLeft = Vector3.Distance(facingTransform.TransformDirection(-Vector3.right), zeroCamPos);
         float dRight = Vector3.Distance(facingTransform.right, zeroCamPos);

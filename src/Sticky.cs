@@ -13,7 +13,7 @@ public class Sticky : MonoBehaviour
 	
 	public void OnTriggerStay(Collider other)
 	{
-		// Only non-kinematic bodies are carried by the platform's last movement.
+		// Non-kinematic bodies and PlatformSticky riders are carried by the platform's last movement.
 		if ((other.attachedRigidbody!=null) && (!other.attachedRigidbody.isKinematic))
 		{
 			other.transform.position += moveDelta;
@@ -22,6 +22,7 @@ public class Sticky : MonoBehaviour
 		{
 			PlatformSticky ohter = other.gameObject.GetComponent<PlatformSticky>();
 			if (ohter == null) return;
+			other.transform.position += moveDelta;
 		}
 	}
 	

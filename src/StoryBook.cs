@@ -266,8 +266,8 @@ public class StoryBook : Menu {
 	
 		if(Mathf.Abs(curSwipeDist) >= minSwipeDist)
 		{
-			// A finger moving left gives a negative x delta.
-			swipeDirc = curSwipeDist < 0 ? SwipeDirection.Left : SwipeDirection.Right;
+			// A finger moving left gives a negative x delta and pulls in the next page from the right.
+			swipeDirc = curSwipeDist < 0 ? SwipeDirection.Right : SwipeDirection.Left;
 			didSwipe = true;
 			return true;
 		}

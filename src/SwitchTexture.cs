@@ -10,13 +10,12 @@ public class SwitchTexture : Response
 	
 	override public void DoThings()
 	{
-		// Swaps only on the first activation; a second call while active does nothing.
-		if (!isActive) ChangeMaterial();
+		ChangeMaterial();
 	}
 	
 	override public void StopThings()
 	{
-		if (toggle && isActive) ChangeMaterial();
+		if (toggle) ChangeMaterial();
 	}
 	
 	public void ChangeMaterial()

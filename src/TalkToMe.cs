@@ -12,7 +12,7 @@ public class TalkToMe : Response
 			FindPlayer();
 		if (player != null)
 			player.StartTalking(this);
-		
+		TalkingCamera.SetTargetAndActivate(transform);
 	}
 	
 	override public void StopThings()
@@ -20,6 +20,7 @@ public class TalkToMe : Response
 		// Stopping only reaches a player found by an earlier start.
 		if (player != null)
 			player.StopTalking(this);
+		TalkingCamera.ClearTargetAndDeactivate(transform);
 	}
 	
 	private void FindPlayer()

@@ -78,9 +78,11 @@ public class TalkingCamera : Action {
 	}
 
 	void LockPlayerControls () {
+		if (PlayerMarker.player) PlayerMarker.player.GetComponent<BehaviourControl>().LockCharacter();
 	}
 
 	void UnlockPlayerControls () {
+		if (PlayerMarker.player) PlayerMarker.player.GetComponent<BehaviourControl>().UnlockCharacter();
 	}
 
 	/// <summary>

@@ -98,8 +98,10 @@ public class TargetSelect : MonoBehaviour
 	{
 		if (bc == null) {return false;}
 		
+		SpriteObject so = bc.GetComponent<SpriteObject>();
 		for (int i = 0; i < canTarget.Length; ++i)
 		{
+			if (so != null && so.spriteType == canTarget[i]) {return true;}
 		}
 		
 		return false;

@@ -28,6 +28,7 @@ public class ThrowBanana : Action {
 	public void ThrowIt(BehaviourControl it) {
 		if (it == null) return;
 		
+		it.transform.position = transform.position;
 		Vector3 dirc = (targetSelect != null && targetSelect.hasTarget) ? (targetSelect.targetPosition - it.position).normalized : behaviourControl.forward;
 		// A target behind the thrower, over 90 degrees off forward, is ignored in favour of
 		// forward.
@@ -35,7 +36,6 @@ public class ThrowBanana : Action {
 			dirc = behaviourControl.forward;
 		}
 		
-		it.transform.position = transform.position;
 		ThrownItem thrown = (ThrownItem) it.GetAction(typeof(ThrownItem));
 		// Thrown from one unit above the thrower's position.
 		Ray ray = new Ray(behaviourControl.position + Vector3.up, dirc);

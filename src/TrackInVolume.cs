@@ -15,7 +15,7 @@ public class TrackInVolume : Response
 		Vector3 targetPos = transform.position+transform.forward;
 		if (targets.Count>0)
 			targetPos = GetTargetPos();
-		MathBits.SmoothLookAt(transform, targetPos, 10);
+		MathBits.SmoothLookAt(transform, targetPos - transform.position, 10);
 	}
 	
 	public Vector3 GetTargetPos()
@@ -32,7 +32,7 @@ public class TrackInVolume : Response
 	/// <summary>
 	/// Colliders under one rigidbody are stored by that body, so a body can appear more than once.
 	/// </summary>
-	public void OnEnterTrigger(Collider other)
+	public void OnTriggerEnter(Collider other)
 	{
 		Transform bodyPart = other.transform;
 		if (other.attachedRigidbody!=null) bodyPart = other.attachedRigidbody.transform;
@@ -43,7 +43,7 @@ public class TrackInVolume : Response
 	/// <summary>
 	/// Removes one matching entry, pairing up with each enter.
 	/// </summary>
-	public void OnExitTrigger(Collider other)
+	public void OnTriggerExit(Collider other)
 	{
 		Transform bodyPart = other.transform;
 		if (other.attachedRigidbody!=null) bodyPart = other.attachedRigidbody.transform;

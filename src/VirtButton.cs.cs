@@ -85,9 +85,9 @@ public class VirtButton : MonoBehaviour
 		}
 		else
 		{
-			// A touch that slides onto the button counts as a fresh press once, on the first Moved
-			// frame while not already down.
-			_isDown = touch.phase == TouchPhase.Began || (touch.phase == TouchPhase.Moved && !isDown);
+			// A touch that slides onto the button counts as a fresh press once, on the first tracked
+			// frame.
+			_isDown = touch.phase == TouchPhase.Began || (touch.phase == TouchPhase.Moved && !isHold);
 			_isHold = true;
 		}
 	}

@@ -83,8 +83,7 @@ public class WhiteOut : Action {
 		if (!isActive) return;
 		
 		health -= bullet.damage;
-		// Only strictly negative health locks; exactly zero does not.
-		if (health < 0) {
+		if (health <= 0) {
 			LockActions();
 			playedGetUp = true;
 		}

@@ -99,9 +99,11 @@ namespace UnityEngine
 		public class Drawn
 		{
 			public string kind, text, style;
-			public Rect rect;
+			public Rect rect, clip; // clip: the visible area of the group or scroll view it was drawn in
 			public Texture image;
 			public Color color;
+			public int fontSize;
+			public Matrix4x4 matrix; // the GUI matrix it was drawn with (rotation)
 			public override string ToString() { return kind + " " + rect + " '" + text + "' style=" + style; }
 		}
 
@@ -175,7 +177,7 @@ namespace UnityEngine
 				Vector3 p = matrix.MultiplyPoint3x4(new Vector3(offset.x + r.x + (i % 2) * r.width, offset.y + r.y + (i / 2) * r.height, 0f));
 				x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
 			}
-			drawn.Add(new Drawn { kind = kind, rect = new Rect(x0, y0, x1 - x0, y1 - y0), text = text, image = image, style = style == null ? null : style.name, color = color });
+			drawn.Add(new Drawn { kind = kind, rect = new Rect(x0, y0, x1 - x0, y1 - y0), text = text, image = image, style = style == null ? null : style.name, fontSize = style == null ? 0 : style.fontSize, color = color, clip = clip, matrix = matrix });
 		}
 
 		// True (once per click) when a click of this frame lies inside r, in the input pass only.

@@ -46,7 +46,7 @@ namespace UnityEngine
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			float d = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (d < 1e-15f) return 0f;
+			if (d < 1e-15f) return 90f; // the 4.x engine: a zero vector is at right angles
 			return MathF.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
 		}
 

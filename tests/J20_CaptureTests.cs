@@ -1,0 +1,88 @@
+using UnityEngine;
+using Xunit;
+using static J18_ShootingTests;
+using static J19_HealthKnockOutTests;
+
+public class J20_CaptureTests {
+	static GameObject Cage() { return Prefab("Cage").AddComponent<CaptureCage>().gameObject; }
+	static Capture Catcher() {
+		var bc = Char("Player", new Vector3(0, 1.05f, 0), CharacterType.Main, true);
+		var trig = bc.gameObject.AddComponent<SphereCollider>();
+		trig.isTrigger = true;
+		trig.radius = 2f;
+		var cap = Act<Capture>(bc);
+		cap.canCapture = new[] { CharacterType.Chimp };
+		cap.cage = Cage();
+		cap.audioSource = bc.gameObject.AddComponent<AudioSource>();
+		Act<InputContext>(bc);
+		World.Add<Inventory>("Inventory").startingItems = new StoreObject[0];
+		return cap;
+	}
+	static KnockOut Chimp(Vector3 pos) { return KO(Char("Chimp", pos, CharacterType.Chimp), new KnockOutItem { characterType = CharacterType.Main }); }
+
+	[Fact]
+	public void InteractOnAKnockedOutChimpCagesItAndCountsIt() {
+		World.New(); Ground();
+		var cap = Catcher();
+		var ko = Chimp(new Vector3(0, 1.05f, 2f));
+		World.Run(2);
+		Press("Interact");
+		Assert.Equal(CharacterState.Idle, cap.behaviourControl.state);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		World.Run(5);
+		Press("Interact");
+		Assert.Equal(CharacterState.Capture, cap.behaviourControl.state);
+		World.Run(100);
+		Assert.True(ko == null);
+		Assert.Equal(CharacterState.Idle, cap.behaviourControl.state);
+		Assert.Equal(1, Inventory.GetAmount(ItemType.Monkey));
+		Assert.Equal(1, Capture.playerCapture.captureList.cages[0].count);
+		Assert.NotNull(Object.FindObjectOfType(typeof(CaptureCage)));
+		World.Run(60);
+		Assert.Null(Object.FindObjectOfType(typeof(CaptureCage)));
+	}
+
+	[Fact]
+	public void AChimpWalkingInAsTheCaptureEndsIsNotCountedUncaged() {
+		World.New(); Ground();
+		var cap = Catcher();
+		var ko = Chimp(new Vector3(0, 1.05f, 2f));
+		var other = Chimp(new Vector3(20, 1.05f, 0));
+		World.Run(2);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		World.Run(2);
+		Input.SetButton("Interact", true);
+		World.Run(1);
+		Input.SetButton("Interact", false);
+		float end = GamePauser.time + cap.captureAnimLength;
+		while(GamePauser.time + 0.02f <= end) World.Run(1);
+		other.transform.position = new Vector3(-1.5f, 1.05f, 0);
+		World.Run(1);
+		Assert.NotEqual(CharacterState.Capture, cap.behaviourControl.state);
+		Assert.False(ko == null);
+		Assert.Equal(0, Inventory.GetAmount(ItemType.Monkey));
+		Assert.Empty(cap.captureList.cages);
+	}
+
+	[Fact]
+	public void ACharacterKnockedOutCagesItselfOnceAndDropsLoot() {
+		World.New(); Ground();
+		Char("Player", new Vector3(50, 1.05f, 50), CharacterType.Main, true);
+		World.Add<Inventory>("Inventory").startingItems = new StoreObject[0];
+		var loot = Prefab("Loot");
+		World.Add<DropClassHolder>("Drops").dropClasses = new[] { new DropClassHolder.DropClass { name = "Monkey", drops = new[] { new RandomDrop { prctChance = 100, items = new[] { loot } } } } };
+		var ko = Chimp(new Vector3(0, 1.05f, 0));
+		var self = Act<CaptureSelf>(ko.behaviourControl);
+		self.knockOut = ko;
+		self.cage = Cage();
+		self.dropItem = Act<DropItem>(ko.behaviourControl);
+		self.dropItem.dropClass = "Monkey";
+		World.Run(2);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		World.Run(3);
+		Assert.True(ko == null);
+		Assert.Equal(1, Inventory.GetAmount(ItemType.Monkey));
+		Assert.Single(GameObject.FindObjectsOfType(typeof(CaptureCage)));
+		Assert.Contains(Object.FindObjectsOfType(typeof(GameObject)), o => o.name == "Loot(Clone)");
+	}
+}

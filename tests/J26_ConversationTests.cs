@@ -1,0 +1,111 @@
+using UnityEngine;
+using Xunit;
+
+public class J26_ConversationTests {
+	class Counter : Response { public int n; public override void DoThings() { n++; } }
+	static BehaviourControl bc;
+	static ConversationTree tree;
+	static TalkToMe talk;
+	static ConversationEnded ended;
+	static TalkingCamera cam;
+	static Trigger Scene() {
+		var p = World.Make("Player", Vector3.zero);
+		p.AddComponent<PlayerMarker>();
+		bc = p.AddComponent<BehaviourControl>();
+		var ctx = p.AddComponent<InputContext>();
+		ctx.behaviourControl = bc;
+		ctx.contextButton.rect = new Rect(900, 600, 50, 50);
+		ctx.contextButton.ignoreGUIScale = true;
+		cam = World.Add<TalkingCamera>("Camera", new Vector3(0, 5, -10));
+		cam.overShoulderPoint = World.Make("Shoulder", new Vector3(1, 2, -2)).transform;
+		var npc = World.Make("Npc", new Vector3(4, 0, 4));
+		tree = npc.AddComponent<ConversationTree>();
+		tree.changeTo = ContextButtonType.Interact;
+		var bye = new ConversationButton { text = "Bye", isExit = true, exitCode = "BYE" };
+		var more = new ConversationPoint { message = "The bridge is out.", buttons = new[] { bye } };
+		tree.openingPoint = new ConversationPoint { message = "Hello monkey!", buttons = new[] { new ConversationButton { text = "Tell me more", point = more }, bye } };
+		talk = npc.AddComponent<TalkToMe>();
+		npc.AddComponent<ContextActivate>().responses = new Response[] { talk };
+		ended = npc.AddComponent<ConversationEnded>();
+		ended.waitingForCode = "BYE";
+		var stop = World.Add<SendDeactivate>("StopTalk");
+		stop.target = talk;
+		ended.responses = new Response[] { stop, World.Add<Counter>("Counter") };
+		var click = World.Make("Sfx", Vector3.zero).AddComponent<SFXHolder>();
+		click.sfx = new[] { new AudioClip { name = "ConversationButtonClick" } };
+		var volume = World.Add<Trigger>("Volume");
+		volume.responses = new Response[] { tree };
+		World.Run(1);
+		return volume;
+	}
+	static void Press(string text) { World.Click(GUI.drawn.Find(d => d.kind == "Button" && d.text == text).rect); }
+	static int Fired { get { return ((Counter)ended.responses[1]).n; } }
+
+	[Fact]
+	public void ContextButtonOpensTalkAnswersMoveAndExitFiresEnded() {
+		World.New();
+		Scene().Activate();
+		World.Click(new Vector2(925, 625));
+		World.Run(1);
+		Assert.NotNull(GUI.Find("Hello monkey!"));
+		Assert.Same(talk, bc.talkTarget);
+		Assert.True(bc.characterLock);
+		World.Run(60);
+		Assert.Equal(new Vector3(1, 2, -2), cam.transform.position);
+		Assert.True(Vector3.Angle(bc.transform.forward, new Vector3(1, 0, 1)) < 2f);
+		Press("Tell me more");
+		Assert.NotNull(GUI.Find("The bridge is out."));
+		Assert.Null(GUI.Find("Hello monkey!"));
+		Assert.Equal(1, tree.GetComponent<AudioSource>().oneShotCount);
+		Press("Bye");
+		World.Run(1);
+		Assert.Null(GUI.Find("The bridge is out."));
+		Assert.Equal(1, Fired);
+		Assert.Null(bc.talkTarget);
+		Assert.False(bc.characterLock);
+	}
+
+	// Only the awaited exit code fires; "0000" and an empty code are the same plain ending; a one-shot fires once.
+	[Theory]
+	[InlineData("BYE", "BYE", false, 2)]
+	[InlineData("NO", "BYE", false, 0)]
+	[InlineData("", "0000", false, 2)]
+	[InlineData("0000", "", false, 2)]
+	[InlineData("BYE", "BYE", true, 1)]
+	public void EndedFiresOnItsCode(string exitCode, string waiting, bool oneShot, int fires) {
+		World.New();
+		Scene();
+		ended.waitingForCode = waiting;
+		ended.oneShot = oneShot;
+		var start = World.Add<StartConversation>("Start");
+		start.conversation = tree;
+		tree.openingPoint.buttons[1].exitCode = exitCode;
+		for(int i = 0; i < 2; i++) {
+			start.Activate();
+			World.Run(1);
+			Press("Bye");
+		}
+		Assert.Equal(fires, Fired);
+	}
+
+	// StartConversation opens at once; a forced-read point types its text and shows answers only when full; a path button walks from the opening point.
+	[Fact]
+	public void StartConversationTypesForcedTextAndTraversesPath() {
+		World.New();
+		Scene();
+		var p = tree.openingPoint;
+		p.forceRead = true;
+		p.buttons[1] = new ConversationButton { text = "Again", traverseToOtherPoint = true, traversePath = new[] { 0 } };
+		var start = World.Add<StartConversation>("Start");
+		start.conversation = tree;
+		start.responsesToStart = new Response[] { talk };
+		start.Activate();
+		World.Run(3);
+		Assert.Null(GUI.Find("Hello monkey!"));
+		Assert.Null(GUI.drawn.Find(d => d.text == "Again"));
+		Assert.Same(talk, bc.talkTarget);
+		World.Run(20);
+		Press("Again");
+		Assert.NotNull(GUI.Find("The bridge is out."));
+	}
+}
