@@ -12,9 +12,34 @@ public class Fear : Action
 	/// </summary>
 	public SpriteType[] afraidOf = new SpriteType[]{ SpriteType.Unknown};
 	public float fearLength = 5.0f;
+	private float fearTime = -1;
+	private Vector3 fleeDirc = Vector3.forward;
 	
+	// A character without a SpriteObject counts as Unknown. The frightened one runs straight away
+	// from it for fearLength, then wanders again.
 	public void CharacterApproach(BehaviourControl so)
 	{	
+		if(!isActive || so == null) return;
+		SpriteObject sprite = so.GetComponent<SpriteObject>();
+		if(!IsAfraidOf(sprite != null ? sprite.spriteType : SpriteType.Unknown)) return;
+		fleeDirc = behaviourControl.position - so.position;
+		fleeDirc.y = 0;
+		fearTime = GamePauser.time + fearLength;
+		if(wander != null) wander.Deactivate();
+		if(itemInteract != null) itemInteract.BeAfraid();
+	}
+	
+	public void Update()
+	{
+		if(fearTime < 0 || !CanDoAction()) return;
+		if(fearTime < GamePauser.time)
+		{
+			fearTime = -1;
+			FlattenRotation();
+			if(wander != null) wander.Activate();
+			return;
+		}
+		behaviourControl.moveController.MoveCharacter(fleeDirc, true, true, false);
 	}
 	
 	public bool IsAfraidOf(SpriteType spriteType)

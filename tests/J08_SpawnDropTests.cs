@@ -30,7 +30,7 @@ public class J08_SpawnDropTests {
 		World.New();
 		var items = new[] { Prefab("Apple"), Prefab("Pear") };
 		var rnd = World.Add<SpawnRandomItem>("Rnd"); rnd.randomItems = items; rnd.spawnPoint = World.Make("P", Vector3.zero).transform;
-		var car = Prefab("Car"); car.SetActive(false); car.AddComponent<PathCar>();
+		var car = Prefab("Car"); car.AddComponent<PathCar>().enabled = false;
 		var path = World.Add<BezierPath>("Path");
 		var along = World.Add<SpawnRandomAlongPath>("Along"); along.randomItems = new[] { car }; along.bezierPath = path;
 		var ammo = Prefab("Shot");

@@ -10,7 +10,9 @@ public class J16_BlockPushTests {
 		box.size = Vector3.one * 3; box.center = Vector3.up * 1.5f;
 		var blocker = World.Make("Blocker", pos);
 		blocker.transform.parent = go.transform;
+		blocker.layer = 2;
 		var pb = go.AddComponent<PushBlock>();
+		pb.blocksPush = ~(4 | 1 << 8);
 		pb.moveBlocker = blocker.AddComponent<BoxCollider>();
 		pb.moveBlocker.size = Vector3.zero;
 		pb.dustParticles = go.AddComponent<ParticleSystem>();
@@ -25,6 +27,7 @@ public class J16_BlockPushTests {
 		P.Box(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
 		var hands = new GameObject("Hands");
 		var bc = P.Player(new Vector3(0, 0, 0.95f), hands);
+		bc.gameObject.layer = 8;
 		var bg = hands.AddComponent<BlockGrabber>();
 		bg.behaviourControl = bc;
 		var block = Block(new Vector3(0, 0, 3));

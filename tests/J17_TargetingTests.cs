@@ -7,7 +7,7 @@ public class J17_TargetingTests {
 		var cam = World.Make("Camera", new Vector3(0, 3, -6));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		Char("Player", new Vector3(0, 1.05f, 0), CharacterType.Main, true);
+		World.Add<InputMovePad>("Pad").behaviourControl = Char("Player", new Vector3(0, 1.05f, 0), CharacterType.Main, true);
 		var z = ZTargeting.use;
 		z.reticle = new Texture2D(8, 8);
 		z.blocksTarget = 1 << 9;

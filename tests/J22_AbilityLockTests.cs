@@ -29,7 +29,7 @@ public class J22_AbilityLockTests {
 		World.Run(20);
 		Assert.True(bc.position.z > 0.5f);
 		var one = Resp<ToggleCharacterAbility>(ToggleType.Toggle);
-		one.ability = "MoveController";
+		one.ability = "InputMovePad";
 		one.Activate();
 		float z = bc.position.z;
 		World.Run(10);

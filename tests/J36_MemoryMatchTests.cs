@@ -67,9 +67,11 @@ public class J36_MemoryMatchTests {
 	[Fact]
 	public void ShuffleCardKeepsFoundPairsAndGameCanBeWon() {
 		var m = Game(3, MatchAction.Shuffle);
-		int i = 0;
-		while(i < 7 && !GUI.drawn.Any(d => d.kind == "Box" && d.image.name == "extra")) Flip(m, i++);
-		Assert.Equal(7, Backs() + Ups());
+		var f = new List<Texture>();
+		while(f.Count < 7 && !GUI.drawn.Any(d => d.kind == "Box" && d.image.name == "extra")) f.Add(Flip(m, f.Count));
+		int i = f.Count, found = Enumerable.Range(0, (i - 1) / 2).Count(k => f[2 * k] == f[2 * k + 1]);
+		Assert.Equal(1 + 2 * found, Ups());
+		Assert.Equal(6 - 2 * found, Backs());
 		int flips = i + Play(m, 7);
 		Assert.EndsWith(" Card Flips: " + flips, GUI.Find("Your Time: ").text);
 	}

@@ -136,9 +136,9 @@ public class J38_RailShooterTests {
 		bank.pathCar = car; bank.idle = "Idle"; bank.left = "Left"; bank.right = "Right"; bank.bankMultiple = 10f;
 		World.Run(50);
 		Assert.True(anim.IsPlaying("Idle"));
-		Assert.True(anim[on].weight > 0.3f, anim[on].weight + "");
+		Assert.True(anim[on].weight > 0.3f);
 		Assert.Equal(0f, anim[off].weight);
-		Assert.True(car.bankTransform.localEulerAngles.z * mirror is > 0f and < 90f || car.bankTransform.localEulerAngles.z * mirror < -270f, car.bankTransform.localEulerAngles + " " + car.normalizedBank);
+		Assert.True(car.bankTransform.localEulerAngles.z * mirror is > 0f and < 90f || car.bankTransform.localEulerAngles.z * mirror < -270f);
 	}
 
 	[Fact]
