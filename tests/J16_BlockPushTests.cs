@@ -52,7 +52,7 @@ public class J16_BlockPushTests {
 		Input.SetTouches();
 		World.Run(40);
 		Assert.Equal(new Vector3(0, 0, 3), block.transform.position);
-		Assert.False(lit.activeSelf);
+		Assert.False(pad.isActive);
 		Input.SetButton("Interact", true); World.Run(1); Input.SetButton("Interact", false);
 		World.Run(1);
 		Assert.Equal(CharacterState.Idle, bc.state);

@@ -198,7 +198,11 @@ namespace UnityEngine {
 			foreach(Collider c in Engine.ActiveComponents<Collider>()) {
 				if(!c.enabled || (mask & (1 << c.gameObject.layer)) == 0) continue;
 				Shape sh = c.GetShape();
-				if(!RayShape(sh, origin, d, radius, out float t) || t > maxDistance) continue;
+				if(!RayShape(sh, origin, d, radius, out float t) || t > maxDistance) {
+					// SphereCastAll reports what the sphere overlaps at its start: distance 0, zero point.
+					if(all && radius > 0f && sh.SignedDistance(origin) < radius) hits.Add(new RaycastHit { normal = -d, collider = c });
+					continue;
+				}
 				Vector3 x = origin + d * t, n = sh.Normal(x);
 				if(sh.kind == 2 && radius <= 0f) n = sh.Normal(sh.Core(x));
 				var hit = new RaycastHit { point = radius > 0f ? x - n * radius : x, normal = n, distance = t, collider = c };
@@ -243,7 +247,7 @@ namespace UnityEngine {
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask);
 		}
-		// Colliders the sphere already overlaps where it starts are not reported.
+		// Colliders the sphere already overlaps where it starts come first at distance 0.
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) {
 			return Cast(origin, radius, direction, maxDistance, layerMask, true).ToArray();
 		}
