@@ -103,7 +103,7 @@ public class J33_EnemiesTests {
 		s.webRenderer = bc.gameObject.AddComponent<LineRenderer>();
 		s.tooCloseRange = 2f;
 		s.blocksSight = 1 << 9;
-		for(int i=0;i<20;i++){World.Run(5); System.Console.WriteLine("S " + bc.state + " " + bc.position+ " " + player.health);}
+		World.Run(100);
 		Assert.Equal(1.05f, bc.position.y, 1);
 		Assert.InRange(player.health, 1, 89);
 		Assert.Equal(s.webEndPiece.position, s.webRenderer.positions[0]);
