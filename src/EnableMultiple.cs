@@ -6,6 +6,13 @@ public class EnableMultiple : EnableObject
 	public Renderer[] rends = new Renderer[0];
 	public Collider[] cols = new Collider[0];
 	
+	protected override void Toggle()
+	{
+		Renderer r = System.Array.Find(rends, x => x != null);
+		Collider c = System.Array.Find(cols, x => x != null);
+		SetEnable(r != null ? !r.enabled : c != null && !c.enabled);
+	}
+	
 	/// <summary>
 	/// Null slots in either array are skipped, so partly filled arrays are allowed.
 	/// </summary>

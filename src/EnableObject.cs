@@ -34,7 +34,7 @@ public class EnableObject : Response
 	/// The renderer's state drives the toggle; the collider is only consulted when there is no
 	/// renderer.
 	/// </summary>
-	private void Toggle()
+	protected virtual void Toggle()
 	{
 		if (rend != null)
 		{

@@ -84,8 +84,9 @@ public class MakeMonkeyDo : Interactable
 			RemoveUser(user.behaviourControl);
 		else {
 			curItemInt.RemoveItem();
-			if (nextChainLink != null)
-				curItemInt.InteractableNear(nextChainLink);
+			Interactable next = nextChainLink;
+			if (next != null)
+				curItemInt.InteractableNear(next);
 		}
 	}
 	

@@ -10,7 +10,7 @@ public class RemoveAllItem : Response {
 		if (amount <= 0) {
 			return;
 		}
-		Inventory.AddItem(itemType, -amount, true, false);
+		Inventory.AddItem(itemType, -amount, false, false);
 	}
 
 }

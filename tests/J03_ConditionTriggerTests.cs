@@ -65,4 +65,37 @@ public class J03_ConditionTriggerTests {
 		wheel.transform.localEulerAngles = new Vector3(0, 20, 0); DamageCounter.score = 0; World.Run(1);
 		Assert.Equal(20, DamageCounter.score);
 	}
+
+	// The player's state, pose, ground, facing, targeting and item buttons drive their triggers.
+	[Fact]
+	public void PlayerConditionsFollowThePlayer() {
+		World.New(); J19_HealthKnockOutTests.Ground();
+		var ib = J18_ShootingTests.Shooter(); J18_ShootingTests.Items().itemImages = new Texture2D[64];
+		var bc = ib.behaviourControl;
+		var chimp = J19_HealthKnockOutTests.Char("Chimp", new Vector3(0, 1.05f, 3), CharacterType.Chimp);
+		chimp.gameObject.AddComponent<TargetMarker>();
+		J11_PlayerMovementTests.Cam(new Vector3(0, 3, -6), Vector3.zero);
+		ZTargeting.use.blocksTarget = 1 << 9;
+		var st = World.Add<PlayerInState>("St"); st.state = CharacterState.Stun;
+		var pg = World.Add<PlayerIsGrounded>("PG");
+		var cg = World.Add<CharacterIsGrounded>("CG"); cg.target = chimp; cg.toggle = false;
+		var look = World.Add<PlayerLookingAtMe>("Look", new Vector3(0, 5, 5));
+		var mp = World.Add<MatchPlayerPosRot>("MP", new Vector3(2, 1.05f, 0)); mp.transform.rotation = Quaternion.Euler(0, 90, 0);
+		var has = World.Add<TargetingCheck>("Has");
+		var lk = World.Add<TargetingCheck>("Lk"); lk.fireIfHasTarget = false; lk.fireIfIsTargeting = true;
+		var any = World.Add<ItemButtonCheck>("Any"); any.item = ItemType.Burger;
+		var one = World.Add<ItemButtonCheck>("One"); one.item = ItemType.Burger; one.checkSpecific = true;
+		World.Run(3);
+		Assert.True(pg.isActive && cg.isActive && look.isActive && has.isActive);
+		Assert.False(st.isActive || mp.isActive || lk.isActive || any.isActive);
+		bc.ChangeState(CharacterState.Stun); bc.transform.position = new Vector3(2, 1.05f, 0); bc.transform.rotation = mp.transform.rotation;
+		World.Run(2);
+		Assert.True(st.isActive && mp.isActive); Assert.False(look.isActive);
+		bc.ChangeState(CharacterState.Idle, true); bc.transform.rotation = Quaternion.identity; InputItemButtons.SetButtonItem(1, ItemType.Burger);
+		J18_ShootingTests.Press("Target");
+		Assert.True(lk.isActive && any.isActive); Assert.False(has.isActive || one.isActive || st.isActive);
+		InputItemButtons.SetButtonItem(0, ItemType.Burger);
+		bc.moveController.Throw(new Vector3(0, 8, 0)); chimp.moveController.Throw(new Vector3(0, 8, 0)); World.Run(5);
+		Assert.False(pg.isActive || mp.isActive); Assert.True(cg.isActive && one.isActive);
+	}
 }

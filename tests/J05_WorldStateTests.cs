@@ -116,4 +116,23 @@ public class J05_WorldStateTests {
 		k.killMyRoot = true; k.Activate(); World.Run(1);
 		Assert.True(root == null);
 	}
+
+	// EnableMultiple's toggle flips its arrays on each edge; the follow camera's scripts are locked.
+	[Fact]
+	public void MultipleToggleAndFollowCameraLock() {
+		World.New();
+		var cam = J11_PlayerMovementTests.Cam(new Vector3(0, 3, -6), Vector3.zero);
+		var agent = cam.gameObject.AddComponent<CameraAgent>(); agent.target = J11_PlayerMovementTests.Player(Vector3.zero);
+		var drag = cam.gameObject.AddComponent<DragCamera>();
+		var lamp = World.Make("Lamp", Vector3.zero);
+		var t = World.Add<Trigger>("T");
+		var em = Resp<EnableMultiple>(t); em.toggleType = ToggleType.Toggle;
+		em.rends = new Renderer[] { null, lamp.AddComponent<MeshRenderer>() }; em.cols = new Collider[] { lamp.AddComponent<BoxCollider>() };
+		Resp<LockFollowCamera>(t).toggleType = ToggleType.TurnOff;
+		World.Run(2);
+		t.Activate(); World.Run(1);
+		Assert.False(lamp.GetComponent<MeshRenderer>().enabled || lamp.GetComponent<BoxCollider>().enabled || agent.enabled || drag.enabled);
+		t.Deactivate(); World.Run(1);
+		Assert.True(lamp.GetComponent<MeshRenderer>().enabled && lamp.GetComponent<BoxCollider>().enabled);
+	}
 }

@@ -91,4 +91,58 @@ public class J06_CarryMotionTests {
 		st.Activate();
 		Assert.Equal(CharacterState.Stun, bc.state);
 	}
+
+	// The player responses find the player; the camera is carried, handed back and moved.
+	[Fact]
+	public void PlayerResponsesFindThePlayer() {
+		World.New();
+		var bc = Monkey(Vector3.zero); bc.gameObject.AddComponent<PlayerMarker>();
+		var cam = J11_PlayerMovementTests.Cam(new Vector3(0, 3, -6), Vector3.zero);
+		var rig = World.Make("Rig", Vector3.zero); cam.transform.parent = rig.transform;
+		var car = World.Make("Car", new Vector3(10, 0, 0));
+		var gc = car.AddComponent<GrabCamera>(); var gp = car.AddComponent<GrabPlayer>();
+		var mc = World.Add<MoveCameraToPoint>("MC"); mc.point = World.Make("Up", new Vector3(4, 5, 0)).transform; mc.speed = 10;
+		var mp = World.Add<MovePlayerToPoint>("MP"); mp.point = World.Make("Spot", new Vector3(3, 0, 0)).transform;
+		var look = World.Add<LookAtPlayer>("Statue", new Vector3(3, 0, 10));
+		var circ = World.Add<SetAtClosestOnCircleToPlayer>("Circ"); circ.center = World.Make("C", new Vector3(3, 0, 5)).transform; circ.radius = 2;
+		World.Run(2);
+		gc.Activate(); gp.Activate();
+		Assert.Same(car.transform, cam.transform.parent); Assert.Same(car.transform, bc.transform.parent);
+		gc.Deactivate(); gp.Deactivate();
+		Assert.Same(rig.transform, cam.transform.parent); Assert.Null(bc.transform.parent);
+		foreach(Response r in new Response[] { mc, mp, look, circ }) r.Activate();
+		World.Run(100);
+		Assert.Equal(3f, bc.position.x, 1); Assert.True(Vector3.Distance(cam.transform.position, mc.point.position) < 0.25f);
+		Assert.True(Vector3.Angle(look.transform.forward, Vector3.back) < 1f);
+		Assert.True(Vector3.Distance(circ.transform.position, new Vector3(3, 0, 3)) < 0.05f);
+		var thr = World.Add<ThrowPlayer>("Geyser", new Vector3(3, 0, -1)); thr.throwUp = 5f; thr.throwBack = 5f;
+		thr.Activate(); World.Run(10);
+		Assert.True(bc.position.z > 0.5f && bc.position.y > 0.5f);
+		var st = World.Add<SetPlayerState>("Stun"); st.state = CharacterState.Stun; st.Activate();
+		Assert.Equal(CharacterState.Stun, bc.state);
+	}
+
+	// A platform ping-pongs over its points or stops at the last; a claw grabs the body in front by its root.
+	[Fact]
+	public void PlatformPatrolsAndClawGrabsBodyRoot() {
+		World.New();
+		var pts = new[] { World.Make("A", new Vector3(0, 0, 10)).transform, World.Make("B", new Vector3(4, 0, 10)).transform, World.Make("C", new Vector3(4, 0, 14)).transform };
+		var back = World.Add<MoveOverPointsOverTime>("Back"); back.points = pts; back.speed = 2f;
+		var stop = World.Add<MoveOverPointsOverTime>("Stop"); stop.points = pts; stop.speed = 2f; stop.pingPong = false;
+		var claw = World.Add<GrabObjectForward>("Claw", new Vector3(20, 1, 0));
+		var crate = World.Make("Crate", new Vector3(20, 1, 1.5f)); crate.AddComponent<Rigidbody>().isKinematic = true;
+		var lid = World.Make("Lid", crate.transform.position); lid.transform.parent = crate.transform; lid.AddComponent<BoxCollider>();
+		World.Run(1);
+		back.Activate(); stop.Activate(); World.Run(75);
+		Assert.True(Vector3.Distance(back.transform.position, new Vector3(3, 0, 10)) < 0.05f && Vector3.Angle(back.transform.forward, Vector3.right) < 1f);
+		World.Run(175);
+		Assert.True(Vector3.Distance(back.transform.position, new Vector3(4, 0, 12)) < 0.05f && Vector3.Angle(back.transform.forward, Vector3.back) < 1f);
+		Assert.Equal(pts[2].position, stop.transform.position); Assert.True(stop.reachedEnd);
+		claw.Activate();
+		Assert.Same(claw.transform, crate.transform.parent);
+		var mo = World.Add<MoveObjectToPoint>("Drop"); mo.target = claw.transform; mo.point = pts[0]; mo.instant = true; mo.Activate();
+		Assert.True(Vector3.Distance(crate.transform.position, new Vector3(0, 0, 11.5f)) < 0.01f); Assert.False(mo.isActive);
+		claw.Deactivate();
+		Assert.Null(crate.transform.parent);
+	}
 }

@@ -108,4 +108,16 @@ public class J07_AnimationEffectsTests {
 		Assert.Equal(new Vector3(1, 2, 3), ex.transform.position);
 		Assert.Equal(50, ex.GetComponent<ParticleSystem>().emitted);
 	}
+
+	// With no target set, the clip plays on the player's own animation.
+	[Fact]
+	public void ForcedClipPlaysOnThePlayer() {
+		World.New();
+		var bc = J19_HealthKnockOutTests.Char("Player", new Vector3(0, 1.05f, 0), CharacterType.Main, true);
+		bc.animControl.anim.AddClip("Dance", 1f);
+		var fa = World.Add<ForcePlayerAnimation>("FA"); fa.animationName = "Dance";
+		World.Run(1);
+		fa.Activate(); World.Run(1);
+		Assert.True(bc.animControl.anim.IsPlaying("Dance"));
+	}
 }

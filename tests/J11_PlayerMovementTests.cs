@@ -171,4 +171,18 @@ public class J11_PlayerMovementTests {
 		Assert.Equal(3, peaks.Count);
 		Assert.True(peaks[0] > peaks[1] && peaks[1] > peaks[2] && peaks[2] > 0.05f, string.Join(",", peaks));
 	}
+
+	[Fact]
+	public void WalkingIntoALightBodyPushesItAlong() {
+		World.New();
+		Box(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+		var bc = Player(Vector3.zero);
+		bc.gameObject.AddComponent<PushRigidbody>();
+		var crate = Box(new Vector3(0, 2.5f, 2), new Vector3(1, 5, 1));
+		var rb = crate.AddComponent<Rigidbody>();
+		rb.mass = 0.1f;
+		World.Run(3);
+		Drive(bc, Vector3.forward, 60);
+		Assert.True(crate.transform.position.z > 2.5f && Mathf.Abs(crate.transform.position.x) < 0.01f);
+	}
 }

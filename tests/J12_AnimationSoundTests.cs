@@ -75,4 +75,27 @@ public class J12_AnimationSoundTests {
 		Assert.True(bc.position.x > 4.5f);
 		Assert.Equal(2, src.oneShotCount);
 	}
+
+	[Fact]
+	public void AHitWhileWalkingPlaysOnItsMixLayerOverTheWalk() {
+		World.New();
+		P.Box(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+		var bc = P.Player(Vector3.zero);
+		var anim = bc.gameObject.AddComponent<Animation>();
+		foreach(var n in new[] { "Idle", "Walk", "Hit" }) anim.AddClip(n, 1f);
+		var ac = bc.animControl = bc.gameObject.AddComponent<AnimationControl>();
+		ac.behaviourControl = bc; ac.anim = anim;
+		var spine = World.Make("Spine", Vector3.up).transform;
+		spine.parent = bc.transform;
+		ac.oneShotMixTrans = new[] { new MixTransform { name = "Hit", mixTransforms = new[] { spine } } };
+		var ko = bc.gameObject.AddComponent<KnockOut>();
+		ko.behaviourControl = bc;
+		ko.knockOutItems = new[] { new KnockOutItem { characterType = CharacterType.Chimp } };
+		World.Run(3);
+		P.Drive(bc, Vector3.forward, 5);
+		bc.gameObject.BroadcastMessage("CharacterAttack", new CharacterAttackInfo(CharacterType.Chimp, 10, bc.position));
+		P.Drive(bc, Vector3.forward, 1);
+		Assert.True(anim.IsPlaying("Hit") && anim.IsPlaying("Walk"));
+		Assert.Equal(10, anim["Hit"].layer);
+	}
 }

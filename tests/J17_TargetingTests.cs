@@ -93,4 +93,43 @@ public class J17_TargetingTests {
 		Assert.True(blocks[1].isActive);
 		Assert.False(blocks[2].isActive);
 	}
+
+	[Fact]
+	public void IndicatorBonesSitOnTheGroundBelowOrAtItsHeightAndHoldWhilePaused() {
+		World.New(); Ground();
+		J11_PlayerMovementTests.Box(new Vector3(3, 0.5f, 0), new Vector3(2, 1, 2));
+		var ti = World.Add<TargetIndicator>("Indicator", Vector3.up);
+		Transform a = World.Make("A", new Vector3(0, 3, 0)).transform, b = World.Make("B", new Vector3(3, 3, 0)).transform, c = World.Make("C", new Vector3(0, 3, 500)).transform;
+		ti.bones = new[] { a, null, b, c };
+		World.Run(1);
+		Assert.Equal(new[] { 0.2f, 1.2f, 1f }, new[] { a.position.y, b.position.y, c.position.y });
+		GamePauser.Pause();
+		a.position = Vector3.up * 3;
+		World.Run(1);
+		Assert.Equal(3f, a.position.y);
+	}
+
+	[Fact]
+	public void TrackerKnowsTheNearestMarkerInItsTriggerAndForgetsLeftOrDestroyedOnes() {
+		World.New(); Ground();
+		var t = World.Add<TargetTracker>("Tracker", Vector3.up);
+		var s = t.gameObject.AddComponent<SphereCollider>();
+		s.isTrigger = true; s.radius = 3;
+		t.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		var body = World.Add<TargetMarker>("Body", new Vector3(0, 1, 2));
+		body.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		var part = World.Make("Part", body.transform.position);
+		part.transform.parent = body.transform;
+		part.AddComponent<BoxCollider>();
+		var near = World.Add<TargetMarker>("Near", new Vector3(1, 1, 0));
+		near.gameObject.AddComponent<BoxCollider>();
+		World.Run(2);
+		Assert.Same(near, t.nearest);
+		Object.Destroy(near.gameObject);
+		World.Run(1);
+		Assert.Same(body, t.nearest);
+		body.transform.position = new Vector3(0, 1, 20);
+		World.Run(2);
+		Assert.False(t.hasTarget);
+	}
 }

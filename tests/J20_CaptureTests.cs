@@ -85,4 +85,32 @@ public class J20_CaptureTests {
 		Assert.Single(GameObject.FindObjectsOfType(typeof(CaptureCage)));
 		Assert.Contains(Object.FindObjectsOfType(typeof(GameObject)), o => o.name == "Loot(Clone)");
 	}
+
+	[Fact]
+	public void AutoCatcherChasesOnlyADownedTargetTakesItThenReturnsToRest() {
+		World.New(); Ground();
+		Char("Player", new Vector3(50, 1.05f, 50), CharacterType.Main, true);
+		var ko = Chimp(new Vector3(0, 1.05f, 6));
+		var ac = Act<AutoCatch>(Char("Catcher", Vector3.up, CharacterType.Main));
+		ac.restPoint = World.Make("Rest", new Vector3(-3, 1, 0)).transform;
+		ac.targets = new[] { null, ko };
+		World.Run(100);
+		Assert.True(Vector3.Distance(ac.restPoint.position, ac.transform.position) < 0.1f);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		for(int i = 0; i < 150 && ko; i++) World.Run(1);
+		Assert.True(ko == null);
+		Vector3 at = ac.transform.position;
+		World.Run(45);
+		Assert.Equal(at, ac.transform.position);
+		World.Run(150);
+		Assert.True(Vector3.Distance(ac.restPoint.position, ac.transform.position) < 0.1f);
+	}
+
+	[Fact]
+	public void CapturesAreCountedPerCharacterType() {
+		var list = new CaptureList();
+		foreach(var t in new[] { CharacterType.Chimp, CharacterType.Gorilla, CharacterType.Chimp }) list.TrackCapture(t);
+		Assert.Equal(new[] { 2, 1 }, System.Array.ConvertAll(list.cages, m => m.count));
+		Assert.Equal(CharacterType.Gorilla, list.cages[1].characterType);
+	}
 }

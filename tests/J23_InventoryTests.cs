@@ -100,4 +100,24 @@ public class J23_InventoryTests {
 		World.Run(1);
 		Assert.Equal(active, check.isActive);
 	}
+
+	// Taking a never-shown starting stack away does not play the "you got the thing" showcase.
+	[Fact]
+	public void RemovingAnUnseenStackShowsNoShowcase() {
+		World.New();
+		var inv = Player(new StoreObject(ItemType.Keys, 3));
+		var got = inv.gameObject.AddComponent<GotTheThing>();
+		var bc = got.behaviourControl = inv.gameObject.AddComponent<BehaviourControl>();
+		var ac = bc.animControl = inv.gameObject.AddComponent<AnimationControl>();
+		ac.behaviourControl = bc;
+		ac.anim = inv.gameObject.AddComponent<Animation>();
+		World.Add<Camera>("Camera").tag = "MainCamera";
+		got.displayPos = inv.transform;
+		inv.gotTheThing = got;
+		var remove = Resp<RemoveAllItem>();
+		remove.itemType = ItemType.Keys;
+		Fire(remove);
+		Assert.Equal(0, Inventory.GetAmount(ItemType.Keys));
+		Assert.False(GotTheThing.isDoingThing || GameSaver.CheckGotThing(ItemType.Keys));
+	}
 }

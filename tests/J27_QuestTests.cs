@@ -84,4 +84,29 @@ public class J27_QuestTests {
 		Assert.True(a.isComplete && b.isComplete);
 		Assert.Equal(2, QuestTracker.questPointTotal);
 	}
+
+	// Objective-level availability follows the objective; inverted triggers fire while not yet true; a fired QuestComplete stays on.
+	[Fact]
+	public void AvailableAndCompleteWatchObjectivesAndInvert() {
+		World.New();
+		Log();
+		var t1 = Marker("Q1", "O1", Vector3.zero);
+		var t2 = Marker("Q1", "O2", Vector3.zero);
+		var o2 = World.Add<QuestAvailable>("O2Open");
+		o2.questCode = "Q1"; o2.objectiveCode = "O2";
+		var notQ2 = World.Add<QuestAvailable>("Q2Closed");
+		notQ2.questCode = "Q2"; notQ2.fireIfQuestAvailable = false;
+		var o1 = World.Add<QuestComplete>("O1Done");
+		o1.questCode = "Q1"; o1.objectiveCode = "O1";
+		var open = World.Add<QuestComplete>("Q1Open");
+		open.questCode = "Q1"; open.fireIfComplete = false;
+		World.Run(2);
+		Assert.True(!o2.isActive && notQ2.isActive && !o1.isActive && open.isActive);
+		t1.Activate();
+		World.Run(2);
+		Assert.True(o2.isActive && o1.isActive && notQ2.isActive);
+		t2.Activate();
+		World.Run(2);
+		Assert.True(!o2.isActive && !notQ2.isActive && o1.isActive && open.isActive);
+	}
 }

@@ -185,4 +185,23 @@ public class J32_HudMessagesTests {
 		Assert.Equal(wordy, Text("Jump") != null);
 		Assert.Equal(mirror ? 144f : 816f, Image("Down").rect.x + 64f, 1);
 	}
+
+	// Menu labels scale by the small screen, anchor to its corners, mirror and draw while paused.
+	[Theory]
+	[InlineData(true, true, false, 20, 40, 20)]
+	[InlineData(false, false, false, 840, 540, 24)]
+	[InlineData(true, true, true, 840, 40, 20)]
+	public void MenuMessageFollowsTheSmallScreen(bool left, bool top, bool mirror, float x, float y, int font) {
+		World.New();
+		Skin();
+		GUIBits.guiMirror = mirror;
+		var label = World.Add<DrawMessageInMenu>("Menu");
+		label.message = "Menu"; label.styleName = top ? "Hint" : "None"; label.displayWhilePaused = true;
+		label.rect = new FloatingRect { rect = new Rect(10, 20, 50, 30), left = left, top = top };
+		Hint(label).Activate();
+		GamePauser.Pause();
+		World.Run(1);
+		Near(new Rect(x, y, 100, 60), Text("Menu").rect);
+		Assert.Equal(font, Text("Menu").fontSize);
+	}
 }

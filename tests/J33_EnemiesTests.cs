@@ -108,4 +108,45 @@ public class J33_EnemiesTests {
 		Assert.InRange(player.health, 1, 89);
 		Assert.Equal(s.webEndPiece.position, s.webRenderer.positions[0]);
 	}
+
+	[Fact]
+	public void DodgerStepsAcrossAnIncomingShotThenStands() {
+		World.New(); Ground();
+		Char("Player", new Vector3(50, 1.05f, 50), CharacterType.Main, true);
+		var bc = Char("Chimp", new Vector3(0, 1.05f, 0), CharacterType.Chimp);
+		var ko = KO(bc, new KnockOutItem { ammoType = AmmoType.Banana });
+		Act<Dodge>(bc).dodgeLength = 0.5f;
+		var ammo = AmmoPrefab<Ammo>(AmmoType.Banana, FireType.CannonRanged);
+		World.Run(2);
+		Object.Instantiate(ammo.gameObject, new Vector3(0, 1.05f, -8), Quaternion.identity);
+		World.Run(30);
+		Vector3 at = bc.position;
+		World.Run(30);
+		Assert.Equal(100, ko.health);
+		Assert.True(Mathf.Abs(at.x) > 2f && Mathf.Abs(at.z) < 0.1f, "sideways: " + at);
+		Assert.Equal(at, bc.position);
+		Assert.Equal(CharacterState.Idle, bc.state);
+	}
+
+	[Fact]
+	public void WandererWalksAboutButTurnsAwayFromItsAvoidLayers() {
+		World.New(); Ground();
+		Char("Player", new Vector3(50, 1.05f, 50), CharacterType.Main, true);
+		for(int k = 0; k < 4; k++) {
+			var r = Quaternion.Euler(0, 90 * k, 0);
+			var wall = J11_PlayerMovementTests.Box(r * Vector3.forward * 4, r * new Vector3(8, 4, 0.5f));
+			wall.layer = 9; wall.collider.isTrigger = true;
+		}
+		var bc = Char("Chimp", new Vector3(0, 1.05f, 0), CharacterType.Chimp);
+		Act<Wander>(bc).avoidLayers = 1 << 9;
+		float far = 0, moved = 0;
+		for(int i = 0; i < 3000; i++) {
+			Vector3 p = bc.position;
+			World.Run(1);
+			moved += (bc.position - p).magnitude;
+			far = Mathf.Max(far, Mathf.Abs(bc.position.x), Mathf.Abs(bc.position.z));
+		}
+		Assert.InRange(far, 1f, 3.7f);
+		Assert.True(moved > 10f, "walked " + moved);
+	}
 }

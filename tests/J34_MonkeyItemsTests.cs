@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 using Xunit;
 
 public class J34_MonkeyItemsTests {
@@ -124,5 +125,30 @@ public class J34_MonkeyItemsTests {
 		eat.EatIt();
 		Assert.Equal(2f, go.transform.localScale.x);
 		Assert.False(eat.CanEat(SpriteType.ItemBanana));
+	}
+
+	// A hub track hands the rider to its next links in turn; a track without its own speed moves one unit a second.
+	[Fact]
+	public void HubTrackSendsRiderToEachNextLinkInTurn() {
+		World.New();
+		var m = Monkey(new Vector3(0f, 0f, -10f), Anim(SpriteType.ItemPlane, ItemAttachPoint.Base));
+		T Track<T>(float x) where T : MakeMonkeyDo {
+			var t = Item<T>(SpriteType.ItemPlane, new Vector3(x, 0f, 30f));
+			t.points = new[] { World.Make("A", new Vector3(x, 0f, 0f)).transform, World.Make("B", new Vector3(x, 0f, 1f)).transform };
+			return t;
+		}
+		var hub = Track<MakeRandPath>(0f);
+		hub.isRandom = false;
+		var a = Track<MakeMonkeyDo>(10f);
+		var b = Track<MakeMonkeyDo>(20f);
+		hub.nextLinks = new Interactable[] { a, b };
+		a.followingInteractable = b.followingInteractable = hub;
+		World.Run(1);
+		Walk(m, hub.transform.position);
+		World.Run(25);
+		Assert.Equal(0.5f, m.transform.position.z, 1);
+		var rode = new System.Collections.Generic.List<Interactable>();
+		for(int i = 0; i < 200; i++) { World.Run(1); if(m.curItem != rode.LastOrDefault()) rode.Add(m.curItem); }
+		Assert.Equal(new Interactable[] { hub, a, hub, b, hub }, rode.Take(5));
 	}
 }

@@ -75,4 +75,14 @@ public class J36_MemoryMatchTests {
 		int flips = i + Play(m, 7);
 		Assert.EndsWith(" Card Flips: " + flips, GUI.Find("Your Time: ").text);
 	}
+
+	// An odd centred row puts its first card mid-screen and spreads outward; a right row runs from the right edge below it.
+	[Fact]
+	public void CentredAndRightRowsLayOutTheCards() {
+		var m = Game(3);
+		m.layoutArrangement.rows = new[] { new LayoutRow { cardCount = 3 }, new LayoutRow { cardCount = 3, alignment = CardAlignment.Right } };
+		World.Run(1);
+		var at = GUI.drawn.Where(d => d.kind == "Button").Select(d => (d.rect.x, d.rect.y)).ToArray();
+		Assert.Equal(new[] { (487f, 35f), (547f, 35f), (427f, 35f), (939f, 95f), (879f, 95f), (819f, 95f) }, at);
+	}
 }

@@ -163,4 +163,14 @@ public class J39_SpriteCaptureTests {
 		Assert.False(select.hasTarget);
 		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), t => t.name == "Marker(Clone)");
 	}
+
+	// Spawned monkeys land at separate random spots on the ground inside the spawner's bounds.
+	[Fact]
+	public void SpawnerScattersMonkeysInsideItsBounds() {
+		World.New();
+		Scene(new SpriteStack(SpriteType.ItemBanana, 5));
+		var at = Sprites(SpriteType.CharacterMonkeyChimp).Select(s => s.transform.position).ToArray();
+		Assert.All(at, p => Assert.True(p.y == 0f && System.Math.Abs(p.x) <= 4f && System.Math.Abs(p.z) <= 4f, p.ToString()));
+		Assert.NotEqual(at[0], at[1]);
+	}
 }

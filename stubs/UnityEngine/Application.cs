@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { IPhonePlayer }
 
 	public static class Application {
 		// Host-facing: the builder makes a level's scene in code (null builds nothing); levelNames gives the
@@ -18,7 +18,6 @@ namespace UnityEngine {
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static RuntimePlatform platform = RuntimePlatform.IPhonePlayer;
 		public static bool genuine { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; }
 		static string s_Pending;
@@ -87,7 +86,6 @@ namespace UnityEngine {
 		volatile bool m_Done;
 		string m_Text = "", m_Error;
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
 			Task.Run(async () => {
 				try {
@@ -109,7 +107,6 @@ namespace UnityEngine {
 		// Host-facing: how often Break was called.
 		public static int breakCount;
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 		public static void Break() { breakCount++; }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }

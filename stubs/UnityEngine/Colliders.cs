@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	public class Collider : Component {
 		public bool enabled { get; set; } = true;
@@ -43,7 +43,7 @@ namespace UnityEngine {
 	}
 
 	public class SphereCollider : Collider {
-		public Vector3 center { get; set; } = Vector3.zero;
+		public Vector3 center { get; } = Vector3.zero;
 		public float radius { get; set; } = 0.5f;
 		internal override Shape GetShape() {
 			return Shape.Sphere(transform.TransformPoint(center), radius * MaxAbs(transform.lossyScale));
@@ -53,8 +53,8 @@ namespace UnityEngine {
 	// An upright capsule moved only by Move; it stops on solid colliders and reports what it touched.
 	public class CharacterController : Collider {
 		internal const float Skin = 0.01f;
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
+		public float radius { get; } = 0.5f;
+		public float height { get; } = 2f;
 		public Vector3 center { get; set; } = Vector3.zero;
 		public bool detectCollisions { get; set; } = true;
 		public bool isGrounded { get { return (m_Flags & CollisionFlags.Below) != 0; } }
@@ -123,36 +123,29 @@ namespace UnityEngine {
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_Sleeping = false; } }
 		public Vector3 angularVelocity { get { return m_Angular; } set { m_Angular = value; m_Sleeping = false; } }
 		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
+		public float drag { get; }
 		internal float angularDrag = 0.05f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public bool detectCollisions { get; set; } = true;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		public void Sleep() { m_Velocity = m_Angular = m_Accel = m_AngularAccel = Vector3.zero; m_Sleeping = true; }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		// Force and Acceleration act over the next physics step; Impulse and VelocityChange at once.
+		// Force acts over the next physics step; Impulse at once.
 		public void AddForce(Vector3 force, ForceMode mode) {
 			m_Sleeping = false;
 			float m = Math.Max(mass, 1e-6f);
 			switch(mode) {
 				case ForceMode.Force: m_Accel += force / m; break;
-				case ForceMode.Acceleration: m_Accel += force; break;
 				case ForceMode.Impulse: m_Velocity += force / m; break;
-				default: m_Velocity += force; break;
 			}
 		}
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) {
 			m_Sleeping = false;
 			float i = Inertia();
 			switch(mode) {
 				case ForceMode.Force: m_AngularAccel += torque / i; break;
-				case ForceMode.Acceleration: m_AngularAccel += torque; break;
 				case ForceMode.Impulse: m_Angular += torque / i; break;
-				default: m_Angular += torque; break;
 			}
 		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
@@ -175,16 +168,12 @@ namespace UnityEngine {
 
 	public class Collision {
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider != null ? collider.transform : null; } }
 	}
 
 	public class ControllerColliderHit {
 		public CharacterController controller { get; internal set; }
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 		public Vector3 moveDirection { get; internal set; }
@@ -201,7 +190,7 @@ namespace UnityEngine {
 
 	public struct LayerMask {
 		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public int value { get { return m_Mask; } }
 		public static implicit operator int(LayerMask m) { return m.m_Mask; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { m_Mask = v }; }
 

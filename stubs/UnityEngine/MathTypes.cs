@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -17,44 +15,19 @@ namespace UnityEngine
 		public static float Abs(float f) => MathF.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
 		public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8f);
-		public static float Ceil(float f) => MathF.Ceiling(f);
-		public static float Floor(float f) => MathF.Floor(f);
-		public static float Round(float f) => MathF.Round(f);
 		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static int RoundToInt(float f) => (int)MathF.Round(f);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
-		public static float Tan(float f) => MathF.Tan(f);
-		public static float Asin(float f) => MathF.Asin(f);
-		public static float Acos(float f) => MathF.Acos(f);
-		public static float Atan(float f) => MathF.Atan(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-		public static float Sqrt(float f) => MathF.Sqrt(f);
-		public static float Pow(float f, float p) => MathF.Pow(f, p);
-		public static float Exp(float p) => MathF.Exp(p);
-		public static float Log(float f) => MathF.Log(f);
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Min(params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (float f in v) if (f < m) m = f; return m; }
-		public static int Min(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int f in v) if (f < m) m = f; return m; }
 		public static float Max(params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (float f in v) if (f > m) m = f; return m; }
-		public static int Max(params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int f in v) if (f > m) m = f; return m; }
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-		public static float MoveTowards(float current, float target, float maxDelta) => MathF.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		public static float MoveTowardsAngle(float current, float target, float maxDelta) => MoveTowards(current, current + DeltaAngle(current, target), maxDelta);
 		public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - MathF.Abs(t - length); }
-		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = t * t * (3f - 2f * t); return from + (to - from) * t; }
 
 		public static float DeltaAngle(float current, float target)
 		{
@@ -73,19 +46,13 @@ namespace UnityEngine
 		public float y { get => _y; set => _y = value; }
 		public float width { get => _w; set => _w = value; }
 		public float height { get => _h; set => _h = value; }
-		public float xMin { get => _x; set { _w += _x - value; _x = value; } }
-		public float yMin { get => _y; set { _h += _y - value; _y = value; } }
-		public float xMax { get => _x + _w; set => _w = value - _x; }
-		public float yMax { get => _y + _h; set => _h = value - _y; }
-		public Vector2 position { get => new Vector2(_x, _y); set { _x = value.x; _y = value.y; } }
-		public Vector2 size { get => new Vector2(_w, _h); set { _w = value.x; _h = value.y; } }
-		public Vector2 center { get => new Vector2(_x + _w / 2f, _y + _h / 2f); set { _x = value.x - _w / 2f; _y = value.y - _h / 2f; } }
-
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
+		public float xMin => _x;
+		public float yMin => _y;
+		public float xMax => _x + _w;
+		public float yMax => _y + _h;
+		public Vector2 center => new Vector2(_x + _w / 2f, _y + _h / 2f);
 
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains(new Vector2(p.x, p.y));
-		public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 
 		public static bool operator ==(Rect a, Rect b) => a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h;
 		public static bool operator !=(Rect a, Rect b) => !(a == b);
@@ -99,32 +66,13 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white => new Color(1f, 1f, 1f, 1f);
-		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
-		public static Color blue => new Color(0f, 0f, 1f, 1f);
-		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
-		public static Color cyan => new Color(0f, 1f, 1f, 1f);
-		public static Color magenta => new Color(1f, 0f, 1f, 1f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
 		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
-
-		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		public static Color operator *(Color x, float f) => new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-		public static Color operator *(float f, Color x) => x * f;
-		public static Color operator /(Color x, float f) => new Color(x.r / f, x.g / f, x.b / f, x.a / f);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public override bool Equals(object o) => o is Color c && this == c;
@@ -132,14 +80,14 @@ namespace UnityEngine
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
-	// Column-vector convention: MultiplyPoint(p) = M * p, so (A * B) applies B first.
+	// Column-vector convention: MultiplyPoint3x4(p) = M * p, so (A * B) applies B first.
 	public struct Matrix4x4
 	{
 		[InlineArray(16)] struct Cells { float e; }
 		Cells m; // index = row + col * 4
 
 		public float this[int row, int col] { get => m[row + col * 4]; set => m[row + col * 4] = value; }
-		public float this[int index] { get => m[index]; set => m[index] = value; }
+		public float this[int index] => m[index];
 
 		public static Matrix4x4 zero => new Matrix4x4();
 		public static Matrix4x4 identity { get { Matrix4x4 r = new Matrix4x4(); r[0, 0] = r[1, 1] = r[2, 2] = r[3, 3] = 1f; return r; } }
@@ -163,19 +111,10 @@ namespace UnityEngine
 			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
 			this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			Vector3 v = MultiplyPoint3x4(p);
-			float w = this[3, 0] * p.x + this[3, 1] * p.y + this[3, 2] * p.z + this[3, 3];
-			return w == 0f ? v : v / w;
-		}
-
 		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
 			this[0, 0] * v.x + this[0, 1] * v.y + this[0, 2] * v.z,
 			this[1, 0] * v.x + this[1, 1] * v.y + this[1, 2] * v.z,
 			this[2, 0] * v.x + this[2, 1] * v.y + this[2, 2] * v.z);
-
-		public Matrix4x4 transpose { get { Matrix4x4 r = new Matrix4x4(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i]; return r; } }
 
 		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
 		public Matrix4x4 inverse
@@ -214,10 +153,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static Matrix4x4 Scale(Vector3 s) => TRS(Vector3.zero, Quaternion.identity, s);
-		public static Matrix4x4 Translate(Vector3 p) => TRS(p, Quaternion.identity, Vector3.one);
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
 		public override string ToString()
 		{
 			var sb = new System.Text.StringBuilder();
@@ -241,24 +176,6 @@ namespace UnityEngine
 		{
 			get { float a = (float)(rng.NextDouble() * 2.0 * Math.PI), r = MathF.Sqrt(value); return new Vector2(MathF.Cos(a) * r, MathF.Sin(a) * r); }
 		}
-
-		public static Vector3 insideUnitSphere => onUnitSphere * MathF.Cbrt(value);
-
-		public static Vector3 onUnitSphere
-		{
-			get { float z = Range(-1f, 1f), a = (float)(rng.NextDouble() * 2.0 * Math.PI), r = MathF.Sqrt(MathF.Max(0f, 1f - z * z)); return new Vector3(MathF.Cos(a) * r, MathF.Sin(a) * r, z); }
-		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				Quaternion q;
-				do q = new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (Quaternion.Dot(q, q) > 1f || Quaternion.Dot(q, q) < 1e-4f);
-				return Quaternion.Normalize(q);
-			}
-		}
 	}
 
 	public struct Ray
@@ -267,9 +184,8 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { _origin = origin; _direction = direction.normalized; }
 
-		public Vector3 origin { get => _origin; set => _origin = value; }
-		public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-		public Vector3 GetPoint(float distance) => _origin + _direction * distance;
+		public Vector3 origin => _origin;
+		public Vector3 direction => _direction;
 		public override string ToString() => "Origin: " + _origin + ", Dir: " + _direction;
 	}
 
@@ -279,11 +195,10 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
-		public Vector3 center { get => _center; set => _center = value; }
-		public Vector3 extents { get => _extents; set => _extents = value; }
-		public Vector3 size { get => _extents * 2f; set => _extents = value * 0.5f; }
-		public Vector3 min { get => _center - _extents; set => SetMinMax(value, max); }
-		public Vector3 max { get => _center + _extents; set => SetMinMax(min, value); }
+		public Vector3 center => _center;
+		public Vector3 extents => _extents;
+		public Vector3 min => _center - _extents;
+		public Vector3 max => _center + _extents;
 
 		public void SetMinMax(Vector3 min, Vector3 max) { _extents = (max - min) * 0.5f; _center = min + _extents; }
 		public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
@@ -302,31 +217,6 @@ namespace UnityEngine
 			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
 		}
 
-		public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
-		public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
-
-		public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
-		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			float tmin = 0f, tmax = float.PositiveInfinity;
-			Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-			distance = 0f;
-			for (int i = 0; i < 3; i++)
-			{
-				if (MathF.Abs(d[i]) < 1e-12f) { if (o[i] < lo[i] || o[i] > hi[i]) return false; continue; }
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-				if (t1 > t2) (t1, t2) = (t2, t1);
-				tmin = MathF.Max(tmin, t1); tmax = MathF.Min(tmax, t2);
-				if (tmin > tmax) return false;
-			}
-			distance = tmin;
-			return true;
-		}
-
-		public static bool operator ==(Bounds a, Bounds b) => a._center == b._center && a._extents == b._extents;
-		public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 		public override bool Equals(object o) => o is Bounds b && _center.Equals(b._center) && _extents.Equals(b._extents);
 		public override int GetHashCode() => HashCode.Combine(_center, _extents);
 		public override string ToString() => "Center: " + _center + ", Extents: " + _extents;

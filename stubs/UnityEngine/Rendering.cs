@@ -38,7 +38,6 @@ namespace UnityEngine {
 				if(!m_Own) { m_Mesh = m_Mesh == null ? new Mesh() : m_Mesh.Copy(); m_Own = true; }
 				return m_Mesh;
 			}
-			set { m_Mesh = value; m_Own = true; }
 		}
 		internal override void OnCloned(Component original) { m_Own = false; }
 	}
@@ -83,7 +82,7 @@ namespace UnityEngine {
 	}
 
 	public class TextAsset : Object {
-		public string text { get; set; }
+		public string text { get; }
 		public TextAsset(string text = "") { this.text = text; }
 	}
 
@@ -130,7 +129,7 @@ namespace UnityEngine {
 		internal static void ResetState() { lightmaps = new LightmapData[0]; }
 	}
 
-	public enum FogMode { Linear, Exponential, ExponentialSquared }
+	public enum FogMode { ExponentialSquared }
 	public static class RenderSettings {
 		public static bool fog;
 		public static FogMode fogMode;
