@@ -91,8 +91,8 @@ public class LadderClimb : Action
 		}
 		else if (upDown < 0) {
 			
-			// Check if I'm about to fall off the ladder
-			if (Physics.Raycast(behaviourControl.position, -Vector3.up,
+			// Check if I'm about to fall off the ladder, from the feet before this frame's step
+			if (Physics.Raycast(behaviourControl.position + Vector3.up * speed * Time.deltaTime, -Vector3.up,
 			                    out rh, leadDist, (int)forceOffLadderMask)) {
 				// The small lift keeps the landing point just above the ground surface.
 				GetOffLadder(rh.point + Vector3.up * 0.08f);

@@ -32,11 +32,11 @@ public static class MathBits
 	}
 	
 	/// <summary>
-	/// Turns v around world up; a positive angle turns forward toward right. Length is kept.
+	/// Turns v around world up; a positive angle turns forward toward left. Length is kept.
 	/// </summary>
 	public static Vector3 RotateVector(Vector3 v, float angle)
 	{
-		return Quaternion.AngleAxis(angle, Vector3.up) * v;
+		return Quaternion.AngleAxis(-angle, Vector3.up) * v;
 	}
 	
 	/// <summary>

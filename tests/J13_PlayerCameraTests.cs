@@ -48,6 +48,30 @@ public class J13_PlayerCameraTests {
 		Assert.True(DragCamera.isInControl);
 	}
 
+	[Fact]
+	public void OnALadderTheCameraSwingsBehindTheShortWayRound() {
+		World.New();
+		LayerMask.SetLayerName(13, "Ladder");
+		P.Box(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+		P.Box(new Vector3(0, 1.5f, 4), new Vector3(4, 3, 4));
+		P.Box(new Vector3(0, 1.5f, 1.9f), new Vector3(1, 3, 0.2f), 180).layer = 13;
+		var hands = new GameObject("Hands");
+		var bc = P.Player(Vector3.zero, hands);
+		hands.AddComponent<LadderClimb>().behaviourControl = bc;
+		var agent = Agent(bc, new Vector3(6, 4, 0));
+		World.Run(2);
+		for(int i = 0; i < 60 && bc.state != CharacterState.ClimbLadder; i++) P.Drive(bc, Vector3.forward, 1);
+		Assert.Equal(CharacterState.ClimbLadder, bc.state);
+		float start = Bearing(agent.transform.position - agent.targetPos), turned = 0, last = start;
+		for(int i = 0; i < 100; i++) {
+			World.Run(1);
+			float now = Bearing(agent.transform.position - agent.targetPos);
+			turned += Mathf.DeltaAngle(last, now); last = now;
+		}
+		Assert.Equal(Mathf.DeltaAngle(start, 180f), turned, 1);
+		Assert.Equal(0f, Mathf.DeltaAngle(180f, last), 1);
+	}
+
 	static FollowCamera Rig(Transform target, Vector3 pos) {
 		var cam = P.Cam(pos, target.position);
 		var fc = cam.gameObject.AddComponent<FollowCamera>();

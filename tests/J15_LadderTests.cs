@@ -55,6 +55,14 @@ public class J15_LadderTests {
 	}
 
 	[Fact]
+	public void PullingBackAtTheLaddersFootStepsOffOntoTheFloor() {
+		Scene(out var bc);
+		P.Hold(0, -30);
+		World.Run(40);
+		Assert.InRange(bc.position.y, 0f, 0.1f);
+	}
+
+	[Fact]
 	public void LadderResponseCarriesThePlayerUpItsPointsAndLetsGoEvenIfPressedTwice() {
 		World.New();
 		var bc = P.Player(new Vector3(0, 0, 0));
