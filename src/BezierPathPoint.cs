@@ -42,7 +42,7 @@ public class BezierPathPoint : MonoBehaviour {
 	}
 	
 	public Vector3 GetSegmentPosition(int path, float progress) {
-		if (path < 0 || path >= connections.Length || connections[path] == null) return Vector3.zero;
+		if (path < 0 || path >= connections.Length || connections[path] == null) return point;
 		return MathBits.BezierPoint(point, connections[path].point, control, connections[path].control, progress);
 	}
 	

@@ -99,6 +99,11 @@ public class ShootBanana : Action
 	
 	private bool Fire(GameObject shootThis)
 	{
+		if (shootThis == null)
+		{
+			return false;
+		}
+		
 		Ammo ammoController = shootThis.GetComponent<Ammo>();
 		
 		// Ammo prefabs must carry an Ammo component; fire types not listed return false.

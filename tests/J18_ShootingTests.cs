@@ -125,4 +125,16 @@ public class J18_ShootingTests {
 		Assert.Equal(100, far.health);
 		Assert.Equal(2, Inventory.GetAmount(ItemType.Bomb));
 	}
+
+	[Fact]
+	public void ItemButtonWithEmptyAmmoSlotRefusesTheUse() {
+		World.New(); Ground();
+		Shooter();
+		Items(new StoreObject(ItemType.Watermelon, 5));
+		World.Run(2);
+		InputItemButtons.SetButtonItem(0, ItemType.Watermelon);
+		Press("Item Button 1");
+		Assert.Equal(5, Inventory.GetAmount(ItemType.Watermelon));
+		Assert.Null(Object.FindObjectOfType(typeof(Ammo)));
+	}
 }

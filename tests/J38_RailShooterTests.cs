@@ -209,4 +209,23 @@ public class J38_RailShooterTests {
 		World.Run(250);
 		Assert.Equal(new Vector3(-3, 0, 0), body.transform.localPosition);
 	}
+
+	[Fact]
+	public void CarRidesToDeadEndOnTrackThenBackToStart() {
+		World.New();
+		BezierPath path;
+		var at = new[] { new Vector3(10, 0, 0), new Vector3(10, 0, 20), new Vector3(10, 0, 40) };
+		Path(out path, at, new Vector3[3], q => { q[0].AddConnection(q[1]); q[1].AddConnection(q[2]); });
+		var car = Car(path, 10f);
+		car.lookAhead = 3f;
+		bool end = false, back = false;
+		for(int f = 0; f < 300; f++) {
+			Engine.Frame();
+			Vector3 pos = car.transform.position;
+			Assert.Equal(10f, pos.x, 3);
+			if(pos.z > 30f && pos.z < 40f) Assert.True(Vector3.Angle(car.transform.forward, Vector3.forward) < 1f);
+			end |= pos.z > 39.9f; back |= end && pos.z < 1f;
+		}
+		Assert.True(back);
+	}
 }
