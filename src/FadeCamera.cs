@@ -29,17 +29,16 @@ public class FadeCamera : Response
 		doFade = false;
 	}
 	
+	public void Update()
+	{
+		if (doFade && GamePauser.isPlaying)
+			fadeAmt = Mathf.Clamp01(fadeAmt + Time.deltaTime/fadeTime);
+	}
+	
 	public void OnGUI()
 	{
 		if (!GamePauser.isPlaying) return;
 		if (!isActive && !displayWhenNotActive) return;
-		
-		if (doFade)
-		{
-			// Increments per GUI event, and OnGUI can run several times a frame, so the fade can
-			// run faster than fadeTime.
-			fadeAmt = Mathf.Clamp01(fadeAmt + Time.deltaTime/fadeTime);
-		}
 		
 		float fadeLevel = fadeOut ? fadeAmt : 1f - fadeAmt;
 		

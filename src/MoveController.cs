@@ -265,7 +265,7 @@ public class MoveController : Action
 	public virtual void MoveCharacter(Vector3 input, bool run = false, bool normalizeInput = true, bool dodge = false)
 	{
 		// Climbing already drives the transform; a second Move would fight the lerp.
-		if (isClimbing) return;
+		if (isClimbing || !isActive) return;
 		
 		_didMove = true;
 		

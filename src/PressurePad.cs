@@ -39,7 +39,7 @@ public class PressurePad : Trigger {
 
     public void SendActivate() {
         // Example: minMass 1, maxMass 4, currentMass 3 gives 2/3; maxMass gives full pressure.
-        float pressure = (currentMass - minMass) / (maxMass - minMass);
+        float pressure = maxMass != minMass ? (currentMass - minMass) / (maxMass - minMass) : (currentMass < minMass ? 0f : 1f);
         pressure = Mathf.Clamp01(pressure);
         AdjustPad(pressure);
         ActivateResponses(pressure);

@@ -75,9 +75,9 @@ public class VirtButton : MonoBehaviour
 			{Reset();return;}
 		}
 				
-		// fingerId is used as the index into Input.GetTouch, so this assumes the finger id matches
-		// its position in the touch list.
-		Touch touch = Input.GetTouch(fingerId);
+		int touchDex = GUIBits.GetTouchDexFromFId(fingerId);
+		if (touchDex < 0){Reset();return;}
+		Touch touch = Input.GetTouch(touchDex);
 		
 		if (TouchEnded(touch))
 		{

@@ -83,6 +83,19 @@ public class J02_TriggerVolumeTests {
 	}
 
 	[Fact]
+	public void AThresholdPadGoesDownWhenADroppedCrateReachesIt() {
+		World.New();
+		World.Make("Floor", new Vector3(0, -1, 0)).AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+		var pad = Volume<PressurePad>(new Vector3(4, 1, 4), false);
+		var button = World.Make("Button", new Vector3(0, 1, 0));
+		pad.button = button.transform; pad.minMass = 2f; pad.maxMass = 2f;
+		pad.gameObject.SetActive(true);
+		Body("Untagged", new Vector3(0, 3, 0), 2f).isKinematic = false;
+		World.Run(100);
+		Assert.Equal(0.8f, button.transform.position.y, 3);
+	}
+
+	[Fact]
 	public void TrackerTurnsToWhoEntered() {
 		World.New();
 		var tr = Volume<TrackInVolume>(new Vector3(10, 4, 10));

@@ -100,6 +100,18 @@ public class J07_AnimationEffectsTests {
 	}
 
 	[Fact]
+	public void FadeCameraTakesItsFadeTime() {
+		World.New();
+		var img = new Texture2D(4, 4);
+		var fc = World.Add<FadeCamera>("FC"); fc.fadeImage = img;
+		World.Run(1);
+		fc.Activate(); World.Run(13);
+		Assert.Equal(0.52f, GUI.drawn.Find(d => d.image == img).color.a, 2);
+		World.Run(12);
+		Assert.Equal(1f, GUI.drawn.Find(d => d.image == img).color.a, 3);
+	}
+
+	[Fact]
 	public void ExplosionEmitsAtTheHitPoint() {
 		World.New();
 		var ex = World.Add<ExplosionControl>("Boom"); ex.gameObject.AddComponent<ParticleSystem>();

@@ -37,6 +37,24 @@ public class J22_AbilityLockTests {
 	}
 
 	[Fact]
+	public void ASwitchedOffMoveControllerKeepsThePlayerStillUntilItIsBackOn() {
+		World.New();
+		P.Box(new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100));
+		var bc = P.Player(Vector3.zero);
+		World.Run(2);
+		var off = Resp<ToggleCharacterAbility>(ToggleType.TurnOff);
+		off.ability = "MoveController";
+		off.Activate();
+		P.Hold(0, 30);
+		World.Run(20);
+		Assert.Equal(0f, bc.position.z);
+		off.toggleType = ToggleType.TurnOn;
+		off.Activate();
+		World.Run(20);
+		Assert.True(bc.position.z > 0.5f);
+	}
+
+	[Fact]
 	public void MarkPlayerBusyStartsAndStopsTheBusyPlayer() {
 		World.New();
 		var busy = World.Add<MarkPlayerBusy>("Busy");

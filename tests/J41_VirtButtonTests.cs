@@ -48,6 +48,21 @@ public class J41_VirtButtonTests {
 	}
 
 	[Fact]
+	public void ASecondThumbKeepsItsButtonWhenTheFirstLifts() {
+		World.New();
+		var left = Button();
+		var fire = Button();
+		fire.transform.position = new Vector3(3f, 0f, 0f);
+		Vector2 at = fire.guiCam.WorldToScreenPoint(fire.transform.position);
+		Input.SetTouches(new Touch(0, On, TouchPhase.Began), new Touch(1, at, TouchPhase.Began)); World.Run(1);
+		Input.SetTouches(new Touch(0, On, TouchPhase.Ended), new Touch(1, at, TouchPhase.Stationary)); World.Run(1);
+		Input.SetTouches(new Touch(1, at, TouchPhase.Stationary)); World.Run(1);
+		Assert.True(fire.isHold && !left.isHold);
+		Input.SetTouches(new Touch(1, at, TouchPhase.Ended)); World.Run(1);
+		Assert.False(fire.isHold);
+	}
+
+	[Fact]
 	public void DeactivatedButtonHidesAndIgnoresTouches() {
 		World.New();
 		var b = Button();
