@@ -37,6 +37,7 @@ public class Fear : Action
 			fearTime = -1;
 			FlattenRotation();
 			if(wander != null) wander.Activate();
+			if(itemInteract != null) itemInteract.Activate();
 			return;
 		}
 		behaviourControl.moveController.MoveCharacter(fleeDirc, true, true, false);

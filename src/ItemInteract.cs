@@ -87,8 +87,11 @@ public class ItemInteract : Action
 		}
 	}
 	
+	// Lets go of everything and takes nothing until Fear activates it again.
 	public void BeAfraid()
 	{
+		RemoveAllItems();
+		Deactivate();
 	}
 	
 	public void InteractableNear(Interactable other)
@@ -98,7 +101,7 @@ public class ItemInteract : Action
 			return;
 		}
 		
-		if(knockOut != null && knockOut.isDown)
+		if(!isActive || (knockOut != null && knockOut.isDown))
 		{
 			return;
 		}

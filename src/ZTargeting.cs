@@ -350,7 +350,7 @@ public class ZTargeting : Action {
     }
 
     public static bool CheckTarget(Transform check) {
-        return use.CheckTargetTransform(check);
+        return use != null && use.CheckTargetTransform(check);
     }
     public bool CheckTargetTransform(Transform check) {
         if (!hasTarget)

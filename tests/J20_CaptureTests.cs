@@ -106,6 +106,19 @@ public class J20_CaptureTests {
 		Assert.True(Vector3.Distance(ac.restPoint.position, ac.transform.position) < 0.1f);
 	}
 
+	// With no ZTargeting in the scene a knock-out still goes through: the chimp is thrown, then caught.
+	[Fact]
+	public void AKnockOutWithoutTargetingThrowsTheChimpForTheAutoCatcher() {
+		World.New(); Ground();
+		var ko = KO(Char("Chimp", new Vector3(0, 1.05f, 6), CharacterType.Chimp), new KnockOutItem { characterType = CharacterType.Main, throwUp = 5 });
+		Act<AutoCatch>(Char("Catcher", Vector3.up, CharacterType.Main)).targets = new[] { ko };
+		World.Run(2);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		Assert.Equal(CharacterState.KnockOutFall, ko.behaviourControl.state);
+		for(int i = 0; i < 150 && ko; i++) World.Run(1);
+		Assert.True(ko == null);
+	}
+
 	[Fact]
 	public void CapturesAreCountedPerCharacterType() {
 		var list = new CaptureList();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using Xunit;
+using static J19_HealthKnockOutTests;
 
 public class J34_MonkeyItemsTests {
 	static ItemInteract Monkey(Vector3 at, params ItemAnimation[] items) {
@@ -150,5 +151,50 @@ public class J34_MonkeyItemsTests {
 		var rode = new System.Collections.Generic.List<Interactable>();
 		for(int i = 0; i < 200; i++) { World.Run(1); if(m.curItem != rode.LastOrDefault()) rode.Add(m.curItem); }
 		Assert.Equal(new Interactable[] { hub, a, hub, b, hub }, rode.Take(5));
+	}
+
+	[Fact]
+	public void AFrightenedMonkeyLetsGoOfTheBarAndTakesItOnlyAfterTheFear() {
+		World.New(); Ground();
+		var m = Monkey(new Vector3(0f, 1.05f, 0f), Anim(SpriteType.ItemMerryPush, ItemAttachPoint.Base));
+		m.behaviourControl.controller = m.GetComponent<CharacterController>();
+		m.behaviourControl.moveController = Act<MoveController>(m.behaviourControl);
+		var fear = Act<Fear>(m.behaviourControl);
+		fear.itemInteract = m;
+		fear.fearLength = 1f;
+		var bar = Item<Interactable>(SpriteType.ItemMerryPush, m.transform.position);
+		World.Run(2);
+		Assert.Same(bar, m.curItem);
+		var dog = World.Make("Dog", new Vector3(0f, 1.05f, -2f));
+		var nose = dog.AddComponent<SphereCollider>();
+		nose.isTrigger = true;
+		nose.radius = 3f;
+		var scare = dog.AddComponent<Scare>();
+		scare.behaviourControl = dog.AddComponent<BehaviourControl>();
+		scare.positionTransform = dog.transform;
+		World.Run(60);
+		Assert.Null(m.curItem);
+		Assert.Null(bar.transform.parent);
+		Assert.True(m.transform.position.z > 2f, "flees: " + m.transform.position);
+		Object.Destroy(dog);
+		World.Run(20);
+		Walk(m, bar.transform.position);
+		Assert.Same(bar, m.curItem);
+	}
+
+	// The carried track's trigger and its rider's controller stay a pair through the ride: no fresh entry when it is dropped.
+	[Fact]
+	public void LoneGliderTrackGivesOneRideAndDropsItsPilotAtTheEnd() {
+		World.New();
+		var m = Monkey(new Vector3(0f, 0f, -10f), Anim(SpriteType.ItemPlane, ItemAttachPoint.Base));
+		var glider = Item<MakeMonkeyDo>(SpriteType.ItemPlane, Vector3.zero);
+		glider.points = new[] { World.Make("A", Vector3.zero).transform, World.Make("B", new Vector3(0f, 0f, 4f)).transform };
+		glider.doSpeed = 1f;
+		World.Run(1);
+		Walk(m, Vector3.zero);
+		World.Run(300);
+		Assert.Equal(4f, m.transform.position.z, 3);
+		Assert.Null(m.curItem);
+		Assert.Null(glider.transform.parent);
 	}
 }

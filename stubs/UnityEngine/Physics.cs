@@ -368,7 +368,8 @@ namespace UnityEngine {
 				foreach(Collider o in cols) {
 					if(o == t || (o.isTrigger && o.GetInstanceID() < t.GetInstanceID())) continue;
 					if(!tMoves && o.attachedRigidbody == null && !(o is CharacterController)) continue;
-					if(Related(t, o)) continue;
+					// Only colliders of one body make no pair: a child trigger and its carrier's controller do.
+					if(t.attachedRigidbody != null && t.attachedRigidbody == o.attachedRigidbody) continue;
 					Shape st = shapes[t], so = shapes[o];
 					if(!AABB(st).Intersects(AABB(so)) || Penetrate(st, so, out _, out _) < -1e-4f) continue;
 					now.Add(new Pair(t, o));
