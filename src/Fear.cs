@@ -25,8 +25,8 @@ public class Fear : Action
 		fleeDirc = behaviourControl.position - so.position;
 		fleeDirc.y = 0;
 		fearTime = GamePauser.time + fearLength;
-		if(wander != null) wander.Deactivate();
 		if(itemInteract != null) itemInteract.BeAfraid();
+		if(wander != null) wander.Deactivate();
 	}
 	
 	public void Update()
