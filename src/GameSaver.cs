@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Save games kept in PlayerPrefs. Each profile's keys are its name plus one of the fixed key
@@ -7,7 +8,7 @@ using UnityEngine;
 public static class GameSaver
 {
 	private static readonly string[] keys = {
-		"Saved", "Percent", "GotThings", "Targets", "DoorCode", "DoorLevel", "GUIScale", "GUIMirror", "InvertX", "InvertY"
+		"Saved", "Percent", "GotThings", "Targets", "DoorCode", "DoorLevel", "GUIScale", "GUIMirror", "InvertX", "InvertY", "Items", "Quests", "Objectives"
 	};
 	
 	private static string _profileName = "Game0";
@@ -117,15 +118,68 @@ public static class GameSaver
 		PlayerPrefs.Save();
 	}
 	
-	//Quests
+	//Quests, saved with the inventory's stacks as "|Banana:10|"; objectives as "|Q1/O1|"
+	private static bool loading = false;
+	
 	public static void QuestCompleted()
 	{
-		MarkSaved();
+		SaveProgress();
 	}
 	
 	public static void ObjectiveCompleted()
 	{
+		SaveProgress();
+	}
+	
+	// Bringing a save back completes quests too, which saves nothing.
+	private static void SaveProgress()
+	{
+		if (loading) return;
+		foreach (Quest q in QuestLog.use.quests)
+		{
+			if (q.isComplete) AddToList("Quests", q.questCode);
+			foreach (QuestObjective o in q.objectives)
+			{
+				if (o.isComplete && o.doesSave) AddToList("Objectives", q.questCode + "/" + o.objectiveCode);
+			}
+		}
+		if (Inventory.use != null)
+		{
+			string list = "|";
+			foreach (StoreObject so in Inventory.use.items) list += so.itemType + ":" + so.quantity + "|";
+			PlayerPrefs.SetString(Key("Items"), list);
+		}
 		MarkSaved();
+	}
+	
+	public static void LoadQuests()
+	{
+		loading = true;
+		foreach (Quest q in QuestLog.use.quests)
+		{
+			if (CheckInList("Quests", q.questCode))
+			{
+				q.OverrideComplete();
+				continue;
+			}
+			foreach (QuestObjective o in q.objectives)
+			{
+				if (CheckInList("Objectives", q.questCode + "/" + o.objectiveCode)) q.OverrideObjective(o.objectiveCode);
+			}
+		}
+		loading = false;
+	}
+	
+	public static StoreObject[] LoadItems()
+	{
+		List<StoreObject> items = new List<StoreObject>();
+		foreach (string entry in PlayerPrefs.GetString(Key("Items")).Split('|'))
+		{
+			if (entry.Length == 0) continue;
+			string[] parts = entry.Split(':');
+			items.Add(new StoreObject((ItemType)System.Enum.Parse(typeof(ItemType), parts[0]), int.Parse(parts[1])));
+		}
+		return items.ToArray();
 	}
 	
 	//Doors

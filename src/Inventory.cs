@@ -29,9 +29,11 @@ public class Inventory : MonoBehaviour {
 	}
 
 	public void Start() {
-		// A saved game supplies its own items, so starting items are only granted on a fresh game.
-		if (GameSaver.HasSaveGame())
+		// A saved game gets back the items of its last save, so starting items are only granted on a fresh game.
+		if (GameSaver.HasSaveGame()) {
+			_items = GameSaver.LoadItems();
 			return;
+		}
 
 		// Registered first with zero so the slot exists before any is earned.
 		AddItem(new StoreObject(ItemType.Banonkey, 0), false, false);

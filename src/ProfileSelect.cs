@@ -93,7 +93,10 @@ public class ProfileSelect : MonoBehaviour {
 			DrawOpening();
 			break;
 		case ProfileScreenState.Eula:
+			// The group is closed while the EULA draws, as it centres its box on the whole screen.
+			GUIBits.EndGroup();
 			DrawEula();
+			GUIBits.BeginGroup(conRect);
 			break;
 		case ProfileScreenState.SelectProfile:
 			DrawProfileSelect();

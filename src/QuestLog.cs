@@ -27,6 +27,10 @@ public class QuestLog : MonoBehaviour {
 		}
 		use = this;
 		
+		// A continued game's quests come back with their points, counted afresh at each wake.
+		_questPoints = 0;
+		GameSaver.LoadQuests();
+		
 		// Builds the active list from the current point total as soon as the singleton exists.
 		SetActiveQuests();
 	}

@@ -4,7 +4,7 @@ using Xunit;
 public class J27_QuestTests {
 	class Counter : Response { public int n; public override void DoThings() { n++; } }
 	static QuestObjective Obj(string code, int min = 0) { return new QuestObjective { objectiveCode = code, minObjectivePoints = min }; }
-	static Trigger Marker(string q, string o, Vector3 pos) {
+	internal static Trigger Marker(string q, string o, Vector3 pos) {
 		var m = World.Add<QuestMarker>("Marker" + o, pos);
 		m.questCode = q; m.objectiveCode = o;
 		var t = World.Add<Trigger>("Trigger" + o);
@@ -12,7 +12,7 @@ public class J27_QuestTests {
 		return t;
 	}
 	// Quest Q1 (O1, then O2 once O1 is done) worth 10 points; Q2 opens at 10 points.
-	static void Log() {
+	internal static void Log() {
 		var go = World.Make("QuestLog", Vector3.zero);
 		go.SetActive(false);
 		go.AddComponent<QuestLog>().quests = new[] {

@@ -121,4 +121,50 @@ public class J31_TitleScreenTests {
 		Assert.Equal(3, Count("New Game"));
 		Assert.False(GameSaver.HasSaveGame("Game0"));
 	}
+
+	// A continued game gets back its saved stacks, quests and saving objectives; its points count once in the session.
+	[Fact]
+	public void ContinuedGameGetsSavedItemsAndQuestsBack() {
+		World.New();
+		Trigger[] marks = null;
+		Application.levelBuilder = n => {
+			if(n == "ProfileSelect") { Title(); return; }
+			World.Add<Inventory>("Player");
+			J27_QuestTests.Log();
+			marks = new[] { J27_QuestTests.Marker("Q1", "O1", Vector3.zero), J27_QuestTests.Marker("Q1", "O2", Vector3.zero), J27_QuestTests.Marker("Q2", "A", Vector3.zero) };
+		};
+		Title();
+		World.Run(1);
+		Tap();
+		World.Click(Text("Accept").rect);
+		World.Click(Styled("Slot2").rect);
+		World.Click(Text("Accept").rect);
+		World.Click(Text("Skip").rect);
+		World.Run(1);
+		Inventory.UseItem(ItemType.Banana, 4);
+		Inventory.AddItem(ItemType.Coconut, 3, false);
+		foreach(Trigger t in marks) t.Activate();
+		Assert.Equal(10, QuestLog.questPoints);
+		LoadingScreen.LoadLevel("ProfileSelect");
+		World.Run(2);
+		Tap();
+		World.Click(Styled("Slot2").rect);
+		World.Run(2);
+		Assert.Equal("CharacterLoad", Application.loadedLevelName);
+		Assert.Equal(6, Inventory.GetAmount(ItemType.Banana));
+		Assert.Equal(3, Inventory.GetAmount(ItemType.Coconut));
+		Assert.True(QuestLog.CheckCompleteQuests("Q1") && QuestLog.CheckCompleteObjectives("Q2", "A"));
+		Assert.Equal(10, QuestLog.questPoints);
+	}
+
+	// On a screen of another shape than the design screen the EULA box stays centred.
+	[Fact]
+	public void EulaBoxCentredOnWideScreen() {
+		World.New();
+		Title();
+		Screen.width = 1600; Screen.height = 960;
+		World.Run(1);
+		Tap();
+		Assert.Equal(850, Text("Accept").rect.x);
+	}
 }
