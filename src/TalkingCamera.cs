@@ -77,12 +77,31 @@ public class TalkingCamera : Action {
 		UnlockPlayerControls();
 	}
 
+	/// <summary>
+	/// Takes the player's controls, the actions LockCharacterInput names, rather than locking the
+	/// character, so the player still settles into Talk and a lock held by GotTheThing stays.
+	/// </summary>
+	static System.Type[] playerControls = { typeof(InputMovePad), typeof(InputArrows), typeof(InputContext), typeof(InputItemButtons), typeof(ShootBanana), typeof(ZTargeting), typeof(Capture), typeof(DisplayHealth) };
+
 	void LockPlayerControls () {
-		if (PlayerMarker.player) PlayerMarker.player.GetComponent<BehaviourControl>().LockCharacter();
+		SetPlayerControls(false);
 	}
 
 	void UnlockPlayerControls () {
-		if (PlayerMarker.player) PlayerMarker.player.GetComponent<BehaviourControl>().UnlockCharacter();
+		SetPlayerControls(true);
+	}
+
+	void SetPlayerControls (bool on) {
+		if (!PlayerMarker.player)
+			return;
+
+		for (int i = 0; i < playerControls.Length; ++i) {
+			Action control = PlayerMarker.player.GetComponentInChildren(playerControls[i]) as Action;
+			if (control && on)
+				control.Activate();
+			else if (control)
+				control.Deactivate();
+		}
 	}
 
 	/// <summary>

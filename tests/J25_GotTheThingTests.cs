@@ -101,4 +101,29 @@ public class J25_GotTheThingTests {
 		Assert.False(bc.characterLock || GotTheThing.isDoingThing);
 		Assert.Equal(0f, Mathf.DeltaAngle(bc.transform.eulerAngles.y, 0f), 1);
 	}
+
+	// A talk whose ending gives a new item and then stops the talk leaves the showcase's lock on.
+	[Fact]
+	public void ShowStartedByTalkEndStaysLocked() {
+		World.New();
+		Scene();
+		bc.gameObject.AddComponent<InputContext>().behaviourControl = bc;
+		Camera.main.gameObject.AddComponent<TalkingCamera>().overShoulderPoint = World.Make("Shoulder", new Vector3(1, 2, -2)).transform;
+		var npc = World.Make("Npc", new Vector3(4, 0, 4));
+		var tree = npc.AddComponent<ConversationTree>();
+		tree.openingPoint = new ConversationPoint { message = "Take these", buttons = new[] { new ConversationButton { text = "Thanks", isExit = true } } };
+		var talk = npc.AddComponent<TalkToMe>();
+		var stop = World.Add<SendDeactivate>("StopTalk");
+		stop.target = talk;
+		npc.AddComponent<ConversationEnded>().responses = new Response[] { Gift(ItemType.Keys), stop };
+		var start = World.Add<StartConversation>("Start");
+		start.conversation = tree;
+		start.responsesToStart = new Response[] { talk };
+		start.Activate();
+		World.Run(30);
+		World.Click(GUI.drawn.Find(d => d.kind == "Button" && d.text == "Thanks").rect);
+		World.Run(5);
+		Assert.True(GotTheThing.isDoingThing);
+		Assert.True(bc.characterLock);
+	}
 }

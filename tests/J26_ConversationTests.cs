@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using P = J11_PlayerMovementTests;
 
 public class J26_ConversationTests {
 	class Counter : Response { public int n; public override void DoThings() { n++; } }
@@ -49,7 +50,7 @@ public class J26_ConversationTests {
 		World.Run(1);
 		Assert.NotNull(GUI.Find("Hello monkey!"));
 		Assert.Same(talk, bc.talkTarget);
-		Assert.True(bc.characterLock);
+		Assert.False(InputContext.use.isActive);
 		World.Run(60);
 		Assert.Equal(new Vector3(1, 2, -2), cam.transform.position);
 		Assert.True(Vector3.Angle(bc.transform.forward, new Vector3(1, 0, 1)) < 2f);
@@ -62,7 +63,7 @@ public class J26_ConversationTests {
 		Assert.Null(GUI.Find("The bridge is out."));
 		Assert.Equal(1, Fired);
 		Assert.Null(bc.talkTarget);
-		Assert.False(bc.characterLock);
+		Assert.True(InputContext.use.isActive);
 	}
 
 	// Only the awaited exit code fires; "0000" and an empty code are the same plain ending; a one-shot fires once.
@@ -107,5 +108,25 @@ public class J26_ConversationTests {
 		World.Run(20);
 		Press("Again");
 		Assert.NotNull(GUI.Find("The bridge is out."));
+	}
+
+	// A player walking on the pad into a talk stops there and stands in Talk.
+	[Fact]
+	public void PlayerWalkingIntoTalkStandsInTalk() {
+		World.New();
+		P.Box(new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100));
+		P.Cam(new Vector3(10, 3, 0), Vector3.zero).gameObject.AddComponent<TalkingCamera>().overShoulderPoint = World.Make("Shoulder", new Vector3(1, 2, -2)).transform;
+		var player = P.Player(Vector3.zero);
+		var npcTalk = World.Add<TalkToMe>("Npc", new Vector3(-4, 0, 4));
+		World.Run(3);
+		P.Hold(0, 20);
+		World.Run(10);
+		Assert.Equal(CharacterState.Walk, player.state);
+		npcTalk.Activate();
+		World.Run(2);
+		Vector3 at = player.position;
+		World.Run(20);
+		Assert.Equal(CharacterState.Talk, player.state);
+		Assert.True(Vector3.Distance(at, player.position) < 0.01f);
 	}
 }
