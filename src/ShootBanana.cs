@@ -126,8 +126,6 @@ public class ShootBanana : Action
 			return false;
 		}
 		
-		// The cooldown is spent before the null-ammo check, so a missing prefab still blocks
-		// firing for fireRate seconds.
 		nextFireTime = GamePauser.time + fireRate;
 		
 		if (shootThis == null)
