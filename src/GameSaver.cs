@@ -25,9 +25,15 @@ public static class GameSaver
 	private static string Key(string profName, string key) { return profName + key; }
 	private static string Key(string key) { return _profileName + key; }
 	
-	// Any saved progress marks the profile as having a save game.
+	// Any saved progress marks the profile as having a save game, with the inventory's stacks of that moment.
 	private static void MarkSaved()
 	{
+		if (Inventory.use != null)
+		{
+			string list = "|";
+			foreach (StoreObject so in Inventory.use.items) list += so.itemType + ":" + so.quantity + "|";
+			PlayerPrefs.SetString(Key("Items"), list);
+		}
 		PlayerPrefs.SetInt(Key("Saved"), 1);
 		PlayerPrefs.Save();
 	}
@@ -118,7 +124,7 @@ public static class GameSaver
 		PlayerPrefs.Save();
 	}
 	
-	//Quests, saved with the inventory's stacks as "|Banana:10|"; objectives as "|Q1/O1|"
+	//Quests as "|Q1|", objectives as "|Q1/O1|"; the inventory's stacks, kept at every save, as "|Banana:10|"
 	private static bool loading = false;
 	
 	public static void QuestCompleted()
@@ -142,12 +148,6 @@ public static class GameSaver
 			{
 				if (o.isComplete && o.doesSave) AddToList("Objectives", q.questCode + "/" + o.objectiveCode);
 			}
-		}
-		if (Inventory.use != null)
-		{
-			string list = "|";
-			foreach (StoreObject so in Inventory.use.items) list += so.itemType + ":" + so.quantity + "|";
-			PlayerPrefs.SetString(Key("Items"), list);
 		}
 		MarkSaved();
 	}

@@ -91,16 +91,24 @@ public class TalkingCamera : Action {
 		SetPlayerControls(true);
 	}
 
+	// The controls the talk's start turned off; its end turns back on only these.
+	Action[] takenControls = new Action[playerControls.Length];
+
 	void SetPlayerControls (bool on) {
 		if (!PlayerMarker.player)
 			return;
 
 		for (int i = 0; i < playerControls.Length; ++i) {
 			Action control = PlayerMarker.player.GetComponentInChildren(playerControls[i]) as Action;
-			if (control && on)
-				control.Activate();
-			else if (control)
+			if (on) {
+				if (takenControls[i])
+					takenControls[i].Activate();
+				takenControls[i] = null;
+			}
+			else if (control && control.isActive) {
 				control.Deactivate();
+				takenControls[i] = control;
+			}
 		}
 	}
 

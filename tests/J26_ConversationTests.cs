@@ -66,6 +66,24 @@ public class J26_ConversationTests {
 		Assert.True(InputContext.use.isActive);
 	}
 
+	// The talk's end gives back only the controls its start took; one the level switched off stays off.
+	[Fact]
+	public void TalkGivesBackOnlyTheControlsItTook() {
+		World.New();
+		var volume = Scene();
+		var arrows = bc.gameObject.AddComponent<InputArrows>();
+		var off = World.Add<ToggleCharacterAbility>("Off");
+		off.toggleType = ToggleType.TurnOff; off.ability = "InputArrows";
+		off.DoThings();
+		volume.Activate();
+		World.Click(new Vector2(925, 625));
+		World.Run(1);
+		Press("Bye");
+		World.Run(1);
+		Assert.False(arrows.isActive);
+		Assert.True(InputContext.use.isActive);
+	}
+
 	// Only the awaited exit code fires; "0000" and an empty code are the same plain ending; a one-shot fires once.
 	[Theory]
 	[InlineData("BYE", "BYE", false, 2)]

@@ -157,6 +157,32 @@ public class J31_TitleScreenTests {
 		Assert.Equal(10, QuestLog.questPoints);
 	}
 
+	// A game first saved by something other than a quest comes back with the stacks it had then.
+	[Fact]
+	public void GameFirstSavedByPercentKeepsItsItems() {
+		World.New();
+		Application.levelBuilder = n => {
+			if(n == "ProfileSelect") { Title(); return; }
+			World.Add<Inventory>("Player");
+		};
+		Title();
+		World.Run(1);
+		Tap();
+		World.Click(Text("Accept").rect);
+		World.Click(Styled("Slot1").rect);
+		World.Click(Text("Accept").rect);
+		World.Click(Text("Skip").rect);
+		World.Run(1);
+		World.Add<ArbitraryPercent>("Percent").DoThings();
+		LoadingScreen.LoadLevel("ProfileSelect");
+		World.Run(2);
+		Tap();
+		World.Click(Styled("Slot1").rect);
+		World.Run(2);
+		Assert.Equal(10, Inventory.GetAmount(ItemType.Banana));
+		Assert.Contains(Inventory.use.items, so => so.itemType == ItemType.Banonkey);
+	}
+
 	// On a screen of another shape than the design screen the EULA box stays centred.
 	[Fact]
 	public void EulaBoxCentredOnWideScreen() {
