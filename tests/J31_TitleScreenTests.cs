@@ -38,6 +38,24 @@ public class J31_TitleScreenTests {
 	static GUI.Drawn Styled(string style) { return GUI.drawn.Find(d => d.style == style && d.kind == "Button"); }
 	static int Count(string text) { return GUI.drawn.FindAll(d => d.text == text).Count; }
 	static void Tap() { World.Click(new Vector2(5, 5)); }
+	// A new player takes an empty slot past the EULA, scale and tutorial screens into the game; later the title screen continues it.
+	static void NewGame(string slot) {
+		Title();
+		World.Run(1);
+		Tap();
+		World.Click(Text("Accept").rect);
+		World.Click(Styled(slot).rect);
+		World.Click(Text("Accept").rect);
+		World.Click(Text("Skip").rect);
+		World.Run(1);
+	}
+	static void Continue(string slot) {
+		LoadingScreen.LoadLevel("ProfileSelect");
+		World.Run(2);
+		Tap();
+		World.Click(Styled(slot).rect);
+		World.Run(2);
+	}
 
 	[Theory]
 	[InlineData("Skip", true, false)]
@@ -133,23 +151,12 @@ public class J31_TitleScreenTests {
 			J27_QuestTests.Log();
 			marks = new[] { J27_QuestTests.Marker("Q1", "O1", Vector3.zero), J27_QuestTests.Marker("Q1", "O2", Vector3.zero), J27_QuestTests.Marker("Q2", "A", Vector3.zero) };
 		};
-		Title();
-		World.Run(1);
-		Tap();
-		World.Click(Text("Accept").rect);
-		World.Click(Styled("Slot2").rect);
-		World.Click(Text("Accept").rect);
-		World.Click(Text("Skip").rect);
-		World.Run(1);
+		NewGame("Slot2");
 		Inventory.UseItem(ItemType.Banana, 4);
 		Inventory.AddItem(ItemType.Coconut, 3, false);
 		foreach(Trigger t in marks) t.Activate();
 		Assert.Equal(10, QuestLog.questPoints);
-		LoadingScreen.LoadLevel("ProfileSelect");
-		World.Run(2);
-		Tap();
-		World.Click(Styled("Slot2").rect);
-		World.Run(2);
+		Continue("Slot2");
 		Assert.Equal("CharacterLoad", Application.loadedLevelName);
 		Assert.Equal(6, Inventory.GetAmount(ItemType.Banana));
 		Assert.Equal(3, Inventory.GetAmount(ItemType.Coconut));
@@ -165,20 +172,9 @@ public class J31_TitleScreenTests {
 			if(n == "ProfileSelect") { Title(); return; }
 			World.Add<Inventory>("Player");
 		};
-		Title();
-		World.Run(1);
-		Tap();
-		World.Click(Text("Accept").rect);
-		World.Click(Styled("Slot1").rect);
-		World.Click(Text("Accept").rect);
-		World.Click(Text("Skip").rect);
-		World.Run(1);
+		NewGame("Slot1");
 		World.Add<ArbitraryPercent>("Percent").DoThings();
-		LoadingScreen.LoadLevel("ProfileSelect");
-		World.Run(2);
-		Tap();
-		World.Click(Styled("Slot1").rect);
-		World.Run(2);
+		Continue("Slot1");
 		Assert.Equal(10, Inventory.GetAmount(ItemType.Banana));
 		Assert.Contains(Inventory.use.items, so => so.itemType == ItemType.Banonkey);
 	}
