@@ -25,10 +25,13 @@ public class LoadLevel : Response
 		switch (loadType)
 		{
 		case LoadType.Normal:
-			// Normal loads go through the loading screen; additive loads bypass it.
+		case LoadType.Async:
+			// Normal loads go through the loading screen; additive loads bypass it. Each async type
+			// loads as its plain one.
 			LoadingScreen.LoadLevel(levelName);
 			break;
 			case LoadType.Additive:
+			case LoadType.AdditiveAsync:
 			Application.LoadLevelAdditive(levelName);
 			break;
 		}

@@ -63,6 +63,20 @@ public class J10_LevelDoorTests {
 		Assert.False(a.isActive);
 	}
 
+	// The async load types load their level as the plain ones do.
+	[Fact]
+	public void AsyncLoadTypesLoadTheirLevel() {
+		World.New();
+		int builds = 0;
+		Application.levelBuilder = level => builds++;
+		var load = Add<LoadLevel>("Load"); load.levelName = "A"; load.loadType = LoadType.Async;
+		load.Activate(); World.Run(1);
+		Assert.Equal("A", Application.loadedLevelName);
+		var add = Add<LoadLevel>("Add"); add.levelName = "Extra"; add.loadType = LoadType.AdditiveAsync;
+		add.Activate(); World.Run(1);
+		Assert.Equal(2, builds); Assert.Equal("A", Application.loadedLevelName);
+	}
+
 	[Fact]
 	public void GameOverButtonsLoadMenuAndOpenLinks() {
 		World.New();
