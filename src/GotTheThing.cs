@@ -257,8 +257,8 @@ public class GotTheThing:Action
 			MathBits.SmoothLookAt(Camera.main.transform, displayPos.position-Camera.main.transform.position, 10.0f);
 		}
 		
-		// Space advances a page even while the text is still typing.
-		if(Input.GetKeyDown(KeyCode.Space))
+		// Space advances a shown page even while the text is still typing.
+		if(isDisplay && Input.GetKeyDown(KeyCode.Space))
 		{
 			NextPage();
 		}

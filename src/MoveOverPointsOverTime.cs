@@ -92,9 +92,9 @@ public class MoveOverPointsOverTime : Response {
 			}
 		}
 		
-		// Two points in the same place give a length of 0, and the division then produces a
-		// non-finite fraction.
-		float prog = progress / totalLength;
+		// Two points in the same place give a length of 0; the fraction is then 0, as both ends are
+		// the same place.
+		float prog = totalLength > 0 ? progress / totalLength : 0;
 		
 		transform.position = Vector3.Lerp(points[startIndex].position, points[endIndex].position, prog);
 		
