@@ -37,6 +37,7 @@ public class VirtButton : MonoBehaviour
 	{
 		if (!isActive) {return;}
 		_isActive = false;
+		Reset();
 		
 		for (int i = 0; i < rends.Length; ++i)
 		{

@@ -75,4 +75,14 @@ public class J41_VirtButtonTests {
 		Touch(On, TouchPhase.Began);
 		Assert.True(b.isDown);
 	}
+
+	[Fact]
+	public void ButtonDeactivatedWhileHeldIsNoLongerPressed() {
+		World.New();
+		var b = Button();
+		Touch(On, TouchPhase.Began);
+		b.Deactivate();
+		Touch(On, TouchPhase.Stationary);
+		Assert.True(!b);
+	}
 }
