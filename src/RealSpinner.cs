@@ -31,8 +31,8 @@ public class RealSpinner : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only the first touch inside the rectangle starts tracking, and its index is remembered for
-	/// later frames.
+	/// Only the first touch inside the rectangle starts tracking, and its index is taken afresh each
+	/// frame.
 	/// </summary>
 	private bool ShouldTrack() {
 		if (Input.touches.Length <= 0) return false;
@@ -42,12 +42,12 @@ public class RealSpinner : MonoBehaviour {
 				
 				if (!isTracking) {
 					isTracking = true;
-					// A touch index can shift as other fingers lift, so the tracked finger may
-					// change.
-					touchTrack = i;
 				
 					CalculateOffset(ShootRaycast(Input.touches[i].position));
 				}
+				// A touch index can shift as other fingers lift, so the first touch inside the
+				// rectangle is followed.
+				touchTrack = i;
 				
 				return true;
 			}

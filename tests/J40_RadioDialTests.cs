@@ -22,8 +22,7 @@ public class J40_RadioDialTests {
 		Assert.Equal(expected, radio.angle, 2);
 	}
 
-	[Fact]
-	public void RealSpinnerDialFollowsTheFingerAroundTheSpinner() {
+	static GameObject Dial() {
 		World.New();
 		var plate = World.Make("Plate", new Vector3(0f, -0.05f, 0f));
 		plate.AddComponent<BoxCollider>().size = new Vector3(100f, 0.1f, 100f);
@@ -35,6 +34,12 @@ public class J40_RadioDialTests {
 		dial.transform.parent = spinner.transform;
 		spinner.dial = dial.transform;
 		World.Run(1);
+		return dial;
+	}
+
+	[Fact]
+	public void RealSpinnerDialFollowsTheFingerAroundTheSpinner() {
+		var dial = Dial();
 		Input.SetTouches(new Touch(0, new Vector2(390f, 150f), TouchPhase.Began));
 		World.Run(1);
 		Assert.Equal(0f, Quaternion.Angle(dial.transform.rotation, Quaternion.identity), 1);
@@ -42,6 +47,16 @@ public class J40_RadioDialTests {
 		World.Run(1);
 		Assert.Equal(270f, dial.transform.eulerAngles.y, 1);
 		Input.SetTouches(new Touch(0, new Vector2(500f, 500f), TouchPhase.Moved));
+		World.Run(1);
+		Assert.Equal(270f, dial.transform.eulerAngles.y, 1);
+	}
+
+	[Fact]
+	public void RealSpinnerFollowsASecondFingerAfterTheFirstLifts() {
+		var dial = Dial();
+		Input.SetTouches(new Touch(0, new Vector2(900f, 700f), TouchPhase.Began), new Touch(1, new Vector2(390f, 150f), TouchPhase.Began));
+		World.Run(1);
+		Input.SetTouches(new Touch(1, new Vector2(250f, 190f), TouchPhase.Moved));
 		World.Run(1);
 		Assert.Equal(270f, dial.transform.eulerAngles.y, 1);
 	}
