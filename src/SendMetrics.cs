@@ -42,15 +42,15 @@ public class SendMetrics : MonoBehaviour {
 
         if (pendingGenUdid != null)
             if (pendingGenUdid.isDone) {
-                // Stores the error marker when the request fails or the reply starts with the
-                // request title rather than an id. Substring throws if the reply is shorter than
-                // the title.
+                // Stores the error marker when the request fails, the reply is empty, or it starts
+                // with the request title rather than an id.
                 _genUdid = (!string.IsNullOrEmpty(pendingGenUdid.error)
-                            || (pendingGenUdid.text.Substring(0, GENUDIDTITLE.Length).ToLower() == GENUDIDTITLE)
+                            || pendingGenUdid.text.Length == 0
+                            || pendingGenUdid.text.ToLower().StartsWith(GENUDIDTITLE)
                             ) ?
                     GENUDIDERROR : pendingGenUdid.text;
-                // The stored value is loaded again on the next launch, so neither an id nor the
-                // error marker is ever requested again.
+                // A stored id is loaded again on the next launch and not requested again; after
+                // the error marker a new id is requested then.
                 PlayerPrefs.SetString(GENUDIDTITLE, _genUdid);
                 PlayerPrefs.Save();
                 pendingGenUdid = null;
@@ -61,13 +61,13 @@ public class SendMetrics : MonoBehaviour {
     }
 
     void GetGenUdid() {
-        // An empty stored string counts as no id and starts a request.
+        // An empty stored string or the error marker counts as no id and starts a request.
         string checkldGenUdid = PlayerPrefs.GetString(GENUDIDTITLE);
         // A stored 0 turns off mobile-data sending; -1 means not yet chosen and keeps the default.
         int checkForCarrierNetwork = PlayerPrefs.GetInt(SENDCARRIERTITLE, -1);
         if (checkForCarrierNetwork == 0)
             canSendOverCarrierNetwork = false;
-        if (checkldGenUdid.Length > 0) {
+        if (checkldGenUdid.Length > 0 && checkldGenUdid != GENUDIDERROR) {
             _genUdid = checkldGenUdid;
             return;
         }

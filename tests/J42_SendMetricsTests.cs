@@ -65,4 +65,26 @@ public class J42_SendMetricsTests {
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Assert.False(SendMetrics.Send("offline"));
 	}
+
+	[Fact]
+	public void EmptyIdReplyFailsThisLaunchAndTheNextLaunchAsksAgain() {
+		World.New();
+		string url;
+		using(var gone = new TrackingServer()) url = gone.url;
+		using(var empty = new System.Net.HttpListener()) {
+			empty.Prefixes.Add(url);
+			empty.Start();
+			System.Threading.Tasks.Task.Run(() => empty.GetContext().Response.Close());
+			var first = Start(url);
+			Until(() => first.genUdid.Length > 0);
+			Assert.Equal(SendMetrics.GENUDIDERROR, first.genUdid);
+		}
+		string kept = PlayerPrefs.GetString("genudid");
+		World.New();
+		PlayerPrefs.SetString("genudid", kept);
+		using var server = new TrackingServer();
+		var m = Start(server.url);
+		Until(() => m.genUdid.Length > 0);
+		Assert.Equal(server.issuedIds.Single(), m.genUdid);
+	}
 }
