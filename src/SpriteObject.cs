@@ -269,7 +269,7 @@ public class SpriteObject : MonoBehaviour
     public void SetFrameRate(int change)
     {
         if(isPlaying)
-            animations[_currentAnimation].SetFrameRate(change);
+            animations[_currentAnimation].SetFrameRate(change < 0 ? 0 : change);
     }
 
     private void SetSpriteSheet(SpriteAnimation anim)

@@ -129,6 +129,18 @@ public class J39_SpriteCaptureTests {
 	}
 
 	[Fact]
+	public void SlowingAnimationBelowZeroHoldsItsFrame() {
+		World.New();
+		Scene(new SpriteStack(SpriteType.ItemBanana, 5));
+		var avatar = Sprites(SpriteType.CharacterMainFemale).Single();
+		avatar.Play("WalkUp");
+		avatar.DecreaseFrameRate(20);
+		Vector2 shown = avatar.filter.mesh.uv[3];
+		Assert.True(System.Threading.Tasks.Task.Run(() => World.Run(5)).Wait(5000));
+		Assert.Equal(shown, avatar.filter.mesh.uv[3]);
+	}
+
+	[Fact]
 	public void TapSelectsOnlyTargetableSpritesAndThrowAimsAtTarget() {
 		World.New();
 		Scene(new SpriteStack(SpriteType.ItemBanana, 5));
