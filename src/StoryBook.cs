@@ -202,6 +202,7 @@ public class StoryBook : Menu {
 
 			if(buttonState.down)
 			{
+				UnloadPages();
 				return exitToMenu;
 			}
 		}
