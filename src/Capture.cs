@@ -171,6 +171,8 @@ public class Capture : Action
     {
         if (victim == behaviourControl) // Cannot capture self
             return;
+        if (behaviourControl.state == CharacterState.Capture) // Keeps the target being caged
+            return;
         
         if (CheckType(victim.characterType) && CheckKnockOut(victim))
         {

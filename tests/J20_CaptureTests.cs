@@ -59,9 +59,26 @@ public class J20_CaptureTests {
 		other.transform.position = new Vector3(-1.5f, 1.05f, 0);
 		World.Run(1);
 		Assert.NotEqual(CharacterState.Capture, cap.behaviourControl.state);
-		Assert.False(ko == null);
-		Assert.Equal(0, Inventory.GetAmount(ItemType.Monkey));
-		Assert.Empty(cap.captureList.cages);
+		Assert.True(ko == null);
+		Assert.Equal(1, Inventory.GetAmount(ItemType.Monkey));
+		Assert.Single(cap.captureList.cages);
+	}
+
+	[Fact]
+	public void ASecondDownedChimpWalkingInDuringTheCaptureLeavesTheTargetToBeCaged() {
+		World.New(); Ground();
+		var cap = Catcher();
+		var ko = Chimp(new Vector3(0, 1.05f, 2f));
+		var other = Chimp(new Vector3(20, 1.05f, 0));
+		World.Run(2);
+		Hit(ko.behaviourControl, CharacterType.Main, 200);
+		Hit(other.behaviourControl, CharacterType.Main, 200);
+		World.Run(2);
+		Press("Interact");
+		other.transform.position = new Vector3(-1.5f, 1.05f, 0);
+		World.Run(60);
+		Assert.True(ko == null);
+		Assert.False(other == null);
 	}
 
 	[Fact]
