@@ -230,6 +230,9 @@ public class MoveController : Action
 			DoClimb();
 			return;
 		}
+		// A climb cut short by another state change never reaches DoClimb's end, so its
+		// collisions come back here.
+		this.behaviourControl.controller.detectCollisions = true;
 		
 		// See if we moved this frame. If we didn't, we should stand still.
 		if (!didMove)
@@ -520,7 +523,7 @@ public class MoveController : Action
 		repelForce = Vector3.zero;
 		_moveDirection = Vector3.zero;
 		// Collisions are off for the climb so the controller does not get pushed out of the wall;
-		// DoClimb turns them back on.
+		// DoClimb, or Update once the climb state is gone, turns them back on.
 		this.behaviourControl.controller.detectCollisions = false;
 	}
 	

@@ -93,6 +93,19 @@ public class J11_PlayerMovementTests {
 	}
 
 	[Fact]
+	public void AHitDuringAClimbGivesTheCharacterItsCollisionsBack() {
+		World.New();
+		Box(new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+		var bc = Player(Vector3.zero);
+		World.Run(3);
+		bc.moveController.StartClimb(new Vector3(0, 1, 1));
+		World.Run(5);
+		bc.ChangeState(CharacterState.Stun, true);
+		World.Run(2);
+		Assert.True(bc.controller.detectCollisions);
+	}
+
+	[Fact]
 	public void OnIceTheCharacterSkidsOnAfterTheInputStops() {
 		World.New();
 		Box(new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100));
