@@ -137,6 +137,7 @@ public class Charge : Action
         // Charges at where the player was when it started, not where the player is now.
         attackPoint = point;
         _isCharging = true;
+        didAttack = false;
         prepareTime = GamePauser.time + prepareLength;
         
         behaviourControl.ChangeState(CharacterState.PrepareAttack, false);

@@ -32,6 +32,22 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void AChargeStoppedByABusyPlayerAfterItsHitStillHitsOnTheNextCharge() {
+		World.New(); Ground();
+		var player = Player(CharacterType.Gorilla);
+		var charge = Act<Charge>(Char("Gorilla", new Vector3(0, 1.05f, 6), CharacterType.Gorilla));
+		charge.wander = Act<Wander>(charge.behaviourControl);
+		charge.stopsLineOfSight = charge.stopsCharge = 1 << 9;
+		while(player.health == 100) World.Run(1);
+		PlayerMarker.StartPlayerBusy();
+		World.Run(1);
+		PlayerMarker.StopPlayerBusy();
+		while(!charge.isCharging) World.Run(1);
+		while(charge.isCharging) World.Run(1);
+		Assert.Equal(80, player.health);
+	}
+
+	[Fact]
 	public void ScareSendsOnlyThoseAfraidOfItRunningAwayForAWhile() {
 		World.New(); Ground();
 		var player = Player();
