@@ -70,8 +70,9 @@ public class Mandros : Action
 			// Circling ends when its time runs out or once it stands directly behind the player.
 			if (timer < GamePauser.time || BehindPlayer())
 				circlePlayer = false; // Finish it
-			else if (PlayerIsFar() || PlayerMarker.isBusy) {
+			if (PlayerIsFar() || PlayerMarker.isBusy) {
 				behaviourControl.ChangeState(CharacterState.Idle);
+				return;
 			}
 			
 			if (circlePlayer)

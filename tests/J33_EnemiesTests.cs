@@ -106,6 +106,18 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void MandrosRunningWhenThePlayerIsRemovedGoesIdle() {
+		World.New(); Ground();
+		var player = Player(CharacterType.Mandros);
+		var m = Act<Mandros>(Char("Mandros", new Vector3(0, 1.05f, 4), CharacterType.Mandros));
+		Object.DestroyImmediate(m.GetComponent<MoveStateControl>());
+		while(m.behaviourControl.state != CharacterState.Run) World.Run(1);
+		Object.Destroy(player.gameObject);
+		World.Run(2);
+		Assert.Equal(CharacterState.Idle, m.behaviourControl.state);
+	}
+
+	[Fact]
 	public void SpiderDropsOnItsWebAndBitesWithPoison() {
 		World.New(); Ground();
 		var player = Player(CharacterType.Spider);
