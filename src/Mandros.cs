@@ -32,6 +32,7 @@ public class Mandros : Action
 	private Vector3 behindDirc = Vector3.forward;
 	
 	KnockOut ko = null;
+	private float blockTimer = -1;
 	public float confuseLength = 3;
 	
 	public float damageRange = 1;
@@ -87,6 +88,10 @@ public class Mandros : Action
 			MathBits.SmoothLookAt(behaviourControl.transform, behindDirc, 10);
 			if (timer < GamePauser.time)
 				StartCircling();
+		}
+		else if (isBlock && blockTimer < GamePauser.time) {
+			// A shot that never lands ends the block as a hit would.
+			BulletCollision(null);
 		}
 	}
 	
@@ -232,6 +237,7 @@ public class Mandros : Action
 		// No need to figure out where it's coming from.
 		// Don't even begin to cut its path.
 		behaviourControl.ChangeState(CharacterState.BlockAttack);
+		blockTimer = GamePauser.time + a.collideLead;
 	}
 	private void BulletCollision(Ammo a)
 	{

@@ -118,6 +118,19 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void MandrosBlockingAShotThatNeverLandsStopsBlocking() {
+		World.New(); Ground();
+		Player(CharacterType.Mandros);
+		var m = Act<Mandros>(Char("Mandros", new Vector3(0, 1.05f, 20), CharacterType.Mandros));
+		Object.DestroyImmediate(m.GetComponent<MoveStateControl>());
+		World.Run(2);
+		m.gameObject.BroadcastMessage("BulletApproach", Prefab("Bullet").AddComponent<Ammo>());
+		Assert.Equal(CharacterState.BlockAttack, m.behaviourControl.state);
+		World.Run(60);
+		Assert.Equal(CharacterState.Idle, m.behaviourControl.state);
+	}
+
+	[Fact]
 	public void SpiderDropsOnItsWebAndBitesWithPoison() {
 		World.New(); Ground();
 		var player = Player(CharacterType.Spider);
