@@ -239,9 +239,9 @@ public class ZTargeting : Action {
         }
 
         targetList.Sort(CompareTargetsByPriorityDistance);
-        if (lastTarget != null) {
-            // If the locked target left the list, the index becomes -1 and DoTargeting drops
-            // targeting unless the button is held.
+        if (isTargeting) {
+            // If the locked target left the list, or none was remembered, the index becomes -1 and
+            // DoTargeting drops targeting unless the button is held.
             _targetDex = -1;
             for (int i = 0; i < targetList.Count; i++) {
                 if (targetList[i] == lastTarget) {

@@ -60,6 +60,27 @@ public class J17_TargetingTests {
 	}
 
 	[Fact]
+	public void AHeldLockThatFindsNothingForAStepDoesNotJumpToAnotherMarker() {
+		World.New(); Ground();
+		var z = Targeter();
+		z.targetLayers = 1 << 8;
+		var near = Chimp(new Vector3(0, 1.05f, 3));
+		var far = Chimp(new Vector3(2, 1.05f, 4));
+		near.gameObject.layer = far.gameObject.layer = 8;
+		World.Run(3);
+		J18_ShootingTests.Press("Target");
+		Input.SetButton("Target", true);
+		World.Run(1);
+		Assert.Same(far, z.curTarget);
+		near.transform.position = far.transform.position = new Vector3(0, 1.05f, 50);
+		World.Run(1);
+		near.transform.position = new Vector3(2, 1.05f, 4);
+		far.transform.position = new Vector3(0, 1.05f, 3);
+		World.Run(1);
+		Assert.NotSame(near, z.curTarget);
+	}
+
+	[Fact]
 	public void SetupTotemMakesOneTargetAimedAtItsTopStandingPart() {
 		World.New(); Ground();
 		var z = Targeter();
