@@ -56,9 +56,9 @@ public class TargetMenu : Menu {
 			lastFId = -1;
 			return false;
 		}
-		// While targeting cannot act, the quest display is allowed back and the tracked finger is
-		// dropped.
-		if(!zTargeting.CanDoAction())
+		// With no targeting, or while it cannot act, the quest display is allowed back and the
+		// tracked finger is dropped.
+		if(zTargeting == null || !zTargeting.CanDoAction())
 		{
 			questDisplay.AllowDraw();
 			lastFId = -1;

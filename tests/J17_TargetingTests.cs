@@ -81,6 +81,17 @@ public class J17_TargetingTests {
 	}
 
 	[Fact]
+	public void ATargetMenuWithNoTargetingAssignedStaysClosed() {
+		World.New();
+		var mc = World.Add<MenuControl>("Menus");
+		var menu = World.Add<TargetMenu>("TargetMenu");
+		menu.questDisplay = World.Add<QuestDisplay>("Quests");
+		mc.menus = new Menu[] { menu };
+		World.Run(2);
+		Assert.Null(mc.curMenu);
+	}
+
+	[Fact]
 	public void SetupTotemMakesOneTargetAimedAtItsTopStandingPart() {
 		World.New(); Ground();
 		var z = Targeter();
