@@ -233,13 +233,12 @@ public class Spider : Action {
 		}
 		else webEndPiece.position = behaviourControl.position + (Vector3.up * 10.0f);
 		
-		// Four points: the anchor plus up to three webPoints.
-		webRenderer.SetVertexCount(4);
+		// The anchor plus one point per webPoint.
+		webRenderer.SetVertexCount(webPoints.Length + 1);
 	}
 	
 	private void SetWebbing() {
 		webRenderer.SetPosition(0, webEndPiece.position);
-		// More than three webPoints would index past the four vertices.
 		for(int i = 0; i < webPoints.Length; i++) {
 			webRenderer.SetPosition(i + 1, webPoints[i].position);
 		}

@@ -151,6 +151,18 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void ASpiderWebWithOnePointEndsAtThatPoint() {
+		World.New(); Ground();
+		var bc = Char("Spider", new Vector3(0, 1.05f, 1.5f), CharacterType.Spider);
+		var s = Act<Spider>(bc);
+		s.webEndPiece = World.Make("WebEnd", Vector3.zero).transform;
+		s.webRenderer = bc.gameObject.AddComponent<LineRenderer>();
+		s.webPoints = new[] { bc.transform };
+		World.Run(1);
+		Assert.Equal(new[] { s.webEndPiece.position, bc.position }, s.webRenderer.positions);
+	}
+
+	[Fact]
 	public void DodgerStepsAcrossAnIncomingShotThenStands() {
 		World.New(); Ground();
 		Char("Player", new Vector3(50, 1.05f, 50), CharacterType.Main, true);
