@@ -26,12 +26,12 @@ public class Sticky : MonoBehaviour
 		}
 	}
 	
-	public void LateUpdate()
+	public void FixedUpdate()
 	{
 		if (!GamePauser.isPlaying) return;
 		
-		// The delta is measured after everything else has moved this frame and applied on the next
-		// physics step.
+		// The delta is measured once per physics step, so each step's riders get only the motion
+		// since the step before.
 		moveDelta = transform.position-lastPosition;
 		lastPosition = transform.position;
 	}
