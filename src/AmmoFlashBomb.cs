@@ -118,6 +118,13 @@ public class AmmoFlashBomb : Ammo
 
 	}
 
+	public void OnDestroy ()
+	{
+		// The flash material was made for this bomb alone, so it goes with it.
+		if (flashMaterial != null)
+			Destroy(flashMaterial);
+	}
+
 	private void ClearFlashMat ()
 	{
 		flashMaterial.color = Color.clear;

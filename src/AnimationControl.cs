@@ -73,7 +73,7 @@ public class AnimationControl : Action
 			// from height.
 			if (lastState != CharacterState.ClimbLadder)
 				ChangeAnimation();
-			else
+			else if (anim != null)
 				anim.Stop();
 		}
 		if (lastState == CharacterState.ClimbLadder)

@@ -84,10 +84,10 @@ public class CameraReset : Action
 		
 		float hyp = degreesPerSec*Time.deltaTime;
 		
-		// Gives up when one frame's step would pass the goal, so it stops short instead of
-		// oscillating.
+		// A step that would pass the goal is cut to the angle left, so it lands behind the target
+		// instead of oscillating.
 		if(hyp > angle)
-			return;
+			hyp = angle;
 		
 		MoveAroundTarget( hyp * GetSide() );
 		

@@ -7,9 +7,8 @@ public class Crowbar : MonoBehaviour
 	
 	public void Smash(MonoBehaviour target)
 	{
-		// A direct cast throws on a non-Smashable target, so the null check only catches a null
-		// target.
-		Smashable st = (Smashable)target;
+		// A non-Smashable target casts to null, which the check below turns away.
+		Smashable st = target as Smashable;
 		if (st == null) return;
 		
 		st.Smash();

@@ -76,6 +76,8 @@ public class FollowCamera : Action
 	public void OnDrawGizmos()
 	{
 		Gizmos.DrawSphere(goal, 0.1f);
+		if(target == null)
+			return;
 		
 		Gizmos.color = Color.red;
 		Gizmos.DrawRay(target.position, direction);

@@ -62,8 +62,7 @@ public class Ladder : ChangeContextButton
 	{
 		totalClimbDistance = 0f;
 		
-		// One point leaves an empty distance array, so Climb would index out of range; at least
-		// two points are needed.
+		// One point leaves an empty distance array, so Climb ends the climb where it starts.
 		if (climbPoints.Length < 1) return;
 		
 		climbDistances = new float[climbPoints.Length - 1];
@@ -125,6 +124,11 @@ public class Ladder : ChangeContextButton
 	
 	private void Climb()
 	{
+		if (climbDistances.Length <= 0)
+		{
+			StopClimb();
+			return;
+		}
 		climbProgress += climbSpeed*Time.deltaTime;
 		
 		// Only one segment is advanced per frame; a large step can leave progress above the new

@@ -60,9 +60,8 @@ public class PushBlock : Action
 		// block's face.
 		moveBlocker.transform.position = this.transform.position + dirc * (tmpCheckRadius + dist/2f);
 		moveBlocker.size = new Vector3(BlockGrabber.blockSize, BlockGrabber.blockSize, dist);
-		// Angle has no sign, so pushes to the left and right of forward both give the same
-		// positive yaw.
-		this.moveBlocker.transform.eulerAngles = new Vector3(0f, Vector3.Angle(this.transform.forward, dirc), 0f);
+		// Turned so its length runs along the push direction in the world.
+		this.moveBlocker.transform.rotation = Quaternion.LookRotation(dirc);
 		return true;
 	}
 	

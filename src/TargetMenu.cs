@@ -43,6 +43,7 @@ public class TargetMenu : Menu {
 	}
 
 	private bool isDisplay;
+	private bool isDoneTyping;
 	
 	public override bool DrawPlayGUI()
 	{
@@ -123,7 +124,7 @@ public class TargetMenu : Menu {
 		infoStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * GUIBits.heightScale : GUIBits.baseFontSize * GUIBits.heightScale);
 		
 		string typedInfo = WordTyper.TypeWord(info, startTime, false);
-		bool isDoneTyping = typedInfo.Length == info.Length;
+		isDoneTyping = typedInfo.Length == info.Length;
 		
 		GUI.Label(infoRect.GetRect(), typedInfo, infoStyle);
 		
@@ -154,7 +155,7 @@ public class TargetMenu : Menu {
 		MathBits.SmoothLookAt(Camera.main.transform, zTargeting.targetPosition - Camera.main.transform.position, 10);
 		isDisplay = false;
 
-		if(Input.GetKeyDown(KeyCode.Space))
+		if(isDoneTyping && Input.GetKeyDown(KeyCode.Space))
 		{
 			NextPage();
 		}
