@@ -32,6 +32,7 @@ public class Mandros : Action
 	private Vector3 behindDirc = Vector3.forward;
 	
 	KnockOut ko = null;
+	private float blockTimer = -1;
 	public float confuseLength = 3;
 	
 	public float damageRange = 1;
@@ -70,8 +71,9 @@ public class Mandros : Action
 			// Circling ends when its time runs out or once it stands directly behind the player.
 			if (timer < GamePauser.time || BehindPlayer())
 				circlePlayer = false; // Finish it
-			else if (PlayerIsFar() || PlayerMarker.isBusy) {
+			if (PlayerIsFar() || PlayerMarker.isBusy) {
 				behaviourControl.ChangeState(CharacterState.Idle);
+				return;
 			}
 			
 			if (circlePlayer)
@@ -86,6 +88,10 @@ public class Mandros : Action
 			MathBits.SmoothLookAt(behaviourControl.transform, behindDirc, 10);
 			if (timer < GamePauser.time)
 				StartCircling();
+		}
+		else if (isBlock && blockTimer < GamePauser.time) {
+			// A shot that never lands ends the block as a hit would.
+			BulletCollision(null);
 		}
 	}
 	
@@ -231,6 +237,7 @@ public class Mandros : Action
 		// No need to figure out where it's coming from.
 		// Don't even begin to cut its path.
 		behaviourControl.ChangeState(CharacterState.BlockAttack);
+		blockTimer = GamePauser.time + a.collideLead;
 	}
 	private void BulletCollision(Ammo a)
 	{

@@ -32,6 +32,22 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void AChargeStoppedByABusyPlayerAfterItsHitStillHitsOnTheNextCharge() {
+		World.New(); Ground();
+		var player = Player(CharacterType.Gorilla);
+		var charge = Act<Charge>(Char("Gorilla", new Vector3(0, 1.05f, 6), CharacterType.Gorilla));
+		charge.wander = Act<Wander>(charge.behaviourControl);
+		charge.stopsLineOfSight = charge.stopsCharge = 1 << 9;
+		while(player.health == 100) World.Run(1);
+		PlayerMarker.StartPlayerBusy();
+		World.Run(1);
+		PlayerMarker.StopPlayerBusy();
+		while(!charge.isCharging) World.Run(1);
+		while(charge.isCharging) World.Run(1);
+		Assert.Equal(80, player.health);
+	}
+
+	[Fact]
 	public void ScareSendsOnlyThoseAfraidOfItRunningAwayForAWhile() {
 		World.New(); Ground();
 		var player = Player();
@@ -90,6 +106,31 @@ public class J33_EnemiesTests {
 	}
 
 	[Fact]
+	public void MandrosRunningWhenThePlayerIsRemovedGoesIdle() {
+		World.New(); Ground();
+		var player = Player(CharacterType.Mandros);
+		var m = Act<Mandros>(Char("Mandros", new Vector3(0, 1.05f, 4), CharacterType.Mandros));
+		Object.DestroyImmediate(m.GetComponent<MoveStateControl>());
+		while(m.behaviourControl.state != CharacterState.Run) World.Run(1);
+		Object.Destroy(player.gameObject);
+		World.Run(2);
+		Assert.Equal(CharacterState.Idle, m.behaviourControl.state);
+	}
+
+	[Fact]
+	public void MandrosBlockingAShotThatNeverLandsStopsBlocking() {
+		World.New(); Ground();
+		Player(CharacterType.Mandros);
+		var m = Act<Mandros>(Char("Mandros", new Vector3(0, 1.05f, 20), CharacterType.Mandros));
+		Object.DestroyImmediate(m.GetComponent<MoveStateControl>());
+		World.Run(2);
+		m.gameObject.BroadcastMessage("BulletApproach", Prefab("Bullet").AddComponent<Ammo>());
+		Assert.Equal(CharacterState.BlockAttack, m.behaviourControl.state);
+		World.Run(60);
+		Assert.Equal(CharacterState.Idle, m.behaviourControl.state);
+	}
+
+	[Fact]
 	public void SpiderDropsOnItsWebAndBitesWithPoison() {
 		World.New(); Ground();
 		var player = Player(CharacterType.Spider);
@@ -107,6 +148,18 @@ public class J33_EnemiesTests {
 		Assert.Equal(1.05f, bc.position.y, 1);
 		Assert.InRange(player.health, 1, 89);
 		Assert.Equal(s.webEndPiece.position, s.webRenderer.positions[0]);
+	}
+
+	[Fact]
+	public void ASpiderWebWithOnePointEndsAtThatPoint() {
+		World.New(); Ground();
+		var bc = Char("Spider", new Vector3(0, 1.05f, 1.5f), CharacterType.Spider);
+		var s = Act<Spider>(bc);
+		s.webEndPiece = World.Make("WebEnd", Vector3.zero).transform;
+		s.webRenderer = bc.gameObject.AddComponent<LineRenderer>();
+		s.webPoints = new[] { bc.transform };
+		World.Run(1);
+		Assert.Equal(new[] { s.webEndPiece.position, bc.position }, s.webRenderer.positions);
 	}
 
 	[Fact]
