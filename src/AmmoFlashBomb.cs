@@ -158,9 +158,9 @@ public class AmmoFlashBomb : Ammo
 		{
 			// One material is appended to every child mesh, so the flash colour changes all of
 			// them together.
-			List<Material> m2 = new List<Material>(meshes[i].sharedMaterials);
-			m2.Add(m);
-			meshes[i].sharedMaterials = m2.ToArray();
+			List<Material> materials = new List<Material>(meshes[i].sharedMaterials);
+			materials.Add(m);
+			meshes[i].sharedMaterials = materials.ToArray();
 		}
 		return m;
 	}
