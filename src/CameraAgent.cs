@@ -429,7 +429,7 @@ public class CameraAgent : MonoBehaviour
 		
 		//check range
 		RaycastHit hit;
-		if(Physics.Raycast(pos, Vector3.up, out hit, Mathf.Infinity, (int)cameraDodge)) {
+		if(Physics.Raycast(pos, Vector3.up, out hit, Mathf.Infinity, cameraDodge)) {
 			if(hit.distance < height) {
 				// ceilingSafe keeps the camera below the ceiling hit.
 				height = hit.distance-ceilingSafe;
@@ -446,7 +446,7 @@ public class CameraAgent : MonoBehaviour
 	float TestLimit(Vector3 dirc)
 	{
 		RaycastHit hit;
-		if(!Physics.SphereCast(targetPos,clipRadius,dirc,out hit, farRange, (int)cameraDodge)) {
+		if(!Physics.SphereCast(targetPos,clipRadius,dirc,out hit, farRange, cameraDodge)) {
 			return Mathf.Infinity;
 		}
 	

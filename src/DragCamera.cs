@@ -176,7 +176,7 @@ public class DragCamera : MonoBehaviour
 			
 			float dist = postMove.y - preMove.y + topOffset;
 			
-			if(Physics.Raycast(preMove, Vector3.up, dist, (int)CameraAgent.use.cameraDodge)) {
+			if(Physics.Raycast(preMove, Vector3.up, dist, CameraAgent.use.cameraDodge)) {
 				transform.RotateAround(CameraAgent.use.targetPos, transform.right, -dragSpeed*delta);
 			}
 		}
