@@ -82,14 +82,14 @@ public class CameraReset : Action
 			return;
 		
 		
-		float hyp = degreesPerSec*Time.deltaTime;
+		float step = degreesPerSec*Time.deltaTime;
 		
 		// A step that would pass the goal is cut to the angle left, so it lands behind the target
 		// instead of oscillating.
-		if(hyp > angle)
-			hyp = angle;
+		if(step > angle)
+			step = angle;
 		
-		MoveAroundTarget( hyp * GetSide() );
+		MoveAroundTarget( step * GetSide() );
 		
 	}
 	
