@@ -106,10 +106,10 @@ public class Capture : Action
         if (!targetKo.isDown)
             return;
         
-        GameObject obj = (GameObject)Instantiate(
+        GameObject cageObject = (GameObject)Instantiate(
             cage, myTarget.position, Quaternion.identity);
-        CaptureCage cap = obj.GetComponent<CaptureCage>();
-        cap.CaptureIt(myTarget);
+        CaptureCage captureCage = cageObject.GetComponent<CaptureCage>();
+        captureCage.CaptureIt(myTarget);
         Inventory.AddItem(ItemType.Monkey);
         _captureList.TrackCapture(myTarget.characterType);
         
@@ -217,9 +217,9 @@ public class Capture : Action
     /// <summary>
     /// Also overwrites targetKo as a side effect, so the last character checked decides it.
     /// </summary>
-    private bool CheckKnockOut(BehaviourControl so)
+    private bool CheckKnockOut(BehaviourControl character)
     {
-        targetKo = (KnockOut)so.GetAction(typeof(KnockOut));
+        targetKo = (KnockOut)character.GetAction(typeof(KnockOut));
         return targetKo != null && targetKo.isDown;
     }
 }

@@ -28,10 +28,10 @@ public class CaptureSelf : Action
             didCapture = true;
             knockOut.LockForBlackOut();
             
-            GameObject obj = (GameObject)Instantiate(
+            GameObject cageObject = (GameObject)Instantiate(
                             cage, behaviourControl.position, Quaternion.identity);
             // DontRequireReceiver lets a cage prefab without CaptureIt spawn without an error.
-            obj.SendMessage("CaptureIt", behaviourControl, 
+            cageObject.SendMessage("CaptureIt", behaviourControl, 
                             SendMessageOptions.DontRequireReceiver);
             if (dropItem != null)
             {
