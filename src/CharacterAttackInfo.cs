@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CharacterAttackInfo {
 	#region properties
-	public CharacterType characterType = 0;
+	public CharacterType characterType = CharacterType.Unknown;
 	public int damage;
 	public Vector3 position = Vector3.zero;
 	
