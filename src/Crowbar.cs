@@ -8,9 +8,9 @@ public class Crowbar : MonoBehaviour
 	public void Smash(MonoBehaviour target)
 	{
 		// A non-Smashable target casts to null, which the check below turns away.
-		Smashable st = target as Smashable;
-		if (st == null) return;
+		Smashable smashable = target as Smashable;
+		if (smashable == null) return;
 		
-		st.Smash();
+		smashable.Smash();
 	}
 }
