@@ -13,14 +13,14 @@ public class Dodge : Action
     private Vector3 dodgeDirc = Vector3.forward;
     private float dodgeTime = -1f;
     
-    public void BulletApproach(Ammo a)
+    public void BulletApproach(Ammo ammo)
     {
         // A dodge already under way is not restarted by more shots.
         if (doDodge) {
             return;
         }
         
-        StartDodging(a.transform.position);
+        StartDodging(ammo.transform.position);
     }
     
     private void StartDodging(Vector3 pos)
@@ -32,8 +32,8 @@ public class Dodge : Action
         
         // Turns the direction to the shot by dodgeAngle to a random side, so the dodge goes across
         // the shot's path, not at it.
-        int rate = Random.value > 0.5f ? 1 : -1;
-        dodgeDirc = MathBits.RotateVector(dodgeDirc, dodgeAngle * rate);
+        int side = Random.value > 0.5f ? 1 : -1;
+        dodgeDirc = MathBits.RotateVector(dodgeDirc, dodgeAngle * side);
     }
     
     public void Update()
