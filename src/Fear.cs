@@ -17,12 +17,12 @@ public class Fear : Action
 	
 	// A character without a SpriteObject counts as Unknown. The frightened one runs straight away
 	// from it for fearLength, then wanders again.
-	public void CharacterApproach(BehaviourControl so)
+	public void CharacterApproach(BehaviourControl character)
 	{	
-		if(!isActive || so == null) return;
-		SpriteObject sprite = so.GetComponent<SpriteObject>();
+		if(!isActive || character == null) return;
+		SpriteObject sprite = character.GetComponent<SpriteObject>();
 		if(!IsAfraidOf(sprite != null ? sprite.spriteType : SpriteType.Unknown)) return;
-		fleeDirc = behaviourControl.position - so.position;
+		fleeDirc = behaviourControl.position - character.position;
 		fleeDirc.y = 0;
 		fearTime = GamePauser.time + fearLength;
 		if(itemInteract != null) itemInteract.BeAfraid();
