@@ -154,10 +154,10 @@ public class InputContext : InputControl
 	{
 		// The enum value indexes contextImages, so the array must follow the enum order; out of
 		// range shows no image.
-		int im = (int)but;
-		if (im < 0 || im >= contextImages.Length) {return null;}
+		int imageIndex = (int)but;
+		if (imageIndex < 0 || imageIndex >= contextImages.Length) {return null;}
 
-		return contextImages[im];
+		return contextImages[imageIndex];
 	}
 	
 }
