@@ -120,23 +120,23 @@ public class InputItemButtons : InputControl
 		{
 			GUI.DrawTexture(myRect, image);
 
-			GUIStyle ns = GUISkinSetter.GetStyle(numberStyleName);
-			int ogNumFontSize = ns.fontSize;
+			GUIStyle numberStyle = GUISkinSetter.GetStyle(numberStyleName);
+			int ogNumFontSize = numberStyle.fontSize;
 			// The style is shared, so its font size is scaled only for this label and restored
 			// below; 0 means use the base size.
-			ns.fontSize = ogNumFontSize == 0 ? (int)(GUIBits.baseFontSize * GUIBits.guiScale) : (int)(ogNumFontSize * GUIBits.guiScale);
+			numberStyle.fontSize = ogNumFontSize == 0 ? (int)(GUIBits.baseFontSize * GUIBits.guiScale) : (int)(ogNumFontSize * GUIBits.guiScale);
 			Rect nRect = numberRect;
 
 			// Puts the count in the bottom-right corner of the button.
 			nRect.x = myRect.x + myRect.width - numberRect.width;
 			nRect.y = myRect.y + myRect.height - numberRect.height;
 
-			int num = Inventory.GetAmount(item);
+			int itemCount = Inventory.GetAmount(item);
 			// A negative amount is shown as 99.
-			string amount = num < 0 ? "99" : num.ToString();
+			string amount = itemCount < 0 ? "99" : itemCount.ToString();
 
-			GUI.Label(nRect, amount, ns);
-			ns.fontSize = ogNumFontSize;
+			GUI.Label(nRect, amount, numberStyle);
+			numberStyle.fontSize = ogNumFontSize;
 		}
 
 		if (bs.down)
