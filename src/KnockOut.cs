@@ -163,9 +163,9 @@ public class KnockOut : Action
 			}
 		}
 
-		List<Ammo> newThing = new List<Ammo>(ignoreBullets);
-		newThing.Add(bullet);
-		ignoreBullets = newThing.ToArray();
+		List<Ammo> bulletList = new List<Ammo>(ignoreBullets);
+		bulletList.Add(bullet);
+		ignoreBullets = bulletList.ToArray();
 	}
 	
 	/// <summary>
@@ -384,14 +384,14 @@ public class KnockOut : Action
 		float q = Mathf.PingPong(t, flashRate) ;
 		q /= flashRate;
 		
-		Color data = Color.clear;
+		Color tint = Color.clear;
 		// apply picks the channel: damage flashes red and poison flashes green.
-		data.r = q * apply.x;
-		data.g = q * apply.y;
-		data.b = q * apply.z;
-		data.a = 1;
+		tint.r = q * apply.x;
+		tint.g = q * apply.y;
+		tint.b = q * apply.z;
+		tint.a = 1;
 		
-		mat.color = data;
+		mat.color = tint;
 	}
 	public void ClearFlashDamage()
 	{
@@ -416,9 +416,9 @@ public class KnockOut : Action
 	{
 		// The added material stays on the renderers for good; clearing only makes its color
 		// transparent.
-		Material red = new Material(Shader.Find("Custom/AdditiveTint"));
-		red.color = Color.clear;
-		red.name = matName;
+		Material flashMat = new Material(Shader.Find("Custom/AdditiveTint"));
+		flashMat.color = Color.clear;
+		flashMat.name = matName;
 		
 		Renderer[] rends = ko.behaviourControl.gameObject.GetComponentsInChildren<Renderer>();
 		for (int i=0; i<rends.Length; i++) {
@@ -431,10 +431,10 @@ public class KnockOut : Action
 				continue ;
 			
 			List<Material> oldMats = new List<Material>(rends[i].sharedMaterials);
-			oldMats.Add(red);
+			oldMats.Add(flashMat);
 			rends[i].sharedMaterials = oldMats.ToArray();
 		}
 
-		return red;
+		return flashMat;
 	}
 }
