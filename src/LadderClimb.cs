@@ -63,10 +63,10 @@ public class LadderClimb : Action
 		bool run = InputMovePad.GetInput(out input);
 		
 		// Is is "up", "down", or sideways?
-		float dot = Vector3.Angle(input, behaviourControl.forward);
+		float angle = Vector3.Angle(input, behaviourControl.forward);
 		// Input within 45 degrees of facing climbs up, beyond 135 climbs down, anything between
 		// holds still.
-		int upDown = dot < 45 ? 1 : dot > 135 ? -1 : 0;
+		int upDown = angle < 45 ? 1 : angle > 135 ? -1 : 0;
 		
 		float speed = run ? climbFastSpeed : climbSpeed;
 		
@@ -80,7 +80,7 @@ public class LadderClimb : Action
 			
 			// Hitting a wall at the top
 			if (Physics.Raycast(transform.position, transform.forward, out rh, 
-			                    leadDist, (int)forceOffLadderMask)) {
+			                    leadDist, forceOffLadderMask)) {
 				// A blocking hit that is not ladder geometry, or no hit at all, means the top has
 				// been reached.
 				if (rh.collider.gameObject.layer != ladderLayer)
@@ -93,7 +93,7 @@ public class LadderClimb : Action
 			
 			// Check if I'm about to fall off the ladder, from the feet before this frame's step
 			if (Physics.Raycast(behaviourControl.position + Vector3.up * speed * Time.deltaTime, -Vector3.up,
-			                    out rh, leadDist, (int)forceOffLadderMask)) {
+			                    out rh, leadDist, forceOffLadderMask)) {
 				// The small lift keeps the landing point just above the ground surface.
 				GetOffLadder(rh.point + Vector3.up * 0.08f);
 				FinishGettingOffLadder();
@@ -185,7 +185,7 @@ public class LadderClimb : Action
 		behaviourControl.ChangeState(CharacterState.Idle);
 	}
 	
-	public void ContextButtonMessage(ContextButtonType but)
+	public void ContextButtonMessage(ContextButtonType contextType)
 	{
 		// Drop!
 		GetOffLadder(behaviourControl.position);
