@@ -159,28 +159,26 @@ public class Mandros : Action
 		
 		CharacterAttackInfo cai = new CharacterAttackInfo(behaviourControl.characterType,
 		                                                    attackDamages[attackDex], behaviourControl.position);
-		bool gotground = false;
+		bool hitCharacter = false;
 		for (int i=0; i<rh.Length; i++) {
 			BehaviourControl bc = rh[i].transform.gameObject.GetComponent<BehaviourControl>();
 			if (bc != null) {
-				gotground = true;
+				hitCharacter = true;
 				bc.gameObject.BroadcastMessage("CharacterAttack", cai, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		
 		// You're only confused if you don't hit the monkey
-		return gotground;
+		return hitCharacter;
 	}
 	
 	private bool PlayerIsNear()
 	{
-		float playDist = GetPlayerDist();
-		return playDist < dangerRange;
+		return GetPlayerDist() < dangerRange;
 	}
 	private bool PlayerIsFar()
 	{
-		float playDist = GetPlayerDist();
-		return playDist > breakOffRange;
+		return GetPlayerDist() > breakOffRange;
 	}
 	private float GetPlayerDist()
 	{
@@ -198,10 +196,10 @@ public class Mandros : Action
 		Vector3 playBack = -PlayerMarker.player.transform.forward;
 		playBack.y = 0;
 		
-		Vector3 man = behaviourControl.position - PlayerMarker.player.transform.position;
-		man.y = 0;
+		Vector3 playerToMandros = behaviourControl.position - PlayerMarker.player.transform.position;
+		playerToMandros.y = 0;
 		
-		float ang = Vector3.Angle(playBack, man);
+		float ang = Vector3.Angle(playBack, playerToMandros);
 		
 		// Needs almost exact alignment behind the player, so circling usually ends on the timer.
 		return ang < 0.1f;
@@ -210,8 +208,7 @@ public class Mandros : Action
 	private void StartCircling(bool halfTime = false)
 	{
 		behaviourControl.ChangeState(CharacterState.Run, true);
-		float len =  halfTime ? circleLength/2 : circleLength;
-		timer = GamePauser.time + len;
+		timer = GamePauser.time + (halfTime ? circleLength/2 : circleLength);
 		runDirc = UnityEngine.Random.value > 0.5f ? 1 : -1;
 		circlePlayer = true;
 	}
@@ -221,7 +218,7 @@ public class Mandros : Action
 		behaviourControl.ChangeState(CharacterState.Confuse, true);
 		timer = GamePauser.time + confuseLength;
 	}
-	private void BulletApproach(Ammo a)
+	private void BulletApproach(Ammo bullet)
 	{
 		// Blocks only while running or idle, not mid-attack.
 		if (!isRun && !isIdle)
@@ -231,15 +228,15 @@ public class Mandros : Action
 			ko = behaviourControl.GetAction(typeof(KnockOut)) as KnockOut;
 		
 		// Ammo in alwaysHurt is still blocked in state but keeps its damage.
-		if (ko != null && !CheckAlwaysHurt(a.ammoType) /* Give the option to still hurt this guy*/)
-			ko.IgnoreBullet(a);
+		if (ko != null && !CheckAlwaysHurt(bullet.ammoType) /* Give the option to still hurt this guy*/)
+			ko.IgnoreBullet(bullet);
 		
 		// No need to figure out where it's coming from.
 		// Don't even begin to cut its path.
 		behaviourControl.ChangeState(CharacterState.BlockAttack);
-		blockTimer = GamePauser.time + a.collideLead;
+		blockTimer = GamePauser.time + bullet.collideLead;
 	}
-	private void BulletCollision(Ammo a)
+	private void BulletCollision(Ammo bullet)
 	{
 		if (!isBlock)
 			return ;
