@@ -353,16 +353,16 @@ public class MoveController : Action
 		// character really ended up.
 		RecordNewPlatformPoint();
 		
-		Vector3 _facingDirec = new Vector3(_moveDirection.x,0f,_moveDirection.z);
+		Vector3 facingDirec = new Vector3(_moveDirection.x,0f,_moveDirection.z);
 		if (ZTargeting.CompareControl(this.behaviourControl) &&
 			ZTargeting.CheckTargeting())
 		{
 			// While this character is z-targeting it faces the target instead of its move
 			// direction, which is what lets it strafe.
-			_facingDirec = ZTargeting.GetTargetPos() - this.behaviourControl.position;
-			_facingDirec.y = 0f;
+			facingDirec = ZTargeting.GetTargetPos() - this.behaviourControl.position;
+			facingDirec.y = 0f;
 		}
-		MathBits.SmoothLookAt(this.behaviourControl.transform, _facingDirec, 10f);
+		MathBits.SmoothLookAt(this.behaviourControl.transform, facingDirec, 10f);
 	}
 	
 	public void StopMovement()
