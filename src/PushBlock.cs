@@ -110,12 +110,11 @@ public class PushBlock : Action
 		RaycastHit hit;
 		if (Physics.SphereCast(this.transform.position, blockRadius, dir, out hit, fall, blocksPush.value))
 		{
-			float p = this.transform.position.y - hit.point.y;
 			// On a hit, fall is set to the gap down to the hit point so the last step lands the
 			// block there.
 			if (hit.distance < fall)
 			{
-				fall = p;
+				fall = this.transform.position.y - hit.point.y;
 				isFalling = false;
 				if (audioSource != null && landSound != null)
 				{
@@ -126,12 +125,12 @@ public class PushBlock : Action
 		this.transform.position += dir * fall;
 	}
 
-public bool Move(Vector3 pos)
+public bool Move(Vector3 offset)
 	{
-		this.transform.position += pos;
+		this.transform.position += offset;
 		// The blocker moves back by the same amount, so its world position stays put while the
 		// block slides through it.
-		this.moveBlocker.transform.position -= pos;
+		this.moveBlocker.transform.position -= offset;
 		return true;
 	}
 	
