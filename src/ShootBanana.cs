@@ -216,13 +216,13 @@ public class ShootBanana : Action
 	private void ThrowForward(GameObject ammo)
 	{
 		// Thrown ammo is not told to ignore the thrower, unlike shots.
-		ammo = SetAmmo(ammo, throwPoint);
+		ammo = SpawnAmmo(ammo, throwPoint);
 		ammo.transform.LookAt(this.behaviourControl.position + behaviourControl.transform.forward * throwForwardLead);
 	}
 	
 	private void ThrowAtTarget(GameObject target, GameObject ammo)
 	{
-		ammo = SetAmmo(ammo, throwPoint);
+		ammo = SpawnAmmo(ammo, throwPoint);
 		
 		Vector3 aimTarget = target.transform.position;
 		TargetMarker tm = target.GetComponent<TargetMarker>();
@@ -246,7 +246,7 @@ public class ShootBanana : Action
 	
 	public void ShootForward(GameObject ammo)
 	{
-		ammo = SetAmmo(ammo, firePoint);
+		ammo = SpawnAmmo(ammo, firePoint);
 		// Aims at a point shootForwardLead ahead of the fire point along the body's facing.
 		ammo.transform.LookAt(this.firePoint.position + behaviourControl.transform.forward * shootForwardLead);
 		SetIgnore(ammo);
@@ -254,7 +254,7 @@ public class ShootBanana : Action
 	
 	public void ShootAtTarget(GameObject target, GameObject ammo)
 	{
-		ammo = SetAmmo(ammo, firePoint);
+		ammo = SpawnAmmo(ammo, firePoint);
 		
 		Vector3 aimTarget = target.transform.position;
 		TargetMarker tm = target.GetComponent<TargetMarker>();
@@ -276,10 +276,9 @@ public class ShootBanana : Action
 		}
 	}
 	
-	private GameObject SetAmmo(GameObject orig, Transform point)
+	private GameObject SpawnAmmo(GameObject orig, Transform point)
 	{
-		GameObject rtrn = Instantiate(orig, point.position, point.rotation) as GameObject;
-		return rtrn;
+		return Instantiate(orig, point.position, point.rotation) as GameObject;
 	}
 	
 	public void Update()
