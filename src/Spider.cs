@@ -208,11 +208,11 @@ public class Spider : Action {
 	
 	private void DoRangeAttack() {
 		SetStateAndTime(CharacterState.Attack);
-		GameObject act = Instantiate(ammo) as GameObject;
-		act.transform.position = firePoint.position;
-		act.transform.LookAt(shootAtPos);
+		GameObject shot = Instantiate(ammo) as GameObject;
+		shot.transform.position = firePoint.position;
+		shot.transform.LookAt(shootAtPos);
 		// Tells the shot to ignore the spider that fired it.
-		act.SendMessage("IgnoreMe", behaviourControl.transform, SendMessageOptions.DontRequireReceiver);
+		shot.SendMessage("IgnoreMe", behaviourControl.transform, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private bool CanSeePlayer() {
