@@ -20,8 +20,7 @@ public class Sticky : MonoBehaviour
 		}
 		else
 		{
-			PlatformSticky ohter = other.gameObject.GetComponent<PlatformSticky>();
-			if (ohter == null) return;
+			if (other.gameObject.GetComponent<PlatformSticky>() == null) return;
 			other.transform.position += moveDelta;
 		}
 	}
