@@ -118,17 +118,17 @@ public class TargetMenu : Menu {
 		string info = SelectInfo();
 		// Returning null closes the menu, which happens after NextPage runs past the last page.
 		if(info.Length <= 0) return null;
-		int bufferSize = infoStyle.fontSize;
+		int savedFontSize = infoStyle.fontSize;
 		// A font size of 0 falls back to baseFontSize. The size is scaled only for this label and
 		// restored right after.
-		infoStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * GUIBits.heightScale : GUIBits.baseFontSize * GUIBits.heightScale);
+		infoStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * GUIBits.heightScale : GUIBits.baseFontSize * GUIBits.heightScale);
 		
 		string typedInfo = WordTyper.TypeWord(info, startTime, false);
 		isDoneTyping = typedInfo.Length == info.Length;
 		
 		GUI.Label(infoRect.GetRect(), typedInfo, infoStyle);
 		
-		infoStyle.fontSize = bufferSize;
+		infoStyle.fontSize = savedFontSize;
 		// The page advances only after typing is finished, so a tap cannot skip text still being
 		// typed.
 		if(isDoneTyping && GUI.Button(GUIBits.screenRect, string.Empty, GUISkinSetter.GetStyle("Blank")))
