@@ -46,19 +46,19 @@ public class TargetTracker : MonoBehaviour
 	
 	private void AddTarget(GameObject newGuy)
 	{
-		TargetMarker bc = newGuy.GetComponent<TargetMarker>();
-		if (bc == null){return;}
+		TargetMarker marker = newGuy.GetComponent<TargetMarker>();
+		if (marker == null){return;}
 		
-		if (targets.Contains(bc)) {return;}
-		targets.Add(bc);
+		if (targets.Contains(marker)) {return;}
+		targets.Add(marker);
 	}
 	
 	private void RemoveTarget(GameObject oldGuy)
 	{
-		TargetMarker bc = oldGuy.GetComponent<TargetMarker>();
-		if (bc == null) {return;}
+		TargetMarker marker = oldGuy.GetComponent<TargetMarker>();
+		if (marker == null) {return;}
 		
-		targets.Remove(bc);
+		targets.Remove(marker);
 	}
 	
 	public TargetMarker GetNearest()
@@ -72,15 +72,15 @@ public class TargetTracker : MonoBehaviour
 		if (targets.Count == 0) {return null;}
 		
 		// Squared distances are compared to skip the square root; the order is the same.
-		float myDist = (targets[0].transform.position - transform.position).sqrMagnitude;
+		float nearestDist = (targets[0].transform.position - transform.position).sqrMagnitude;
 		TargetMarker newNearest = targets[0];
 		
 		for (int i = 1; i < targets.Count; ++i)
 		{
 			float checkDist = (targets[i].transform.position - transform.position).sqrMagnitude;
-			if (checkDist < myDist)
+			if (checkDist < nearestDist)
 			{
-				myDist = checkDist;
+				nearestDist = checkDist;
 				newNearest = targets[i];
 			}
 		}
@@ -88,5 +88,5 @@ public class TargetTracker : MonoBehaviour
 		return newNearest;
 	}
 	
-	private static bool IsNull(TargetMarker go){return go == null;}
+	private static bool IsNull(TargetMarker marker){return marker == null;}
 }
