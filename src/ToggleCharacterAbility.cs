@@ -21,9 +21,7 @@ public class ToggleCharacterAbility : Response
 		if (comp == null) return;
 		
 		// A found component that is not an Action throws an invalid cast here.
-		Action action = (Action)comp;
-		
-		ToggleAction(action);
+		ToggleAction((Action)comp);
 	}
 	
 	public void ToggleAction(Action act)
