@@ -107,8 +107,7 @@ public class Wander : Action {
 		// Any angle above 360 wraps around, so the range reduces to a full turn.
 		float randAngle = Random.Range(0.0f, 360.0f * 100);
 		Quaternion randRot = Quaternion.AngleAxis(randAngle, Vector3.up);
-		Vector3 me = transform.forward;
-		facing = randRot * me;
+		facing = randRot * transform.forward;
 	}
 	
 	public void MoveForward() {
