@@ -17,10 +17,10 @@ public class ChangeStateInContainer : InContainer {
 		if(t == null)
 			return;
 	
-		BehaviourControl run = t.GetComponent<BehaviourControl>();
-		if(run == null)
+		BehaviourControl control = t.GetComponent<BehaviourControl>();
+		if(control == null)
 			return;
 		
-		run.ChangeState(state, shouldOverride);
+		control.ChangeState(state, shouldOverride);
 	}
 }
