@@ -51,13 +51,13 @@ public class ConversationTree : InteractWith {
 		}
 		
 		if(isVisible) {
-			ConversationPoint v = curPoint;
+			ConversationPoint shownPoint = curPoint;
 		
 			//Give the tree to the current point to retrieve info about the buttons and what the user can do
 			curPoint = curPoint.Draw(this);
 			
 			//if curPoint retrieved the next point, we set it's ttime otherwise it will instantly draw the first button
-			if((curPoint != null) && (curPoint != v)) {
+			if((curPoint != null) && (curPoint != shownPoint)) {
 				curPoint.startTime = GamePauser.time;
 			}
 		}
@@ -77,19 +77,19 @@ public class ConversationTree : InteractWith {
 	
 	//returns the conversation point that the path ends on
 	public ConversationPoint TraverseTree(int[] path) {
-		ConversationPoint v = openingPoint;
+		ConversationPoint point = openingPoint;
 		for(int i = 0; i < path.Length; i++) {
-			if(v == null)
+			if(point == null)
 				break;
 			
 			//if our path index is less than 0, or more than the buttonIndex list, break
-			if((path[i] < 0) || (path[i] >= v.buttons.Length))
+			if((path[i] < 0) || (path[i] >= point.buttons.Length))
 				break;
 		
-			v = v.buttons[path[i]].point;
+			point = point.buttons[path[i]].point;
 		}
 		
-		return v;
+		return point;
 	}
 	
 	public void ButtonClick() {
