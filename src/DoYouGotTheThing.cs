@@ -13,10 +13,10 @@ public class DoYouGotTheThing : Response {
 		if(PlayerMarker.player == null)
 			return;
 		
-		GotTheThing go = PlayerMarker.player.GetComponentInChildren<GotTheThing>();
-		if(go == null)
+		GotTheThing gotTheThing = PlayerMarker.player.GetComponentInChildren<GotTheThing>();
+		if(gotTheThing == null)
 			return;
 		
-		go.DoThing(itemType, false);
+		gotTheThing.DoThing(itemType, false);
 	}
 }
