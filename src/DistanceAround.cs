@@ -28,13 +28,13 @@ public class DistanceAround : Trigger
 		// -340.
 		if (currentAngle != lastAngle)
 		{
-			float dif = currentAngle;
-			if (lastAngle < 90 && dif > 270)
-				dif -= 360;
-			else if (lastAngle > 270 && dif < 90)
-				dif += 360;
+			float unwrappedAngle = currentAngle;
+			if (lastAngle < 90 && unwrappedAngle > 270)
+				unwrappedAngle -= 360;
+			else if (lastAngle > 270 && unwrappedAngle < 90)
+				unwrappedAngle += 360;
 			
-			totalAngle += dif-lastAngle;
+			totalAngle += unwrappedAngle-lastAngle;
 			
 			lastAngle = currentAngle;
 		}
