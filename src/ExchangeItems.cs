@@ -21,14 +21,14 @@ public class ExchangeItems : Response
 		// The whole stack of each item is exchanged one for one, not a single unit.
 		for (int i = 0; i < playerItems.Length; i++)
 		{
-			int invItem = playerInventory.FindItem(playerItems[i]);
+			int itemIndex = playerInventory.FindItem(playerItems[i]);
 			
-			if (invItem < 0) continue;
-			if (playerInventory.items[invItem].quantity <= 0) continue;
+			if (itemIndex < 0) continue;
+			if (playerInventory.items[itemIndex].quantity <= 0) continue;
 			
 			// Exchange entries are reused cyclically when fewer than player items; an empty array
 			// gives a modulo-by-zero exception.
-			ExchangeItem(playerItems[i], playerInventory.items[invItem].quantity,
+			ExchangeItem(playerItems[i], playerInventory.items[itemIndex].quantity,
 				exchangeItems[i%exchangeItems.Length]);
 		}
 	}
