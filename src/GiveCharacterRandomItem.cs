@@ -14,8 +14,6 @@ public class GiveCharacterRandomItem : GiveCharacterMultipleItems
 		if (items.Length <= 0) return item;
 		
 		// Integer Random.Range excludes its upper bound, so every index is valid.
-		int randInt = Random.Range(0, items.Length);
-		
-		return items[randInt];
+		return items[Random.Range(0, items.Length)];
 	}
 }
