@@ -154,13 +154,13 @@ public class GotTheThing:Action
 	private void CalcCameraGoal()
 	{
 		cameraOrig = Camera.main.transform.position;
-		Vector3 opp = behaviourControl.position-Camera.main.transform.position;
-		opp.y = 0;
-		opp.Normalize();
+		Vector3 toPlayer = behaviourControl.position-Camera.main.transform.position;
+		toPlayer.y = 0;
+		toPlayer.Normalize();
 		// Right-hand perpendicular on the ground plane; with cameraOffset (0, 4, -1.5) the camera
 		// sits 4 up and 1.5 back toward the camera side.
-		Vector3 right = new Vector3(opp.z, 0, -opp.x);
-		cameraGoal = behaviourControl.position+right*cameraOffset.x+opp*cameraOffset.z+Vector3.up*cameraOffset.y;
+		Vector3 right = new Vector3(toPlayer.z, 0, -toPlayer.x);
+		cameraGoal = behaviourControl.position+right*cameraOffset.x+toPlayer*cameraOffset.z+Vector3.up*cameraOffset.y;
 	}
 	
 	private void CalcPlayerRot()
@@ -177,8 +177,8 @@ public class GotTheThing:Action
 	private void SpawnThing()
 	{
 		thingDex = (int)curThing;
-		GameObject gm = Inventory.GetDisplayObject(curThing);
-		if(gm == null)
+		GameObject displayObject = Inventory.GetDisplayObject(curThing);
+		if(displayObject == null)
 		{
 			// Items with no display object end the scene at once.
 			StopThing();
@@ -190,7 +190,7 @@ public class GotTheThing:Action
 			Object.Destroy(curObject);
 		}
 		
-		curObject = Object.Instantiate(gm, displayPos.position, Quaternion.identity) as GameObject;
+		curObject = Object.Instantiate(displayObject, displayPos.position, Quaternion.identity) as GameObject;
 	}
 	
 	private bool CheckIgnoreThings(ItemType it)
@@ -293,10 +293,10 @@ public class GotTheThing:Action
 		
 		bool wordFinished = writtenWord.Length == thingInfo[thingDex].pages[pageDex].Length;
 		
-		int temp = infoStyle.fontSize;
+		int savedFontSize = infoStyle.fontSize;
 		// Font size is scaled for screen height only for this draw and put back below, so the
 		// scale never builds up.
-		infoStyle.fontSize = (int)(temp != 0 ? temp*GUIBits.heightScale : GUIBits.baseFontSize*GUIBits.heightScale);
+		infoStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize*GUIBits.heightScale : GUIBits.baseFontSize*GUIBits.heightScale);
 		
 		GUI.Label(infoRect.GetRect(), writtenWord, infoStyle);
 		
@@ -307,7 +307,7 @@ public class GotTheThing:Action
 			NextPage();
 		}
 		
-		infoStyle.fontSize = temp;
+		infoStyle.fontSize = savedFontSize;
 	}
 	
 	public override bool CanDoAction()
