@@ -20,8 +20,8 @@ public class InventoryCheck : Trigger {
             // absolute value"; zero or a missing entry means "at least one". Example: -3 passes
             // with 0, 1 or 2 held.
             if (xx < quantities.Length && quantities[xx] != 0) {
-                int num = Mathf.Abs(quantities[xx]);
-                bool result = quantities[xx] < 0 ? amount < num : amount >= num;
+                int limit = Mathf.Abs(quantities[xx]);
+                bool result = quantities[xx] < 0 ? amount < limit : amount >= limit;
                 if (result == false) {
                     Deactivate();
                     return;
