@@ -17,12 +17,12 @@ public class ActivateRandom : Response {
 		if(responses.Length <= 0)
 			return;
 		
-		int random = picked = GetRandom();
+		int index = picked = GetRandom();
 		
-		if(responses[random] == null)
+		if(responses[index] == null)
 			return;
 		
-		responses[random].Activate();
+		responses[index].Activate();
 	}
 	
 	/// <summary>
@@ -32,12 +32,12 @@ public class ActivateRandom : Response {
 		if(responses.Length <= 0)
 			return;
 		
-		int random = picked;
+		int index = picked;
 		
-		if(responses[random] == null)
+		if(responses[index] == null)
 			return;
 		
-		responses[random].Deactivate();
+		responses[index].Deactivate();
 	}
 	
 	private int GetRandom() {
