@@ -12,21 +12,20 @@ public class ObjectTooLow : Trigger {
         if (target == null || lowPoint == null) return;
         if (oneShot && didFire) return;
         if (isActive && !toggle) return;
-        // Despite the name, this is true while the target is above the low point.
-        bool tooLow = target.position.y > lowPoint.position.y;
+        bool aboveLowPoint = target.position.y > lowPoint.position.y;
         // A positive activateSide fires above the low point; zero or negative fires at or below
         // it.
         bool activateAbove = activateSide > 0;
         if (activateAbove) {
-            if (isActive && (!tooLow))
+            if (isActive && (!aboveLowPoint))
                 Deactivate();
-            else if (isActive == false && tooLow)
+            else if (isActive == false && aboveLowPoint)
                 Activate();
         }
         else {
-            if (isActive && tooLow)
+            if (isActive && aboveLowPoint)
                 Deactivate();
-            else if (isActive == false && !tooLow)
+            else if (isActive == false && !aboveLowPoint)
                 Activate();
         }
     }
