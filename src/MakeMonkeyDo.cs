@@ -10,7 +10,7 @@ public class MakeMonkeyDo : Interactable
 	public Interactable followingInteractable = null;
 	public Transform[] points = new Transform[0];
 	public float timeBetweenUsers = 3;
-	private float nextUser = -1;
+	private float nextUserTime = -1;
 	
 	public float rotationSmoothing = 10;
 	
@@ -93,14 +93,14 @@ public class MakeMonkeyDo : Interactable
 	public override void OnTriggerEnter(Collider other)
 	{
 		// Refuses new entrants until timeBetweenUsers has passed since the last one joined.
-		if (nextUser < GamePauser.time)
+		if (nextUserTime < GamePauser.time)
 			DoTheEnterTrigger(other);
 	}
 	
 	public override void SetBeingUsed(BehaviourControl other)
 	{
 		AddUser(other);
-		nextUser = GamePauser.time + timeBetweenUsers;
+		nextUserTime = GamePauser.time + timeBetweenUsers;
 	}
 	public override void ClearBeingUsed(BehaviourControl other)
 	{
