@@ -12,11 +12,11 @@ public class MenuIsActive : Trigger {
         // A one-shot trigger stays on after the menu first opens.
         if (isActive && oneShot) return;
 
-        bool menu = MenuControl.MenuIsActive(menuName);
-        if (menu && isActive == false) {
+        bool menuActive = MenuControl.MenuIsActive(menuName);
+        if (menuActive && isActive == false) {
             Activate();
         }
-        else if (menu == false && isActive) {
+        else if (menuActive == false && isActive) {
             Deactivate();
         }
     }
