@@ -47,13 +47,13 @@ public class Quest {
     public void SetActiveObjectives() {
         // Read once so every objective is judged against the same total.
         int objPoints = curObjectivePoints;
-        List<QuestObjective> temp = new List<QuestObjective>();
+        List<QuestObjective> active = new List<QuestObjective>();
         for (int i = 0; i < objectives.Length; i++) {
             if (objectives[i].CheckIsActive(objPoints) && !objectives[i].isComplete) {
-                temp.Add(objectives[i]);
+                active.Add(objectives[i]);
             }
         }
-        _activeObjectives = temp.ToArray();
+        _activeObjectives = active.ToArray();
     }
 
     public int CheckCurObjectivePoints() {
