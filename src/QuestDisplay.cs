@@ -57,9 +57,9 @@ public class QuestDisplay : Menu {
 		Rect iRect = GUIBits.Mirror(GUIBits.ScaleToFit(infoBox,GUIBits.smallScreen,container));
 		string curInfo = infoDex>=0?infoGroups[infoDex].GetInfo():string.Empty;
 		GUI.Label(iRect,curInfo,iStyle);
-		Menu tmpMenu = DrawMenuButtons(scale);
+		Menu buttonMenu = DrawMenuButtons(scale);
 		// A press on a menu button overrides both staying open and the close button.
-		if(tmpMenu!=null)nextMenu = tmpMenu;
+		if(buttonMenu!=null)nextMenu = buttonMenu;
 		GUIBits.EndGroup();
 		iStyle.fontSize = baseIStyle;
 		return nextMenu;
