@@ -132,9 +132,7 @@ public class QuestLog : MonoBehaviour {
 		int q = FindQuest(qCode);
 		if (q < 0) return -1;
 		
-		int o = use.quests[q].FindObjective(oCode);
-		
-		return o;
+		return use.quests[q].FindObjective(oCode);
 	}
 	
 	//Quest check
