@@ -120,7 +120,7 @@ public class QuestReminder : MonoBehaviour {
 		if(reminder.Length <= 0) return;
 		
 		int bufferSize = reminderStyle.fontSize;
-		reminderStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * GUIBits.guiScale : GUIBits.baseFontSize * GUIBits.guiScale);
+		reminderStyle.fontSize = (int)(bufferSize != 0 ? bufferSize * GUIBits.guiScale : GUIBits.baseFontSize * GUIBits.guiScale);
 		GUI.Label(reminderRect.GetRect(), reminder, reminderStyle);
 		reminderStyle.fontSize = bufferSize;
 	}
