@@ -13,10 +13,10 @@ public class StoreObject
 		return itemType.ToString();
 	} }
 	
-	public StoreObject(ItemType i, int q)
+	public StoreObject(ItemType type, int amount)
 	{
-		itemType = i;
-		quantity = q;
+		itemType = type;
+		quantity = amount;
 	}
 	
 	public StoreObject()
