@@ -39,11 +39,11 @@ public static class GUIBits
 
 	public static bool DrawControlPad(Vector2 center, float radius, int pieces, int lfid, out ControlPad pad)
 	{
-		return DrawControlPad(center, radius, pieces, lfid, out pad, GUI.skin.button, (GUIStyle)null);
+		return DrawControlPad(center, radius, pieces, lfid, out pad, GUI.skin.button, null);
 	}
 	public static bool DrawControlPad(Vector2 center, float radius, int lfid, out ControlPad pad, GUIStyle style)
 	{
-		return DrawControlPad(center, radius, 4, lfid, out pad, style, (GUIStyle)null);
+		return DrawControlPad(center, radius, 4, lfid, out pad, style, null);
 	}
 	public static bool DrawControlPad(Vector2 center, float radius, int pieces, int lfid, out ControlPad pad, GUIStyle style, GUIStyle highlight= null)
 	{
@@ -239,8 +239,7 @@ public static class GUIBits
 		{
 			try
 			{
-				float ret = float.Parse(floatStr);
-				return ret;
+				return float.Parse(floatStr);
 			}
 			catch { }
 		}
@@ -303,8 +302,7 @@ public static class GUIBits
 		float scale = (xScale < yScale) ? xScale : yScale;
 
 
-		Rect ret = MathBits.ScaleRect(orig, scale);
-		return ret;
+		return MathBits.ScaleRect(orig, scale);
 	}
 
 	public static Rect GetScaledSmallScreen(bool center = true)
