@@ -51,9 +51,7 @@ public class DrawOnScreen : Response
 									imageRect.y + imageRect.height/2f);
 		
 		// A flipped box mirrors the image, so the rotation direction is mirrored to match.
-		float rotVal = box.flipIt ? -rotation : rotation;
-		
-		GUIUtility.RotateAroundPivot(rotVal, ourCenter);
+		GUIUtility.RotateAroundPivot(box.flipIt ? -rotation : rotation, ourCenter);
 	}
 	
 	protected virtual void Draw()
