@@ -29,7 +29,7 @@ public class DeactivateClickGun : Response {
 	}
 	
 	//You know what it does
-	private void ActivateObject(ClickGun go) {
-		go.isActive = toggle ? !go.isActive : turnOn;
+	private void ActivateObject(ClickGun gun) {
+		gun.isActive = toggle ? !gun.isActive : turnOn;
 	}	
 }
