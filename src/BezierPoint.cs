@@ -14,11 +14,11 @@ public class BezierPoint {
 		distanceToNext = 0f;
 		float p = 1f/detail;
 		
-		Vector3 l = point;
+		Vector3 previous = point;
 		for (int i = 1; i <= detail; i++) {
-			Vector3 c = MathBits.BezierPoint(point, next.point, control, next.control, p*i);
-			distanceToNext += Vector3.Distance(l, c);
-			l = c;
+			Vector3 current = MathBits.BezierPoint(point, next.point, control, next.control, p*i);
+			distanceToNext += Vector3.Distance(previous, current);
+			previous = current;
 		}
 	}
 }

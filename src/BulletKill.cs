@@ -21,9 +21,9 @@ public class BulletKill : Action {
 	public void Update () {
 		if (!CanDoAction()) return;
 		
-		float f = (transform.position - createPoint).sqrMagnitude;
+		float sqrDistance = (transform.position - createPoint).sqrMagnitude;
 		
-		if (f > sqrKill) {
+		if (sqrDistance > sqrKill) {
 			Destroy(gameObject);
 		}
 	}
