@@ -71,13 +71,13 @@ public class BezierPathPoint : MonoBehaviour {
 	public void RemoveConnection(int index) {
 		if (index < 0 || index >= connections.Length) return;
 		
-		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>(connections);
-		l.RemoveAt(index);
-		connections = l.ToArray();
+		System.Collections.Generic.List<BezierPathPoint> connectionList = new System.Collections.Generic.List<BezierPathPoint>(connections);
+		connectionList.RemoveAt(index);
+		connections = connectionList.ToArray();
 		
-		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>(_pathLocked);
-		k.RemoveAt(index);
-		_pathLocked = k.ToArray();
+		System.Collections.Generic.List<bool> lockList = new System.Collections.Generic.List<bool>(_pathLocked);
+		lockList.RemoveAt(index);
+		_pathLocked = lockList.ToArray();
 	}
 	
 	public void AddConnection(BezierPathPoint connect) {
@@ -85,32 +85,32 @@ public class BezierPathPoint : MonoBehaviour {
 		if (connect == this) return;
 		if (ConnectsTo(connect) >= 0) return;
 		
-		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>(connections);
-		l.Add(connect);
-		connections = l.ToArray();
+		System.Collections.Generic.List<BezierPathPoint> connectionList = new System.Collections.Generic.List<BezierPathPoint>(connections);
+		connectionList.Add(connect);
+		connections = connectionList.ToArray();
 		
-		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>(_pathLocked);
-		k.Add(false);
-		_pathLocked = k.ToArray();
+		System.Collections.Generic.List<bool> lockList = new System.Collections.Generic.List<bool>(_pathLocked);
+		lockList.Add(false);
+		_pathLocked = lockList.ToArray();
 	}
 	
 	public void CleanConnections() {
-		System.Collections.Generic.List<BezierPathPoint> l = new System.Collections.Generic.List<BezierPathPoint>();
-		System.Collections.Generic.List<bool> k = new System.Collections.Generic.List<bool>();
+		System.Collections.Generic.List<BezierPathPoint> connectionList = new System.Collections.Generic.List<BezierPathPoint>();
+		System.Collections.Generic.List<bool> lockList = new System.Collections.Generic.List<bool>();
 		
 		for (int i = 0; i < connections.Length; i++) {
 			if (connections[i] == null) continue;
-			l.Add(connections[i]);
+			connectionList.Add(connections[i]);
 			if (i < _pathLocked.Length) {
-				k.Add(_pathLocked[i]);
+				lockList.Add(_pathLocked[i]);
 			}
 			else {
-				k.Add(false);
+				lockList.Add(false);
 			}
 		}
 		
-		connections = l.ToArray();
-		_pathLocked = k.ToArray();
+		connections = connectionList.ToArray();
+		_pathLocked = lockList.ToArray();
 	}
 	
 	public void LockPath(int index) {
