@@ -53,11 +53,11 @@ public class InventoryMenu : Menu
 		// Tells Update that the menu drew this frame; Update clears the flag, so drag handling
 		// runs only while the menu is on screen.
 		isDrawing = true;
-		Menu tman = DrawInventory();
+		Menu nextMenu = DrawInventory();
 		// Drawn after the inventory group ends, so the dragged image uses screen coordinates and
 		// sits on top of everything else.
 		DrawDrag();
-		return tman;
+		return nextMenu;
 	}
 	public override bool DrawPlayGUI ()
 	{
@@ -148,9 +148,9 @@ public class InventoryMenu : Menu
 		DrawQuantityBars();
 		// itemType is used as an index into itemDescriptions. Out-of-range types show no text.
 		int itemIndex = lastDragDex>=0?(int)itemButtons[lastDragDex].itemType:-1;
-		string texty = (itemIndex >= 0 && itemIndex < itemDescriptions.Length)?itemDescriptions[itemIndex]:string.Empty;
+		string description = (itemIndex >= 0 && itemIndex < itemDescriptions.Length)?itemDescriptions[itemIndex]:string.Empty;
 		Rect textRect = GUIBits.Mirror(MathBits.ScaleRect(descriptionBox,inventoryScale));
-		GUI.Label(textRect, texty,textStyle);
+		GUI.Label(textRect, description,textStyle);
 
 		GUIBits.EndGroup();
 		return nextMenu;
@@ -291,7 +291,7 @@ public class InventoryMenu : Menu
 		Rect container = GetInventoryRect();
 		int useItIndex = -1;
 		// Finds the use-it slot whose center is closest to the release point.
-		float colDist = Mathf.Infinity;
+		float closestDist = Mathf.Infinity;
 		for(int i=0;i<useItButtons.Length;i++)
 		{
 			Rect cRect = new Rect(
@@ -302,19 +302,19 @@ public class InventoryMenu : Menu
 			cRect.x = GUIBits.guiMirror?container.x + container.width - (cRect.x + cRect.width):container.x + cRect.x;
 			Vector2 boxCenter = new Vector2(cRect.x+cRect.width/2,cRect.y+cRect.height/2);
 			float tDist = Vector2.Distance(boxCenter,cVec);
-			if(tDist < colDist)
+			if(tDist < closestDist)
 			{
 				useItIndex = i;
-				colDist = tDist;
+				closestDist = tDist;
 			}
 		}
 		if(useItIndex >= 0)
 		{
-			Vector2 rH = new Vector2(useItButtons[useItIndex].width*inventoryScale,useItButtons[useItIndex].height*inventoryScale);
+			Vector2 slotSize = new Vector2(useItButtons[useItIndex].width*inventoryScale,useItButtons[useItIndex].height*inventoryScale);
 			// Accepts the drop only within half the slot's diagonal of its center, e.g. a 50x50
 			// slot at scale 1 accepts within about 35.4 px.
-			float maxDis = rH.magnitude/2;
-			if(colDist <= maxDis)
+			float maxDis = slotSize.magnitude/2;
+			if(closestDist <= maxDis)
 			{
 				InputItemButtons.SetButtonItem(useItIndex,itemButtons[dragDex].itemType);
 			}
