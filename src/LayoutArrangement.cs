@@ -60,28 +60,28 @@ public class LayoutRow {
 		// Wraps indices beyond the row's card count back into it.
 		cardDex %= cardCount;
 
-		float height = 0;
+		float leftPos = 0;
 		switch (alignment) {
 		case CardAlignment.Center:
-			height = CalculateCenterPos(cardDex);
+			leftPos = CalculateCenterPos(cardDex);
 			break;
 		case CardAlignment.Right:
-			height = CalculateRightPos(cardDex);
+			leftPos = CalculateRightPos(cardDex);
 			break;
 		default:
-			height = CalculateLeftPos(cardDex);
+			leftPos = CalculateLeftPos(cardDex);
 			break;
 		}
 
-		return (int)height;
+		return (int)leftPos;
 	}
 
 	float CalculateLeftPos (int cardDex) {
-		float height = (cardSize.x + cardPadding)*cardDex;
+		float leftPos = (cardSize.x + cardPadding)*cardDex;
 		// Integer division: odd padding loses its half pixel.
-		height += cardPadding/2;
+		leftPos += cardPadding/2;
 
-		return height + screenSidePadding;
+		return leftPos + screenSidePadding;
 	}
 	/// <summary>
 	/// Cards alternate around screen center: even indices go right, odd ones left, moving outward
@@ -90,29 +90,29 @@ public class LayoutRow {
 	float CalculateCenterPos(int cardDex) {
 		int cardNumFromMid = cardDex/2;
 		// -1 for even indices (right side), +1 for odd (left side).
-		int isNegative = cardDex%2*2-1;
+		int sign = cardDex%2*2-1;
 
-		float height = (cardSize.x + cardPadding)*cardNumFromMid*isNegative;
-		height += cardPadding/2*isNegative;
+		float leftPos = (cardSize.x + cardPadding)*cardNumFromMid*sign;
+		leftPos += cardPadding/2*sign;
 
-		height += Screen.width/2;
-		if (isNegative < 0)
-			height -= cardSize.x;
+		leftPos += Screen.width/2;
+		if (sign < 0)
+			leftPos -= cardSize.x;
 
 		// Odd card counts shift everything by half a card so the middle card is centered.
 		if (cardCount%2 == 1)
-			height += (cardSize.x + cardPadding)/2;
+			leftPos += (cardSize.x + cardPadding)/2;
 
-		return height;
+		return leftPos;
 	}
 	/// <summary>
 	/// Mirror of the left layout measured from the right screen edge.
 	/// </summary>
 	float CalculateRightPos(int cardDex) {
-		float height = Screen.width - CalculateLeftPos(cardDex);
-		height -= cardSize.x;
+		float leftPos = Screen.width - CalculateLeftPos(cardDex);
+		leftPos -= cardSize.x;
 
-		return height;
+		return leftPos;
 	}
 }
 
@@ -126,9 +126,9 @@ public class LayoutLocation {
 	public LayoutLocation(int dex) {
 		index = dex;
 	}
-	public LayoutLocation(int dex, bool ex) {
+	public LayoutLocation(int dex, bool extra) {
 		index = dex;
-		isExtra = ex;
+		isExtra = extra;
 	}
 
 	/// <summary>
