@@ -60,15 +60,15 @@ public class PathCar : Action {
 		
 		// The look-ahead can cross into the next segment, which picks the next path early so the
 		// car faces where it will go.
-		float l = distance+lookAhead;
-		if (l > distanceToNext) {
+		float lookDistance = distance+lookAhead;
+		if (lookDistance > distanceToNext) {
 			if (pathPoint == nextPathPoint) {
 				ChooseNewPath();
 			}
-			l -= distanceToNext;
+			lookDistance -= distanceToNext;
 		}
 		
-		lookAt = nextPathPoint.GetPosition(nextPathIndex, l);
+		lookAt = nextPathPoint.GetPosition(nextPathIndex, lookDistance);
 		lookAt -= transform.position;
 		lookAt.Normalize();
 		
@@ -118,23 +118,23 @@ public class PathCar : Action {
 	private void GetRandomOpenPath() {
 		// This first pick is always overwritten below.
 		nextPathIndex = Random.Range(0, nextPathPoint.connections.Length*1000) % nextPathPoint.connections.Length;
-		System.Collections.Generic.List<int> l = new System.Collections.Generic.List<int>();
+		System.Collections.Generic.List<int> openList = new System.Collections.Generic.List<int>();
 		for (int i = 0; i < nextPathPoint.connections.Length; i++) {
-			if (!nextPathPoint.CheckIfLocked(i)) l.Add(i);
+			if (!nextPathPoint.CheckIfLocked(i)) openList.Add(i);
 		}
-		int[] a = l.ToArray();
-		if (a.Length == 0) {
+		int[] openPaths = openList.ToArray();
+		if (openPaths.Length == 0) {
 			// When every path is locked, the point's default direction is used even though it is
 			// locked.
 			nextPathIndex = nextPathPoint.defaultDirection;
 			return;
 		}
-		else if (a.Length == 1) {
-			nextPathIndex = a[0];
+		else if (openPaths.Length == 1) {
+			nextPathIndex = openPaths[0];
 			return;
 		}
 		
-		int b = Random.Range(0, a.Length*1000) % a.Length;
-		nextPathIndex = a[b];
+		int pick = Random.Range(0, openPaths.Length*1000) % openPaths.Length;
+		nextPathIndex = openPaths[pick];
 	}
 }
