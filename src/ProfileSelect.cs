@@ -151,8 +151,8 @@ public class ProfileSelect : MonoBehaviour {
 		// this screen.
 		float extraHeightScale = conRect.height / containmentRect.rect.height;
 		GUIStyle profTitleStyle = GUI.skin.GetStyle(profileTitleStyleName);
-		int bufferSize = profTitleStyle.fontSize;
-		profTitleStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+		int savedFontSize = profTitleStyle.fontSize;
+		profTitleStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 		for(int i = 0 ; i < profileRects.Length ; i ++)
 		{
 			// Slot names are "Game" plus a zero-based index, while the labels shown are one-based.
@@ -165,8 +165,8 @@ public class ProfileSelect : MonoBehaviour {
 			GUI.Label(titleRect, title, profTitleStyle);
 			
 			GUIStyle percentStyle = profileStyles[i];
-			int bufferSize2 = percentStyle.fontSize;
-			percentStyle.fontSize = (int)(bufferSize2 != 0 ? (float)bufferSize2 * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+			int savedPercentFontSize = percentStyle.fontSize;
+			percentStyle.fontSize = (int)(savedPercentFontSize != 0 ? savedPercentFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 			string percentText = hasSaveGame ? GetPercent(profileName) : string.Empty;
 			
 			Rect scaledRect = GUIBits.ScaleToFit(profileRects[i], GUIBits.smallScreen, conRect);
@@ -174,12 +174,12 @@ public class ProfileSelect : MonoBehaviour {
 			{
 				LoadGame(profileName);
 			}
-			percentStyle.fontSize = bufferSize2;
+			percentStyle.fontSize = savedPercentFontSize;
 		}
-		profTitleStyle.fontSize = bufferSize;
+		profTitleStyle.fontSize = savedFontSize;
 		GUIStyle deleteGameStyle = GUI.skin.GetStyle(goToDeleteStyleName);
-		bufferSize = deleteGameStyle.fontSize;
-		deleteGameStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+		savedFontSize = deleteGameStyle.fontSize;
+		deleteGameStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 		
 		Rect deleteGameRect = GUIBits.ScaleToFit(goToDeleteRect, GUIBits.smallScreen, conRect);
 		if(GUI.Button(deleteGameRect, "Delete Game", deleteGameStyle))
@@ -187,7 +187,7 @@ public class ProfileSelect : MonoBehaviour {
 			screenState = ProfileScreenState.SelectDelete;
 		}
 		
-		deleteGameStyle.fontSize = bufferSize;
+		deleteGameStyle.fontSize = savedFontSize;
 	}
 	
 	private void DrawDelete()
@@ -214,15 +214,15 @@ public class ProfileSelect : MonoBehaviour {
 	{
 		float extraHeightScale = conRect.height / containmentRect.rect.height;
 		GUIStyle delScreenTitle = GUI.skin.GetStyle(deleteSelectTitleStyleName);
-		int bufferSize = delScreenTitle.fontSize;
-		delScreenTitle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+		int savedFontSize = delScreenTitle.fontSize;
+		delScreenTitle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 		Rect delTitleRect = GUIBits.ScaleToFit(deleteSelectTitleRect, GUIBits.smallScreen, conRect);
 		GUI.Label(delTitleRect, deleteSelectTitle, delScreenTitle);
-		delScreenTitle.fontSize = bufferSize;
+		delScreenTitle.fontSize = savedFontSize;
 		
 		GUIStyle profTitleStyle = GUI.skin.GetStyle(profileTitleStyleName);
-		bufferSize = profTitleStyle.fontSize;
-		profTitleStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+		savedFontSize = profTitleStyle.fontSize;
+		profTitleStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 		for(int i = 0 ; i < profileRects.Length ; i ++)
 		{
 			string title = "Game " + (i+1);
@@ -241,11 +241,11 @@ public class ProfileSelect : MonoBehaviour {
 				screenState = ProfileScreenState.Delete;
 			}
 		}
-		profTitleStyle.fontSize = bufferSize;
+		profTitleStyle.fontSize = savedFontSize;
 		
 		GUIStyle deleteGameStyle = GUI.skin.GetStyle(goToDeleteStyleName);
-		bufferSize = deleteGameStyle.fontSize;
-		deleteGameStyle.fontSize = (int)(bufferSize != 0 ? (float)bufferSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
+		savedFontSize = deleteGameStyle.fontSize;
+		deleteGameStyle.fontSize = (int)(savedFontSize != 0 ? savedFontSize * extraHeightScale : GUIBits.baseFontSize * extraHeightScale);
 		
 		Rect deleteGameRect = GUIBits.ScaleToFit(goToDeleteRect, GUIBits.smallScreen, conRect);
 		if(GUI.Button(deleteGameRect, "Back", deleteGameStyle))
@@ -253,7 +253,7 @@ public class ProfileSelect : MonoBehaviour {
 			screenState = ProfileScreenState.SelectProfile;
 		}
 		
-		deleteGameStyle.fontSize = bufferSize;
+		deleteGameStyle.fontSize = savedFontSize;
 	}
 	
 	private void DrawTutorialOptions()
@@ -262,13 +262,13 @@ public class ProfileSelect : MonoBehaviour {
 		Rect scaledRect = GUIBits.ScaleToFit(tutorialOptMessRect, GUIBits.smallScreen, conRect);
 		// Styles are copied here, so the font scaling never changes the shared skin styles.
 		GUIStyle messStyle = new GUIStyle(GUI.skin.GetStyle(tutorialOptMessStyleName));
-		messStyle.fontSize = (int)(messStyle.fontSize > 0 ? (float)messStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
+		messStyle.fontSize = (int)(messStyle.fontSize > 0 ? messStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
 		
 		GUI.Label(scaledRect, tutorialOptMess, messStyle);
 		
 		scaledRect = GUIBits.ScaleToFit(tutorialSkipRect, GUIBits.smallScreen, conRect);
 		GUIStyle skipStyle = new GUIStyle(GUI.skin.GetStyle(tutorialSkipStyleName));
-		skipStyle.fontSize = (int)(skipStyle.fontSize > 0 ? (float)skipStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
+		skipStyle.fontSize = (int)(skipStyle.fontSize > 0 ? skipStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
 		if(GUI.Button(scaledRect, tutorialSkipText, skipStyle))
 		{
 			ProfileSelect.skipTutorial = true;
@@ -278,7 +278,7 @@ public class ProfileSelect : MonoBehaviour {
 		
 		scaledRect = GUIBits.ScaleToFit(tutorialWordyRect, GUIBits.smallScreen, conRect);
 		GUIStyle wordyStyle = new GUIStyle(GUI.skin.GetStyle(tutorialWordyStyleName));
-		wordyStyle.fontSize = (int)(wordyStyle.fontSize > 0 ? (float)wordyStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
+		wordyStyle.fontSize = (int)(wordyStyle.fontSize > 0 ? wordyStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
 		if(GUI.Button(scaledRect, tutorialWordyText, wordyStyle))
 		{
 			ProfileSelect.skipTutorial = false;
@@ -288,7 +288,7 @@ public class ProfileSelect : MonoBehaviour {
 		
 		scaledRect = GUIBits.ScaleToFit(tutorialSilentRect, GUIBits.smallScreen, conRect);
 		GUIStyle silentStyle = new GUIStyle(GUI.skin.GetStyle(tutorialSilentStyleName));
-		silentStyle.fontSize = (int)(silentStyle.fontSize > 0 ? (float)silentStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
+		silentStyle.fontSize = (int)(silentStyle.fontSize > 0 ? silentStyle.fontSize * GUIBits.smallScreenScale : GUIBits.baseFontSize * GUIBits.smallScreenScale);
 		if(GUI.Button(scaledRect, tutorialSilentText, silentStyle))
 		{
 			ProfileSelect.skipTutorial = false;
@@ -325,9 +325,8 @@ public class ProfileSelect : MonoBehaviour {
 		if(totalPercentValue <= 0) return "0%";
 		// Rounded down, so 2 out of 3 with a total of 3 reads 66%. A total of zero or less gives
 		// "0%" instead of dividing.
-		float division = (float)(curPer * 100) / totalPercentValue;
-		int val = Mathf.FloorToInt(division);
-		return val + "%";
+		int percent = Mathf.FloorToInt((float)(curPer * 100) / totalPercentValue);
+		return percent + "%";
 	}
 	
 	public void Update()
