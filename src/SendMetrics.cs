@@ -62,13 +62,13 @@ public class SendMetrics : MonoBehaviour {
 
     void GetGenUdid() {
         // An empty stored string or the error marker counts as no id and starts a request.
-        string checkldGenUdid = PlayerPrefs.GetString(GENUDIDTITLE);
+        string storedGenUdid = PlayerPrefs.GetString(GENUDIDTITLE);
         // A stored 0 turns off mobile-data sending; -1 means not yet chosen and keeps the default.
         int checkForCarrierNetwork = PlayerPrefs.GetInt(SENDCARRIERTITLE, -1);
         if (checkForCarrierNetwork == 0)
             canSendOverCarrierNetwork = false;
-        if (checkldGenUdid.Length > 0 && checkldGenUdid != GENUDIDERROR) {
-            _genUdid = checkldGenUdid;
+        if (storedGenUdid.Length > 0 && storedGenUdid != GENUDIDERROR) {
+            _genUdid = storedGenUdid;
             return;
         }
         WWWForm form = CreateForm();
@@ -85,8 +85,7 @@ public class SendMetrics : MonoBehaviour {
     public static void ToggleCarrierNetworkPref() {
         // Throws if no instance exists yet.
         use.canSendOverCarrierNetwork = !use.canSendOverCarrierNetwork;
-        int sendTo7o8or0or1 = use.canSendOverCarrierNetwork ? 1 : 0;
-        PlayerPrefs.SetInt(SENDCARRIERTITLE, sendTo7o8or0or1);
+        PlayerPrefs.SetInt(SENDCARRIERTITLE, use.canSendOverCarrierNetwork ? 1 : 0);
         PlayerPrefs.Save();
     }
 
