@@ -80,9 +80,9 @@ public class ShootDuck : MonoBehaviour {
 	}
 
 	// Basket Stuff
-	public void SetBasket(Transform b)
+	public void SetBasket(Transform newBasket)
 	{
-		basket = b;
+		basket = newBasket;
 		basket.parent = hand;
 		basket.localPosition = Vector3.zero;
 		basket.localRotation = Quaternion.identity;
