@@ -5,13 +5,13 @@ public class SpecialConvoTutMess : SpecialDraw
 	override public void Draw()
 	{
 		// Panel height is a tenth of the screen but never under 50 pixels.
-		float screenHeight = Screen.height*0.1f;
+		float panelHeight = Screen.height*0.1f;
 		
 		Rect space = new Rect(
 			GUIBits.guiMirror?0:Screen.width-Screen.width*ConversationPoint.screenHeight,
 			Screen.height*ConversationPoint.screenHeight,
 			Screen.width*ConversationPoint.screenHeight,
-			screenHeight>50?screenHeight:50
+			panelHeight>50?panelHeight:50
 			);
 
 		Vector2 aSize = arrowSize*GUIBits.smallScreenScale;
