@@ -30,19 +30,19 @@ public class SpriteAnimation
         float w = frameSize.x / material.mainTexture.width;
         float h = frameSize.y / material.mainTexture.height;
         // Cells per row, e.g. a 512-wide texture with 64-wide cells gives 8.
-        int frameRow = (int)(1f / w);
+        int framesPerRow = (int)(1f / w);
 
-        int x = (frame + frameStart) % frameRow;
-        int y = ((frame + frameStart) / frameRow);
+        int x = (frame + frameStart) % framesPerRow;
+        int y = ((frame + frameStart) / framesPerRow);
 
         // UV y counts up from the bottom, so rows are stepped down from the top edge at 1.
         return new Rect(x * w, 1f - y * h, w, h);
     }
 
-    public void SetFrameRate(int change)
+    public void SetFrameRate(int rate)
     {
         didModFrameRate = true;
-        modifiedFrameRate = change;
+        modifiedFrameRate = rate;
     }
 
     public int GetFrameRate()

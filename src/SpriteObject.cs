@@ -198,7 +198,7 @@ public class SpriteObject : MonoBehaviour
         zeroCamPos.y = facingTransform.position.y;
         zeroCamPos = (zeroCamPos - facingTransform.position).normalized;
 
-        DirectionType check = _conDirecType;
+        DirectionType facing = _conDirecType;
 
         // Compares each facing direction with the direction to the camera flattened to the
         // sprite's height; the smallest distance picks the facing.
@@ -211,17 +211,17 @@ public class SpriteObject : MonoBehaviour
 
         switch (least)
         {
-            case 0: check = DirectionType.Up; break;
-            case 1: check = DirectionType.Left; break;
-            case 2: check = DirectionType.Right; break;
-            case 3: check = DirectionType.Down; break;
+            case 0: facing = DirectionType.Up; break;
+            case 1: facing = DirectionType.Left; break;
+            case 2: facing = DirectionType.Right; break;
+            case 3: facing = DirectionType.Down; break;
         }
 
         // Restarts only when the facing changes, carrying over the current frame so the cycle
         // keeps its place.
-        if(check != _conDirecType)
+        if(facing != _conDirecType)
         {
-            _conDirecType = check;
+            _conDirecType = facing;
             Play(string.Empty + _conAnimType + _conDirecType, _loopCurrent, _currentFrame);
             _isConditional = true;
         }
@@ -266,10 +266,10 @@ public class SpriteObject : MonoBehaviour
             SetFrameRate(currentFrameRate - change);
     }
 
-    public void SetFrameRate(int change)
+    public void SetFrameRate(int rate)
     {
         if(isPlaying)
-            animations[_currentAnimation].SetFrameRate(change < 0 ? 0 : change);
+            animations[_currentAnimation].SetFrameRate(rate < 0 ? 0 : rate);
     }
 
     private void SetSpriteSheet(SpriteAnimation anim)
@@ -284,17 +284,17 @@ public class SpriteObject : MonoBehaviour
     /// </summary>
     private bool SetSpriteSheetPosition(SpriteAnimation anim, int frame)
     {
-        Rect new01 = anim.GetFramePosition(frame);
+        Rect frameRect = anim.GetFramePosition(frame);
         Vector3[] vertices = filter.mesh.vertices;
         Vector3[] normals = filter.mesh.normals;
         Vector2[] uv = filter.mesh.uv;
         int[] triangles = filter.mesh.triangles;
 
         //Hardcoded way of doing things
-        Vector2 uvtr = new Vector2(new01.x + new01.width, new01.y - new01.height);
-        Vector2 uvtl = new Vector2(new01.x , new01.y - new01.height);
-        Vector2 uvbr = new Vector2(new01.x + new01.width, new01.y);
-        Vector2 uvbl = new Vector2(new01.x , new01.y);
+        Vector2 uvtr = new Vector2(frameRect.x + frameRect.width, frameRect.y - frameRect.height);
+        Vector2 uvtl = new Vector2(frameRect.x , frameRect.y - frameRect.height);
+        Vector2 uvbr = new Vector2(frameRect.x + frameRect.width, frameRect.y);
+        Vector2 uvbl = new Vector2(frameRect.x , frameRect.y);
 
         // flipHorizontal swaps left and right UV corners to mirror the sprite without a second
         // sheet.
