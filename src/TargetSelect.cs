@@ -75,8 +75,7 @@ public class TargetSelect : MonoBehaviour
 	{
 		if (touch.phase != TouchPhase.Ended) {return null;}
 		
-		Vector3 target = new Vector3(touch.position.x, touch.position.y, 0.0f);
-		return CheckForTarget(target);
+		return CheckForTarget(new Vector3(touch.position.x, touch.position.y, 0.0f));
 	}
 	
 	public BehaviourControl CheckForTarget(Vector3 screenPoint)
