@@ -53,10 +53,10 @@ public class ThrownItem : Action {
 		rigidbody.AddTorque(transform.right * strength / -2, ForceMode.Impulse);
 	}
 	
-	private void HitSomething(BehaviourControl so) {
+	private void HitSomething(BehaviourControl bc) {
 		// Hitting the thrower is ignored so an item cannot hurt whoever threw it.
-		if (so != chucker) {
-			so.BroadcastMessage("ThrownItemHit", this, SendMessageOptions.DontRequireReceiver);
+		if (bc != chucker) {
+			bc.BroadcastMessage("ThrownItemHit", this, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
